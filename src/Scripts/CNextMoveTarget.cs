@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CNextMoveTarget : MonoBehaviour {
+	public CNextMoveTarget target;
+}

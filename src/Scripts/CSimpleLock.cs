@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CSimpleLock : MonoBehaviour {
+
+	
+	public GameObject lockobject;
+	
+}
