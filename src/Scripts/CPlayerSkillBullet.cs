@@ -8,6 +8,10 @@ public class CPlayerSkillBullet : MonoBehaviour {
 			Bullet,
 			Buff,
 			Lazer,
+			Aura,
+			Heal,
+			Rotate,
+			Earthquake,
 
 	}
 	

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct CDNContent
+{
+    public string name;
+    public string ver;
+}

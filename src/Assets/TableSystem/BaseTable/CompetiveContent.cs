@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct CompetiveContent
+{
+    public string time;
+    public string board;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct GachaContent
+{
+    public string Index;
+    public float chance;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct LeadeBoardContent
+{
+    public string scene;
+    public string index;
+}

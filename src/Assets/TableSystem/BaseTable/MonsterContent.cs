@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public struct MonsterContent
+{
+    public string strIndex;
+    public int iMaxHitPoint;
+    public int iAttack;
+    public int iRegist;
+    public int iGold;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct PrincessLeaderBoardContent
+{
+    public string princessidx;
+    public string leadeboardidx;
+}

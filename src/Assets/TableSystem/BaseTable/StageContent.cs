@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public struct StageContent
+{
+    public string Scene;
+    public string StageName;
+    public int StageState;
+    public int ClearGold;
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public struct TranslationContent
+{
+    public string idx;
+    public string langaue;
+    public string text;
+}

@@ -1,0 +1,240 @@
+// Stand-in for Unity's physics, plain: Rigidbody keeps velocity and moves by it and gravity each fixed step;
+// ray casts test enabled box, sphere and capsule colliders as axis-aligned boxes and spheres. No contact solving:
+// collision and trigger messages are sent by the run or the test with SendMessage.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity, angularVelocity;
+		public float mass = 1f, drag, angularDrag = 0.05f;
+		public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
+		public RigidbodyConstraints constraints;
+
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			switch (mode)
+			{
+				case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
+				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+				case ForceMode.Impulse: velocity += force / mass; break;
+				default: velocity += force; break;
+			}
+		}
+		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
+		public void AddTorque(Vector3 torque) { angularVelocity += torque * (Time.fixedDeltaTime / mass); }
+		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force); }
+		public void MovePosition(Vector3 p) { transform.position = p; }
+		public void Sleep() { velocity = Vector3.zero; }
+		public void WakeUp() { }
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+
+		internal void Step(float dt)
+		{
+			if (isKinematic || !gameObject.activeInHierarchy) return;
+			if (useGravity) velocity += Physics.gravity * dt;
+			if (drag > 0) velocity *= Math.Max(0f, 1f - drag * dt);
+			Vector3 v = velocity;
+			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
+			transform.position += v * dt;
+		}
+	}
+
+	public class Collider : Component
+	{
+		bool isEnabled = true;
+		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+		public bool isTrigger;
+		public PhysicMaterial material, sharedMaterial;
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		internal virtual bool Hit(Ray ray, out float distance) { return Physics.RayBox(ray, bounds, out distance); }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale;
+				return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)));
+			}
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
+		public override Bounds bounds { get { float r = WorldRadius; return new Bounds(transform.TransformPoint(center), new Vector3(2 * r, 2 * r, 2 * r)); } }
+		internal override bool Hit(Ray ray, out float distance)
+		{
+			Vector3 oc = ray.origin - transform.TransformPoint(center);
+			float r = WorldRadius;
+			float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - r * r;
+			float disc = b * b - c;
+			distance = 0;
+			if (disc < 0) return false;
+			float t = -b - (float)Math.Sqrt(disc);
+			if (t < 0) t = -b + (float)Math.Sqrt(disc);
+			distance = Math.Max(0f, t);
+			return t >= 0;
+		}
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f, height = 2f;
+		public int direction = 1;
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale;
+				Vector3 size = new Vector3(2 * radius, 2 * radius, 2 * radius);
+				size[direction] = Math.Max(height, 2 * radius);
+				return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))));
+			}
+		}
+	}
+
+	public class MeshCollider : Collider { }
+	public class BoxCollider2D : Collider { public Vector2 size = Vector2.one, offset; }
+	public class PhysicMaterial : Object { public float bounciness, dynamicFriction, staticFriction; }
+
+	public struct Ray
+	{
+		public Vector3 origin;
+		Vector3 dir;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
+		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
+		public Vector3 GetPoint(float distance) { return origin + dir * distance; }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point, normal;
+		public float distance;
+		public Collider collider;
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+	}
+
+	public struct ContactPoint
+	{
+		public Vector3 point, normal;
+		public Collider thisCollider, otherCollider;
+	}
+
+	/// <summary>What OnCollisionEnter/Stay/Exit receive; built by the run or the test that sends the message.</summary>
+	public class Collision
+	{
+		public Collision() { }
+		public Collision(Collider collider) { this.collider = collider; }
+		public Collider collider;
+		public ContactPoint[] contacts = new ContactPoint[0];
+		public Vector3 relativeVelocity;
+		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+	}
+
+	public struct LayerMask
+	{
+		public int value;
+		public static int NameToLayer(string layerName) { int i = Physics.Layers.IndexOf(layerName); return i; }
+		public static string LayerToName(int layer) { return layer >= 0 && layer < Physics.Layers.Count ? Physics.Layers[layer] : ""; }
+		public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
+		public static implicit operator int(LayerMask m) { return m.value; }
+		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		public const int DefaultRaycastLayers = -5;
+		/// <summary>The project's layer names by index (Unity's built-in ones, then the game's).</summary>
+		public static readonly List<string> Layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Player", "Monster", "Ground" };
+		static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
+
+		internal static void Step(float dt)
+		{
+			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) r.Step(dt);
+		}
+
+		public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
+		public static void IgnoreCollision(Collider a, Collider b, bool ignore)
+		{
+			if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
+			else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
+		}
+		public static bool GetIgnoreCollision(Collider a, Collider b) { return ignored.Contains((a, b)); }
+
+		internal static bool RayBox(Ray ray, Bounds b, out float distance)
+		{
+			float tmin = 0f, tmax = float.MaxValue;
+			distance = 0;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
+				if (Math.Abs(d) < 1e-8f)
+				{
+					if (o < lo || o > hi) return false;
+					continue;
+				}
+				float t1 = (lo - o) / d, t2 = (hi - o) / d;
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+				tmin = Math.Max(tmin, t1);
+				tmax = Math.Min(tmax, t2);
+				if (tmin > tmax) return false;
+			}
+			distance = tmin;
+			return true;
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity) { return RaycastAll(new Ray(origin, direction), maxDistance, DefaultRaycastLayers); }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+		{
+			var hits = new List<RaycastHit>();
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (c.Hit(ray, out float d) && d <= maxDistance)
+					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction });
+			}
+			return hits.OrderBy(h => h.distance).ToArray();
+		}
+
+		public static bool Raycast(Ray ray) { return RaycastAll(ray).Length > 0; }
+		public static bool Raycast(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance).Length > 0; }
+		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+			hit = hits.FirstOrDefault();
+			return hits.Length > 0;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction)); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(new Ray(origin, direction), maxDistance); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(new Ray(origin, direction), out hit); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(new Ray(origin, direction), out hit, maxDistance); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask); }
+	}
+}
