@@ -34,6 +34,8 @@ namespace UnityEngine
 		/// <summary>What Application.OpenURL was asked to open, in order.</summary>
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static bool QuitRequested;
+		/// <summary>Exceptions thrown by scripts' messages, logged and passed over as Unity does.</summary>
+		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static int FrameCount;
 
 		/// <summary>Registers the code that builds a scene's objects when the scene is loaded (scenes are not written).</summary>
@@ -50,8 +52,8 @@ namespace UnityEngine
 			foreach (GameObject go in GameObject.all) foreach (Component c in go.components) c.destroyed = true;
 			GameObject.all.Clear();
 			behaviours.Clear(); coroutines.Clear(); toDestroy.Clear(); invokes.Clear(); sceneBuilders.Clear();
-			Scenes.Clear(); OpenedUrls.Clear(); QuitRequested = false; FrameCount = 0; fixedAccumulator = 0;
-			Time.Reset(); Input.Reset(); Application.Reset(); Camera.main = null;
+			Scenes.Clear(); OpenedUrls.Clear(); Exceptions.Clear(); QuitRequested = false; FrameCount = 0; fixedAccumulator = 0;
+			AsyncOperation.pending.Clear(); Time.Reset(); Input.Reset(); Application.Reset(); Camera.main = null;
 		}
 
 		public static void SetDataPath(string dataPath, string persistentDataPath = null)
@@ -75,6 +77,7 @@ namespace UnityEngine
 			Time.realtimeSinceStartup += seconds;
 			Time.frameCount = ++FrameCount;
 			Input.BeginFrame();
+			AsyncOperation.Progress();
 
 			foreach (MonoBehaviour b in Live()) if (!b.started && Runs(b)) { b.started = true; Messages.Call(b, "Start", null, false); }
 
@@ -111,6 +114,13 @@ namespace UnityEngine
 			else if (c is Behaviour) Messages.Call(c, "Awake", null, false);
 		}
 
+		/// <summary>An Animation set to play automatically plays its clip when its object becomes active.</summary>
+		static void AutoPlay(GameObject go)
+		{
+			foreach (Component c in go.components)
+				if (c is Animation a && a.playAutomatically && a.clip != null && a.enabled) a.Play();
+		}
+
 		static void Wake(MonoBehaviour b)
 		{
 			if (!b.awoken)
@@ -137,6 +147,7 @@ namespace UnityEngine
 		{
 			foreach (Transform t in go.transform.Walk(true).ToArray())
 			{
+				if (nowActive && t.gameObject.activeInHierarchy) AutoPlay(t.gameObject);
 				foreach (Component c in t.gameObject.components.ToArray())
 				{
 					if (!(c is MonoBehaviour b) || b.destroyed) continue;
@@ -154,6 +165,8 @@ namespace UnityEngine
 
 		internal static void Awaken(IEnumerable<GameObject> created)
 		{
+			foreach (GameObject go in created)
+				if (go.activeInHierarchy) AutoPlay(go);
 			foreach (GameObject go in created)
 				foreach (Component c in go.components.ToArray())
 				{
@@ -215,7 +228,17 @@ namespace UnityEngine
 			while (co.stack.Count > 0)
 			{
 				IEnumerator top = co.stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e)
+				{
+					// As in Unity, a coroutine that throws is logged and ends.
+					Exceptions.Add(e);
+					Debug.LogException(e);
+					co.stack.Clear();
+					break;
+				}
+				if (!more)
 				{
 					co.stack.Pop();
 					continue;

@@ -311,7 +311,13 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 1 ? new[] { Convert(value, m.GetParameters()[0].ParameterType) } : null;
 			object result;
 			try { result = m.Invoke(c, args); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			catch (TargetInvocationException e)
+			{
+				// As in Unity, an exception in a script's message is logged and the player goes on.
+				Host.Exceptions.Add(e.InnerException);
+				Debug.LogException(e.InnerException);
+				return true;
+			}
 			if (result is IEnumerator routine && c is MonoBehaviour mb) Host.StartCoroutine(mb, routine, name);
 			return true;
 		}

@@ -30,7 +30,7 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
+		public static void LogException(Exception e) { Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
@@ -118,7 +118,10 @@ namespace UnityEngine
 		readonly Action work;
 		bool ran;
 		public bool allowSceneActivation = true;
-		internal AsyncOperation(Action work) { this.work = work; }
+		internal static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
+		internal AsyncOperation(Action work) { this.work = work; pending.Add(this); }
+		/// <summary>The player finishes loads in the background: at the start of a frame, those allowed to activate.</summary>
+		internal static void Progress() { foreach (AsyncOperation op in pending.ToArray()) if (op.allowSceneActivation) { pending.Remove(op); op.Run(); } }
 		public bool isDone { get { Run(); return ran; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public int priority { get; set; }
