@@ -2,6 +2,7 @@
 // their table assets from Resources/Tables, and the intro's five animations. No game logic lives here.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -102,5 +103,30 @@ public static class FirstScene
 		choice.AddComponent<CUIChangeLangague>().onbutton = onButton.transform;
 		languages.SetActive(true);
 		return introController;
+	}
+
+	/// <summary>Runs frames, tapping the screen, until the intro loads the town, then the town's first second; true when it loaded.</summary>
+	public static bool Play(int maxFrames = 3000)
+	{
+		int town = 0;
+		for (int frame = 0; frame < maxFrames && town < 30; frame++)
+		{
+			if (Application.loadedLevelName == Town) town++;
+			// On the first launch the player picks a language in the options' list.
+			if (frame == 10 && CTransLateSystemManager.Instance.laniso.Length == 0)
+				GameObject.Find("Languages/en/Choice").GetComponent<CUIChangeLangague>().setLanague();
+			if (frame % 15 == 0) Input.PressMouse(0, new Vector3(640, 360, 0));
+			if (frame % 15 == 1) Input.ReleaseMouse(0);
+			Host.Frame(1f / 30f);
+		}
+		return Application.loadedLevelName == Town;
+	}
+
+	/// <summary>The file:// URL of the CDN's stand-in files in stubs/cdn, from a folder inside the repository.</summary>
+	public static string LocalCdn(string from)
+	{
+		string dir = from;
+		while (dir != null && !Directory.Exists(Path.Combine(dir, "stubs", "cdn"))) dir = Path.GetDirectoryName(dir);
+		return new Uri(Path.Combine(dir ?? from, "stubs", "cdn")).AbsoluteUri + "/";
 	}
 }

@@ -10,7 +10,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string save = "save";
-		string cdn = new Uri(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/cdn"))).AbsoluteUri + "/";
+		string cdn = FirstScene.LocalCdn(AppContext.BaseDirectory);
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--cdn" && i + 1 < args.Length) cdn = args[++i].TrimEnd('/') + "/";
@@ -22,20 +22,9 @@ public static class Program
 		Host.SetDataPath(Path.Combine(save, "Data"));
 
 		FirstScene.Build(cdn);
-		bool languageChosen = false;
-		for (int frame = 0; frame < 3000 && Application.loadedLevelName != FirstScene.Town; frame++)
-		{
-			if (frame == 10 && !languageChosen && CTransLateSystemManager.Instance.laniso.Length == 0)
-			{
-				GameObject.Find("Languages/en/Choice").GetComponent<CUIChangeLangague>().setLanague();
-				languageChosen = true;
-			}
-			if (frame % 15 == 0) Input.PressMouse(0, new Vector3(640, 360, 0));
-			if (frame % 15 == 1) Input.ReleaseMouse(0);
-			Host.Frame(1f / 30f);
-		}
+		bool loaded = FirstScene.Play();
 		string files = string.Join(", ", Directory.GetFiles(save).Select(Path.GetFileName).OrderBy(f => f));
 		Console.WriteLine("Scene: " + Application.loadedLevelName + "; save files in " + save + ": " + files);
-		return Application.loadedLevelName == FirstScene.Town ? 0 : 1;
+		return loaded ? 0 : 1;
 	}
 }

@@ -149,7 +149,7 @@ namespace UnityEngine
 		static async Task<byte[]> Fetch(string url)
 		{
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-				return await File.ReadAllBytesAsync(new Uri(url).LocalPath);
+				return File.ReadAllBytes(new Uri(url).LocalPath);
 			if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 			{
 				HttpResponseMessage response = await client.GetAsync(url);

@@ -14,7 +14,7 @@ public class PlayerLoopTests
 		var right = new GameObject("Right").transform;
 		left.position = new Vector3(-2, 0, 0);
 		right.position = new Vector3(2, 0, 0);
-		path.Points = new[] { right, left };
+		path.Points = new[] { left, right };
 		var platform = new GameObject("Platform");
 		platform.AddComponent<Rigidbody>().useGravity = false;
 		var follow = platform.AddComponent<CPathFallow>();
