@@ -72,25 +72,6 @@ namespace UnityEngine
 			foreach (Transform c in children.ToArray())
 				foreach (Transform d in c.Walk(includeInactive)) yield return d;
 		}
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-		public Component GetComponentInChildren(Type type)
-		{
-			return Walk(false).Select(t => t.gameObject.GetComponent(type)).FirstOrDefault(c => c != null);
-		}
-		public new T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			return Walk(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-		}
-		public new T GetComponentInParent<T>()
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
 		public Vector3 position
 		{
 			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }

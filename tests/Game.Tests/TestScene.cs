@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>The objects every scene of the game holds (what the first scene leaves behind), built for a test.</summary>
+public static class TestScene
+{
+	/// <summary>A fresh player with the game's managers and their tables; save files go to a new temporary folder.</summary>
+	public static string Save;
+
+	public static CGameSystemManager Game()
+	{
+		Host.Reset();
+		Save = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Save);
+		Host.SetDataPath(Path.Combine(Save, "Data"));
+		Host.Scenes.Add(FirstScene.Name);
+		FirstScene.MainCamera();
+
+		var translation = new GameObject("TransLateSystemManager").AddComponent<CTransLateSystemManager>();
+		FirstScene.SetTables(translation, new Dictionary<string, string> {
+			{ "TranslationFile", "TranslationTable" }, { "LoadingFile", "TranslationLoading" },
+			{ "Shop", "TranslationShop" }, { "Hospital", "TranslationHospital" } });
+		translation.laniso = "en";
+
+		var system = new GameObject("GameSystemManager");
+		system.SetActive(false);
+		var cdn = system.AddComponent<CUILoadingFromCDN>();
+		cdn.enabled = false;
+		cdn.vd = new VolatileData("0", "0", "0", "0", true, true);
+		var manager = system.AddComponent<CGameSystemManager>();
+		FirstScene.SetTables(manager, new Dictionary<string, string> { { "PetGachaFile", "PetGachaTable" } });
+		manager.googleAnalytics = system.AddComponent<GoogleAnalyticsV4>();
+		system.SetActive(true);
+
+		new GameObject("PlayerData").AddComponent<CPlayerData>();
+		new GameObject("PrefabManager").AddComponent<CPrefabManager>();
+		return manager;
+	}
+
+	/// <summary>Finds or makes the child at a path "A/B/C" below root, as the scene file would hold it.</summary>
+	public static GameObject Child(GameObject root, string path)
+	{
+		Transform t = root.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = t.Find(name);
+			if (next == null)
+			{
+				next = new GameObject(name).transform;
+				next.SetParent(t, false);
+			}
+			t = next;
+		}
+		return t.gameObject;
+	}
+
+	/// <summary>Adds T to the child at the path (made if missing).</summary>
+	public static T Add<T>(GameObject root, string path) where T : Component
+	{
+		GameObject go = Child(root, path);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+}
