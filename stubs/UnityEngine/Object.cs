@@ -190,8 +190,8 @@ namespace UnityEngine
 			string[] parts = path.Split('/');
 			foreach (GameObject go in all.ToArray())
 			{
-				if (go.destroyed || !go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
-				if (parts.Length == 1) return go;
+				if (go.destroyed || go.name != parts[parts.Length - 1]) continue;
+				if (parts.Length == 1) { if (go.activeInHierarchy) return go; continue; }
 				Transform t = go.transform;
 				bool ok = true;
 				for (int i = parts.Length - 2; i >= 0 && ok; i--)
@@ -199,7 +199,8 @@ namespace UnityEngine
 					t = t.parent;
 					ok = t != null && t.name == parts[i];
 				}
-				if (ok && (!name.StartsWith("/") || t.parent == null)) return go;
+				// A path is looked up from its first object, which must be active; the rest may be inactive.
+				if (ok && t.gameObject.activeInHierarchy && (!name.StartsWith("/") || t.parent == null)) return go;
 			}
 			return null;
 		}

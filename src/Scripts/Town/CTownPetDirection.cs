@@ -2,6 +2,16 @@ using UnityEngine;
 
 public class CTownPetDirection : MonoBehaviour {
 
+	void Start()
+	{
+		CGameSystemManager.Instance.townpet = this;
+
+		for(int i = 0;i < CPrefabManager.Instance.userpets.Count;i++)
+		{
+			addPet(CPrefabManager.Instance.userpets[i]);
+		}
+	}
+
 	public void addPet(UserPet pet)
 	{
 		if(transform.FindChild(pet.itemindex) != null)

@@ -57,11 +57,11 @@ public class CUIController : MonoBehaviour {
 		CPlayerData.Instance.nextlevelprogress = null;
 	}
 
+	//default Windows time server
+	public string ntpServer = "time.windows.com";
 	public DateTime GetNetworkTime()
 	{
 
-		//default Windows time server
-		const string ntpServer = "time.windows.com";
 		
 		// NTP message size
 		var ntpData = new byte[48];
