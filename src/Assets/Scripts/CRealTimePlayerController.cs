@@ -175,6 +175,7 @@ public class CRealTimePlayerController : CPlayerController
         checkcurrent = 1000;
         starttime = (System.DateTime.Now.Ticks / 10000);
         isoriginice = isonice;
+        tempisonice = isonice;
         CPlayerData.Instance.buff.Clear();
     }
 

@@ -140,6 +140,7 @@ public class CRealTimeRaidPlayerController : CPlayerController {
 		checkcurrent = 1000;
 		starttime = System.DateTime.Now.Ticks/10000;
 		isoriginice = isonice;
+		tempisonice = isonice;
 		CPlayerData.Instance.buff.Clear();
 	}
 

@@ -4,7 +4,8 @@ using UnityEngine;
 // dia is paid); the weapon twin of CUIPetGacha. Opening it draws a weapon from the gacha table:
 // a new one goes into the player's weapons; one the player has already is strengthened
 // (strength button, then CUISellAnimation "Strength" calls strengthWeapone); one strengthened
-// to the full already goes back and pays its price.
+// to the full already goes back and pays its price. The popup saying so opens on the next frame:
+// CPublicPopup.accept, which showed this screen, plays its own "Out" after the call.
 public class CUIWeaponGacha : MonoBehaviour {
 
     public GameObject okbutton;
@@ -12,13 +13,16 @@ public class CUIWeaponGacha : MonoBehaviour {
     public GameObject success;
     private UserWeapon uweapon;
     private bool isstrength;
+    private int sameitemprice = -1;
 
     void OnEnable()
     {
         uweapon = null;
         isstrength = false;
+        sameitemprice = -1;
 
-        float random = UnityEngine.Random.Range(0f, 100f);
+        // the gacha table's chances add up to 1
+        float random = UnityEngine.Random.Range(0f, 1f);
 
         string name = CGameSystemManager.Instance.getGachaItem(random);
 
@@ -71,11 +75,8 @@ public class CUIWeaponGacha : MonoBehaviour {
             uweapon = have;
             isstrength = true;
 
-            int price = CGameSystemManager.Instance.getWeaponPrice(name);
-            CPlayerData.Instance.gold += price;
-
-            CPublicPopup.Instance.transform.parent.gameObject.SetActive(true);
-            CPublicPopup.Instance.setTexSameItem(CTransLateSystemManager.Instance.getTransLation(name), price);
+            sameitemprice = CGameSystemManager.Instance.getWeaponPrice(name);
+            CPlayerData.Instance.gold += sameitemprice;
         }
 
         setData();
@@ -83,6 +84,16 @@ public class CUIWeaponGacha : MonoBehaviour {
         CGameSystemManager.Instance.writePlayerData();
 
         CGooglePlayController.Instance.AutoSaveToCloud();
+    }
+
+    void Update()
+    {
+        if (sameitemprice < 0 || uweapon == null)
+            return;
+
+        CPublicPopup.Instance.transform.parent.gameObject.SetActive(true);
+        CPublicPopup.Instance.setTexSameItem(CTransLateSystemManager.Instance.getTransLation(uweapon.itemindex), sameitemprice);
+        sameitemprice = -1;
     }
 
     public void strengthWeapone()
@@ -144,6 +155,7 @@ public class CUIWeaponGacha : MonoBehaviour {
 
         uweapon = null;
         isstrength = false;
+        sameitemprice = -1;
 
         gameObject.SetActive(false);
 

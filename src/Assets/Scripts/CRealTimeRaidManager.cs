@@ -1,0 +1,172 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+using GooglePlayGames.BasicApi.Multiplayer;
+
+// The real-time raid ("Raid1 Stage 1_0"): up to four players fight the raid boss (CRealTimeRaidMonsterController)
+// together. A raid coin pays for it when the room connects. Every hit lowers every player's copy of the boss and
+// counts for the player who made it; when the boss falls the players are ranked by what they did, and the
+// local player gets the claws of their rank. A player who dies or leaves is out.
+// Besides the lines of CRealTimeRoom, the players send each other their hits on the boss:
+//   set:score:<damage>:<score so far>
+public class CRealTimeRaidManager : CRealTimeRoom
+{
+    public enum State
+    {
+        Playing,
+        Resulting,
+        Finished,
+    }
+
+    public State state;
+    public List<RaidPlayer> players = new List<RaidPlayer>();
+    public int myScore;
+    // the local player's place when the boss fell, from 0
+    public int myRank;
+    // what the local player got for that place
+    public int claws;
+    // the claws of each place
+    public int[] rankclaws = { 30, 20, 10, 5 };
+
+    private static CRealTimeRaidManager instance;
+
+    public static CRealTimeRaidManager Instance
+    {
+        get { return instance; }
+    }
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (instance == this)
+        {
+            instance = null;
+        }
+    }
+
+    protected override uint maxopponents
+    {
+        get { return 3; }
+    }
+
+    protected override uint variant
+    {
+        get { return (uint)CGameSystemManager.Instance.raidver1; }
+    }
+
+    protected override bool isplaying
+    {
+        get { return state == State.Playing; }
+    }
+
+    protected override Transform skills
+    {
+        get
+        {
+            CRealTimeRaidPlayerController player = FindObjectOfType<CRealTimeRaidPlayerController>();
+            return player != null ? player.skills : null;
+        }
+    }
+
+    protected override void finish()
+    {
+        state = State.Finished;
+    }
+
+    protected override void connected()
+    {
+        state = State.Playing;
+        CPlayerData.Instance.raidcoin--;
+        myScore = 0;
+        players.Clear();
+        foreach (Participant p in room.GetConnectedParticipants())
+        {
+            players.Add(new RaidPlayer(p.ParticipantId, p.DisplayName));
+        }
+    }
+
+    protected override void startobjects(long start)
+    {
+        base.startobjects(start);
+        foreach (CRealTimeRaidMonsterController boss in FindObjectsOfType<CRealTimeRaidMonsterController>())
+        {
+            boss.starttick = start;
+            boss.active();
+        }
+    }
+
+    RaidPlayer player(string id)
+    {
+        RaidPlayer p = players.Find(x => x.id.Equals(id));
+        if (p == null)
+        {
+            Participant joined = room.GetConnectedParticipants().Find(x => x.ParticipantId.Equals(id));
+            p = new RaidPlayer(id, joined != null ? joined.DisplayName : id);
+            players.Add(p);
+        }
+        return p;
+    }
+
+    void hitboss(int d)
+    {
+        CRealTimeRaidMonsterController boss = FindObjectOfType<CRealTimeRaidMonsterController>();
+        if (boss != null)
+        {
+            boss.acthit(d);
+        }
+    }
+
+    // the local player hit the boss for d
+    public void sendHit(int d)
+    {
+        if (state != State.Playing)
+        {
+            return;
+        }
+        myScore += d;
+        player(getSelfID()).score = myScore;
+        sendAll(true, "set:score:" + d + ":" + myScore);
+        hitboss(d);
+    }
+
+    protected override void received(string senderid, string[] f)
+    {
+        base.received(senderid, f);
+        if (f[0].Equals("set") && f[1].Equals("score"))
+        {
+            int d = int.Parse(f[2]);
+            int score = int.Parse(f[3]);
+            if (state != State.Playing)
+            {
+                return;
+            }
+            player(senderid).score = score;
+            hitboss(d);
+        }
+    }
+
+    // the boss fell
+    public void setVic()
+    {
+        if (state != State.Playing)
+        {
+            return;
+        }
+        state = State.Resulting;
+        player(getSelfID()).score = myScore;
+        players = players.OrderByDescending(p => p.score).ToList();
+        myRank = players.FindIndex(p => p.id.Equals(getSelfID()));
+        claws = rankclaws[Mathf.Min(myRank, rankclaws.Length - 1)];
+        CPlayerData.Instance.claws += claws;
+        CRealTimeRaidPlayerController local = FindObjectOfType<CRealTimeRaidPlayerController>();
+        if (local != null)
+        {
+            local.setVictory();
+        }
+    }
+}
