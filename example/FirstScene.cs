@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class FirstScene
 {
-	public const string Name = "Intro";
+	/// <summary>The town is the first scene (build index 0): the intro plays over it at launch, then reloads it.</summary>
 	public const string Town = "Chapter0 Stage 1_0";
 
 	/// <summary>Table assets set on a component in the editor: each ScriptableObject field gets Resources/Tables/&lt;asset&gt;.</summary>
@@ -36,14 +36,19 @@ public static class FirstScene
 		return camera.AddComponent<Camera>();
 	}
 
-	/// <summary>Builds the first scene; cdnUrl ends with '/'.</summary>
+	/// <summary>Loads the first scene as the player does at launch; cdnUrl ends with '/'.</summary>
 	public static CIntroController Build(string cdnUrl)
 	{
 		Host.Scenes.Clear();
-		Host.Scenes.Add(Name);
-		Host.RegisterScene(Town, () => MainCamera());
+		Host.RegisterScene(Town, () => Objects(cdnUrl));
 		Application.loadedLevel = 0;
-		Application.loadedLevelName = Name;
+		Application.loadedLevelName = Town;
+		return Objects(cdnUrl);
+	}
+
+	/// <summary>The scene's objects. Loaded again, the managers kept from the first load stay and the new ones remove themselves.</summary>
+	static CIntroController Objects(string cdnUrl)
+	{
 		MainCamera();
 
 		var uiCamera = new GameObject("UICamera");
@@ -52,7 +57,7 @@ public static class FirstScene
 		loading.transform.parent = uiCamera.transform;
 		loading.SetActive(false);
 
-		// The intro plays first: its Start runs before the managers' (the scene's isviewintro is off at first launch).
+		// The intro plays first: its Start runs before the managers' (the scene's isviewintro is off until the intro has run).
 		var intro = new GameObject("Intro");
 		var title = new GameObject("Title");
 		title.SetActive(false);
@@ -105,13 +110,14 @@ public static class FirstScene
 		return introController;
 	}
 
-	/// <summary>Runs frames, tapping the screen, until the intro loads the town, then the town's first second; true when it loaded.</summary>
+	/// <summary>Runs frames, tapping the screen, until the intro has loaded the town, then the town's first second; true when it loaded.</summary>
 	public static bool Play(int maxFrames = 3000)
 	{
 		int town = 0;
+		Func<bool> loaded = () => CPlayerData.Instance.nextlevelprogress != null && CPlayerData.Instance.nextlevelprogress.isDone;
 		for (int frame = 0; frame < maxFrames && town < 30; frame++)
 		{
-			if (Application.loadedLevelName == Town) town++;
+			if (loaded()) town++;
 			// On the first launch the player picks a language in the options' list.
 			if (frame == 10 && CTransLateSystemManager.Instance.laniso.Length == 0)
 				GameObject.Find("Languages/en/Choice").GetComponent<CUIChangeLangague>().setLanague();
@@ -119,7 +125,7 @@ public static class FirstScene
 			if (frame % 15 == 1) Input.ReleaseMouse(0);
 			Host.Frame(1f / 30f);
 		}
-		return Application.loadedLevelName == Town;
+		return loaded() && Application.loadedLevelName == Town;
 	}
 
 	/// <summary>The file:// URL of the CDN's stand-in files in stubs/cdn, from a folder inside the repository.</summary>

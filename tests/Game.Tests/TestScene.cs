@@ -15,7 +15,7 @@ public static class TestScene
 		Save = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Save);
 		Host.SetDataPath(Path.Combine(Save, "Data"));
-		Host.Scenes.Add(FirstScene.Name);
+		Host.Scenes.Add(FirstScene.Town);
 		FirstScene.MainCamera();
 
 		var translation = new GameObject("TransLateSystemManager").AddComponent<CTransLateSystemManager>();

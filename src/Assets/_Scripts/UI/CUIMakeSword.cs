@@ -135,6 +135,7 @@ public class CUIMakeSword : MonoBehaviour {
 				transform.parent.parent.FindChild("2").gameObject.SetActive(true);
 				transform.parent.parent.FindChild("Info").GetComponent<CButtonInfoPopup>().popuponShop(widx);
 				transform.parent.gameObject.SetActive(false);
+		CGameSystemManager.Instance.writePlayerData();
 		CGooglePlayController.Instance.AutoSaveToCloud();
 	}
 

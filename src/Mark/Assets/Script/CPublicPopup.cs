@@ -712,11 +712,10 @@ public class CPublicPopup : MonoBehaviour {
 		}
 		if(makeswrod)
 		{
+			CPlayerData.Instance.claws -= _price;
 			_scripts.SendMessage(func);
 			_animation.Play ("Out");
 			_animationstate = _animation ["Out"];
-
-			CPlayerData.Instance.claws -= _price;
 
 			_price = 0;
 
