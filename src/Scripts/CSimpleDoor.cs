@@ -36,6 +36,7 @@ public class CSimpleDoor : InterfaceMapObject {
 			}
 			else
 			{
+				state = i;
 				if(i == 0)
 				{
 					transform.FindChild("Image").gameObject.SetActive(true);

@@ -55,7 +55,7 @@ namespace UnityEngine
 			AnimationState s = states.FirstOrDefault(x => x.name == name);
 			if (s == null)
 			{
-				s = new AnimationState { name = name, wrapMode = wrapMode };
+				s = new AnimationState { name = name, wrapMode = wrapMode, clip = new AnimationClip { name = name } };
 				states.Add(s);
 			}
 			return s;

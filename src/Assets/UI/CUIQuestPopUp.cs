@@ -7,7 +7,7 @@ public class CUIQuestPopUp : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-	
+		_animation = GetComponent<Animation>();
 	}
 	
 	// Update is called once per frame
