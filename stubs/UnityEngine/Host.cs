@@ -52,6 +52,7 @@ namespace UnityEngine
 			foreach (GameObject go in GameObject.all) foreach (Component c in go.components) c.destroyed = true;
 			GameObject.all.Clear();
 			behaviours.Clear(); coroutines.Clear(); toDestroy.Clear(); invokes.Clear(); sceneBuilders.Clear();
+			pendingScene = null;
 			Scenes.Clear(); OpenedUrls.Clear(); Exceptions.Clear(); QuitRequested = false; FrameCount = 0; fixedAccumulator = 0;
 			AsyncOperation.pending.Clear(); Time.Reset(); Input.Reset(); Application.Reset(); Camera.main = null;
 		}
@@ -70,6 +71,23 @@ namespace UnityEngine
 
 		/// <summary>Runs one frame, in Unity's order.</summary>
 		public static void Frame(float seconds = 1f / 30f)
+		{
+			inFrame = true;
+			try { FrameSteps(seconds); }
+			finally { inFrame = false; }
+			if (pendingScene != null) { string name = pendingScene; pendingScene = null; LoadScene(name); }
+		}
+
+		// Application.LoadLevel called by a script during a frame loads at the end of that frame, as in Unity.
+		static bool inFrame;
+		static string pendingScene;
+		internal static void LoadLevel(string name)
+		{
+			if (inFrame) pendingScene = name;
+			else LoadScene(name);
+		}
+
+		static void FrameSteps(float seconds)
 		{
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.unscaledDeltaTime = seconds;

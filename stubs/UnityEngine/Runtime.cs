@@ -68,8 +68,8 @@ namespace UnityEngine
 			loadedLevelName = "";
 		}
 
-		public static void LoadLevel(string name) { Host.LoadScene(name); }
-		public static void LoadLevel(int index) { Host.LoadScene(Host.Scenes[index]); }
+		public static void LoadLevel(string name) { Host.LoadLevel(name); }
+		public static void LoadLevel(int index) { Host.LoadLevel(Host.Scenes[index]); }
 		public static AsyncOperation LoadLevelAsync(string name) { return new AsyncOperation(() => Host.LoadScene(name)); }
 		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(Host.Scenes[index]); }
 		public static void OpenURL(string url) { Host.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
@@ -88,8 +88,8 @@ namespace UnityEngine
 		}
 		public static class SceneManager
 		{
-			public static void LoadScene(string name) { Host.LoadScene(name); }
-			public static void LoadScene(int index) { Host.LoadScene(Host.Scenes[index]); }
+			public static void LoadScene(string name) { Host.LoadLevel(name); }
+			public static void LoadScene(int index) { Host.LoadLevel(Host.Scenes[index]); }
 			public static AsyncOperation LoadSceneAsync(string name) { return Application.LoadLevelAsync(name); }
 			public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName, buildIndex = Application.loadedLevel }; }
 		}

@@ -72,6 +72,8 @@ public static class StageScene
 		foreach (string clip in BodyClips)
 			animation.AddClip(new AnimationClip { name = clip }, clip);
 		TestScene.Child(body, "Body/Weapon");
+		// The player sets the body at (-4.06, 1.776) from his origin; its parts draw him (and hold the weapon) there.
+		TestScene.Child(body, "Body").transform.localPosition = new Vector3(4.06f, -0.776f, 0);
 		prefabs.default_body_clone = body;
 
 		Fonts("DamageFont");
@@ -162,6 +164,7 @@ public static class StageScene
 		hud.block.SetActive(false);
 		foreach (string popup in new[] { "Gameover", "Result", "Info" })
 			TestScene.Child(ui, "PopUpUI/" + popup).SetActive(false);
+		TestScene.Child(ui, "PopUpUI/Shop").SetActive(false);
 		hud.retrybutton = PopupButton(ui, "PopUpUI/Gameover/Retry", "Retry").gameObject;
 		PopupButton(ui, "PopUpUI/Gameover/Revive", "Revive");
 		PopupButton(ui, "PopUpUI/Gameover/Main", "Main");
@@ -174,6 +177,12 @@ public static class StageScene
 		option.AddComponent<Animation>().playAutomatically = false;
 		TestScene.Add<CCloseAnimation>(ui, "PopUpUI/OptionPopup/Option/Button_Close/Button")._target = option;
 		TestScene.Child(ui, "PopUpUI/OptionPopup").SetActive(false);
+		CUICharge charge = TestScene.Add<CUICharge>(ui, "PopUpUI/Charge");
+		charge.diaTap = TestScene.Child(ui, "PopUpUI/Charge/Back/DiaON");
+		charge.goldTap = TestScene.Child(ui, "PopUpUI/Charge/Back/GoldON");
+		charge.exTap = TestScene.Child(ui, "PopUpUI/Charge/Back/ExON");
+		TestScene.Child(ui, "PopUpUI/Charge/Back").SetActive(false);
+		charge.gameObject.SetActive(false);
 		TestScene.Child(ui, "PopUpUI").SetActive(false);
 		TestScene.Add<AudioSource>(ui, "AmbientSound/Forest");
 		TestScene.Child(ui, "FireWork").SetActive(false);
@@ -261,7 +270,8 @@ public static class StageScene
 	/// <summary>
 	/// Runs frames with the contacts the physics engine would find between the player and the ground: a player
 	/// falling into a collider on the "Ground" layer stops on its top, and both are sent OnCollisionEnter, then
-	/// OnCollisionStay each frame, and OnCollisionExit when the player leaves it.
+	/// OnCollisionStay each frame, and OnCollisionExit when the player leaves it (the ground's message also goes to
+	/// the object of its Rigidbody, if it has one elsewhere above it, as Unity sends it).
 	/// </summary>
 	public static void Run(int frames)
 	{
@@ -292,16 +302,24 @@ public static class StageScene
 			{
 				string message = touching.Contains(ground) ? "OnCollisionStay" : "OnCollisionEnter";
 				player.SendMessage(message, new Collision(ground), SendMessageOptions.DontRequireReceiver);
-				ground.SendMessage(message, new Collision(capsule), SendMessageOptions.DontRequireReceiver);
+				Touch(ground, message, capsule);
 			}
 			foreach (Collider ground in touching)
 			{
 				if (now.Contains(ground) || ground == null) continue;
 				player.SendMessage("OnCollisionExit", new Collision(ground), SendMessageOptions.DontRequireReceiver);
-				ground.SendMessage("OnCollisionExit", new Collision(capsule), SendMessageOptions.DontRequireReceiver);
+				Touch(ground, "OnCollisionExit", capsule);
 			}
 			touching.Clear();
 			touching.UnionWith(now);
 		}
+	}
+
+	static void Touch(Collider ground, string message, Collider player)
+	{
+		ground.SendMessage(message, new Collision(player), SendMessageOptions.DontRequireReceiver);
+		Rigidbody body = ground.attachedRigidbody;
+		if (body != null && body.gameObject != ground.gameObject)
+			body.SendMessage(message, new Collision(player), SendMessageOptions.DontRequireReceiver);
 	}
 }

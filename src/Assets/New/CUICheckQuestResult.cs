@@ -186,7 +186,6 @@ public class CUICheckQuestResult : MonoBehaviour
                 state = 3;
                 timer = 1;
                 total.gameObject.SetActive(true);
-                _total = cloeargold + reward + CPlayerData.Instance.addgold;
                 for (int i = 1; i < 1000001; i *= 10)
                 {
                     if (_total / i > 0)

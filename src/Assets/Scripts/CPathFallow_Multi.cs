@@ -29,9 +29,10 @@ public class CPathFallow_Multi : MonoBehaviour
 		if (Oneth_Path != null) {
 			_currentPoint = Oneth_Path.GetPathEnumerator ();
 			_currentPoint.MoveNext ();
+		} else {
+			_currentPoint = Path.GetPathEnumerator ();
+			_currentPoint.MoveNext ();
 		}
-		_currentPoint = Path.GetPathEnumerator ();
-		_currentPoint.MoveNext ();
 
 		if (_currentPoint.Current == null) {
 			return;

@@ -1,0 +1,457 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Playing a stage (StageScene): the joystick's buttons read the mouse only in the editor and touches only on
+/// Android, so on this desktop player the tests call the controller's handlers as the held or pressed buttons call
+/// them (moveright/moveleft each frame while held, setIdle on release, Jump, MeleeAttack, SkillAttack/UserSkill),
+/// and the popup buttons' OnClick handlers (regame, revive) as the scene wires them.
+/// </summary>
+public class PlayerTests
+{
+	/// <summary>A frog (CFrogMonster, 100 hit points, attack 30) at x with its trigger "Coll" tagged Enemy.</summary>
+	static void Frog(GameObject stage, float x, int atk = 30)
+	{
+		var frog = new GameObject("Frog");
+		frog.transform.parent = stage.transform;
+		frog.transform.position = new Vector3(x, 0, 0);
+		frog.AddComponent<Animation>().playAutomatically = false;
+		CFrogMonster mob = frog.AddComponent<CFrogMonster>();
+		mob.maxhitpoint = 100;
+		mob.atk = atk;
+		GameObject coll = TestScene.Child(frog, "Coll");
+		coll.tag = "Enemy";
+		coll.layer = LayerMask.NameToLayer("Monster");
+		coll.AddComponent<BoxCollider>().isTrigger = true;
+	}
+
+	static CFrogMonster FrogMob { get { return GameObject.Find("Stage/Frog").GetComponent<CFrogMonster>(); } }
+	static Collider FrogColl { get { return GameObject.Find("Stage/Frog/Coll").GetComponent<Collider>(); } }
+	static Rigidbody Body(CPlayerController player) { return player.GetComponent<Rigidbody>(); }
+	static GameObject Popup(string path) { return StageScene.UICamera.transform.Find("PopUpUI/" + path).gameObject; }
+
+	[Fact]
+	public void PlayerRunsJumpsLandsAndHitsAMonster()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 3));
+		StageScene.Run(2);
+
+		for (int i = 0; i < 10; i++) { player.moveright(); StageScene.Run(1); }
+		player.setIdle();
+		Assert.InRange(player.transform.position.x, 1.5f, 1.8f);
+		Assert.Equal(0f, Body(player).velocity.x);
+
+		player.Jump();
+		StageScene.Run(5);
+		Assert.True(player.transform.position.y > 0.5f);
+		StageScene.Run(30);
+		Assert.Equal(0f, player.transform.position.y, 3);
+
+		player.MeleeAttack();
+		StageScene.Run(3);
+		Assert.True(player.weapon.gameObject.activeInHierarchy);
+		player.weapon.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(100 - (15 + 10), FrogMob.getHitPoint());
+		player.weapon.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(75, FrogMob.getHitPoint());
+
+		StageScene.Run(30);
+		Assert.False(player.weapon.gameObject.activeInHierarchy);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void PlayerJumpsOnlyFromTheGroundAndNotWhileStunned()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build();
+		StageScene.Run(2);
+
+		player.Jump();
+		Assert.Equal(10f, Body(player).velocity.y, 3);
+		StageScene.Run(5);
+		float rising = Body(player).velocity.y;
+		player.Jump();
+		Assert.Equal(rising, Body(player).velocity.y);
+
+		StageScene.Run(30);
+		CPlayerData.Instance.issturn = true;
+		player.Jump();
+		Assert.Equal(0f, Body(player).velocity.y);
+		CPlayerData.Instance.issturn = false;
+		player.Jump();
+		Assert.Equal(10f, Body(player).velocity.y, 3);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void MonsterHurtsThePlayerWhoIsThenUnbeatableForTwoSeconds()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f));
+		StageScene.Run(2);
+		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
+
+		player.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(120, CPlayerData.Instance.playerHitPoint);
+		Assert.Equal(0.8f, StageScene.Hud.hpbar.fillAmount, 3);
+		Assert.NotNull(GameObject.Find("DamageFont(Clone)/10/3"));
+		player.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(120, CPlayerData.Instance.playerHitPoint);
+
+		StageScene.Run(5);
+		Assert.True(CPlayerData.Instance.playerPrevHitPoint < 150);
+		Assert.True(StageScene.Hud.hpbar_back.fillAmount < 1f);
+
+		StageScene.Run(100);
+		player.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(90, CPlayerData.Instance.playerHitPoint);
+		Assert.False(CPlayerData.Instance.ispause);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void PlayerDiesAtNoHitPointsAndTheGameOverPopupOffersRetry()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f, 200));
+		StageScene.Run(2);
+
+		player.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(0, CPlayerData.Instance.playerHitPoint);
+		Assert.True(CPlayerData.Instance.ispause);
+		Assert.True(Popup("Gameover").activeInHierarchy);
+		Assert.Equal(1, CGameSystemManager.Instance.retrycount);
+		Assert.Equal(0f, StageScene.Hud.hpbar.fillAmount);
+
+		StageScene.Run(2);
+		Animation body = player.transform.Find("Body").GetComponent<Animation>();
+		Assert.True(body.IsPlaying("Dead"));
+		Assert.True(Body(player).isKinematic);
+		Assert.True(StageScene.Hud.block.activeSelf);
+		StageScene.Run(40);
+		Assert.True(body.IsPlaying("Tombstone"));
+
+		// Retry: the button's OnClick (CInGameButtons.regame) runs during a frame; the stage loads again at its end.
+		Popup("Gameover/Retry").GetComponent<CInGameButtons>().Invoke("regame", 0f);
+		StageScene.Run(1);
+		Assert.Equal(StageScene.Name, Application.loadedLevelName);
+		Assert.Equal(2, CGameSystemManager.Instance.retrycount);
+		Assert.Equal(CPlayerData.Instance.playerMaxHitPoint, CPlayerData.Instance.playerHitPoint);
+		StageScene.Run(3);
+		CPlayerController again = StageScene.Controller;
+		Assert.NotSame(player, again);
+		Assert.False(CPlayerData.Instance.ispause);
+		Assert.False(Popup("Gameover").activeInHierarchy);
+		Assert.Equal(0f, again.transform.position.y, 3);
+		Assert.Equal(1f, StageScene.Hud.hpbar.fillAmount);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ReviveSpendsATicketAndWithoutOneOpensTheCharge()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f, 200));
+		StageScene.Run(2);
+		Assert.Equal(5, CPlayerData.Instance.ticektcount);
+		player.SendMessage("OnTriggerStay", FrogColl);
+		StageScene.Run(2);
+
+		CInGameButtons revive = Popup("Gameover/Revive").GetComponent<CInGameButtons>();
+		revive.revive();
+		Assert.Equal(4, CPlayerData.Instance.ticektcount);
+		Assert.Contains("\"iTicket\":4", File.ReadAllText(Path.Combine(TestScene.Save, "Playerdata.dat")));
+		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
+		Assert.False(CPlayerData.Instance.ispause);
+		Assert.False(Popup("Gameover").activeSelf);
+		Assert.False(Body(player).isKinematic);
+		Assert.Equal(5f, player.unbeatabletime);
+		player.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
+
+		CPlayerData.Instance.ticektcount = 0;
+		revive.revive();
+		Assert.Equal(0, CPlayerData.Instance.ticektcount);
+		Assert.True(Popup("Charge/Back/GoldON").activeInHierarchy);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void SwimmingSlowsThePlayerAndHeDrownsWhenHisBreathRunsOut()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build();
+		player.waterJumpPower = 3f;
+		StageScene.Run(2);
+
+		player.setSwim(true);
+		Assert.Equal(20f, Body(player).drag);
+		Assert.True(player.breath.transform.parent.gameObject.activeSelf);
+		Assert.True(player.transform.Find("Body").GetComponent<Animation>().IsPlaying("Swim"));
+		player.Jump();
+		Assert.Equal(30f, Body(player).velocity.y, 3);
+
+		StageScene.Run(250);
+		Assert.Equal(0.5f, player.breath.GetComponent<Image>().fillAmount, 2);
+		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
+		StageScene.Run(260);
+		Assert.Equal(0, CPlayerData.Instance.playerHitPoint);
+		Assert.True(Popup("Gameover").activeInHierarchy);
+		Assert.True(player.transform.Find("Body").GetComponent<Animation>().IsPlaying("Swim_Dead"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void OnIceThePlayerGathersSpeedAndSlidesOnUntilHeSwims()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build();
+		player.isonice = true;
+		StageScene.Run(2);
+
+		player.moveright();
+		Assert.Equal(0.5f, Body(player).velocity.x, 3);
+		for (int i = 0; i < 20; i++) { player.moveright(); StageScene.Run(1); }
+		float speed = Body(player).velocity.x;
+		Assert.InRange(speed, 5f, 5.5f);
+		player.setIdle();
+		StageScene.Run(5);
+		Assert.Equal(speed, Body(player).velocity.x);
+
+		player.setSwim(true);
+		Assert.False(player.isonice);
+		player.setSwim(false);
+		Assert.True(player.isonice);
+		Assert.Equal(0f, Body(player).drag);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	/// <summary>A skill prefab (CPlayerSkillBullet) with its hit point "Coll"; a Bullet flies on its own Rigidbody.</summary>
+	static GameObject Skill(string name, CPlayerSkillBullet.SkillType type)
+	{
+		GameObject skill = TestScene.Child(StageScene.Assets, name);
+		var bullet = skill.AddComponent<CPlayerSkillBullet>();
+		bullet.Type = type;
+		bullet._skillIcon = new Sprite { name = name };
+		skill.AddComponent<Rigidbody>().useGravity = false;
+		skill.AddComponent<BoxCollider>().isTrigger = true;
+		TestScene.Child(skill, "Coll");
+		return skill;
+	}
+
+	/// <summary>Gives the starter weapon (before the player's Start takes it) the skills, called by these animations.</summary>
+	static void Skills(GameObject[] skills, string[] animations)
+	{
+		CCheckWeapontoMob area = CPrefabManager.Instance.default_weapone.transform.Find("WeaponArea").GetComponent<CCheckWeapontoMob>();
+		area.skillbullet = skills;
+		area.callSkillAnimation = animations;
+		area.skilleffect = TestScene.Child(StageScene.Assets, "SkillEffect");
+	}
+
+	[Fact]
+	public void SkillFiresABulletThatHitsMonstersAndItsButtonCoolsDown()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 1.5f));
+		GameObject prefab = Skill("Slash", CPlayerSkillBullet.SkillType.Bullet);
+		CPlayerSkillBullet skill = prefab.GetComponent<CPlayerSkillBullet>();
+		skill.cooltime = 3;
+		skill.range = 2;
+		skill.skilldmg = 2;
+		Skills(new[] { prefab }, new[] { "Skill" });
+		StageScene.Run(2);
+
+		GameObject button = StageScene.UICamera.transform.Find("HUD/Joystick/Canvas/Skill").gameObject;
+		Assert.True(button.activeSelf);
+		Assert.False(StageScene.UICamera.transform.Find("HUD/Joystick/Canvas/Skill2").gameObject.activeSelf);
+		Assert.Equal("Slash", button.transform.Find("Image").GetComponent<Image>().sprite.name);
+		StageScene.Run(45);
+		Assert.InRange(button.transform.Find("Shadow").GetComponent<Image>().fillAmount, 0.45f, 0.55f);
+
+		Assert.True(player.SkillAttack("Skill", 0));
+		Assert.False(player.SkillAttack("Skill", 0));
+		StageScene.Run(26);
+		GameObject shot = GameObject.Find("Slash(Clone)");
+		Assert.NotNull(shot);
+		Assert.Equal(1f, shot.GetComponent<CPlayerSkillBullet>().dir.x);
+		Assert.Equal(25f, shot.GetComponent<CPlayerSkillBullet>().weaponedmg);
+		shot.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(100 - 2 * 25, FrogMob.getHitPoint());
+
+		StageScene.Run(10);
+		Assert.Null(GameObject.Find("Slash(Clone)"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ShieldBuffTakesTheHitsUntilItIsSpent()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f, 20));
+		GameObject prefab = Skill("Guard", CPlayerSkillBullet.SkillType.Buff);
+		CPlayerSkillBullet skill = prefab.GetComponent<CPlayerSkillBullet>();
+		skill.range = 30;
+		skill.power = 0.2f;
+		skill.skilltext = "skill_0001";
+		Skills(new[] { prefab }, new[] { "Shiled" });
+		StageScene.Run(2);
+
+		Assert.True(player.UserSkill("Shiled", 0));
+		StageScene.Run(32);
+		Transform hud = StageScene.UICamera.transform;
+		Assert.True(hud.Find("HUD/Joystick/Canvas/Image/Buff").gameObject.activeSelf);
+		Assert.Equal("Shield 0.2 for 30 s", hud.Find("HUD/Canvas2/Resource_tap/SkillToggle/Text").GetComponent<Text>().text);
+		Assert.True(player.transform.Find("Effect/Shiled").gameObject.activeSelf);
+		Assert.Equal("Shiled", CPlayerData.Instance.buff[0].buff);
+		Image bar = hud.Find("HUD/Joystick/Canvas/Hpbar/Shiled_Bar").GetComponent<Image>();
+		Assert.Equal(1f, bar.fillAmount);
+
+		player.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
+		Assert.Equal(10f / 30f, bar.fillAmount, 3);
+		player.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(10f / 30f, bar.fillAmount, 3);
+		StageScene.Run(51);
+		player.SendMessage("OnTriggerStay", FrogColl);
+		Assert.Equal(140, CPlayerData.Instance.playerHitPoint);
+		Assert.Equal(0f, bar.fillAmount);
+		Assert.Empty(CPlayerData.Instance.buff);
+		Assert.False(player.transform.Find("Effect/Shiled").gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void CameraFollowsThePlayerExceptInADontFollowZone()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build();
+		Transform camera = Camera.main.transform;
+		StageScene.Run(2);
+		for (int i = 0; i < 10; i++) { player.moveleft(); StageScene.Run(1); }
+		Assert.Equal(180f, player.transform.eulerAngles.y, 3);
+		Assert.True(player.transform.position.x < -1.5f);
+		Assert.Equal(player.transform.position.x, camera.position.x);
+		Assert.Equal(player.transform.position.y + 2, camera.position.y, 1);
+
+		// The town's camera follows with CFollowCamera; a CDontFollow trigger stops it until the player leaves.
+		camera.GetComponent<CPlayerCamera>().enabled = false;
+		camera.gameObject.AddComponent<CFollowCamera>().target = player.transform;
+		var zone = new GameObject("Zone") { tag = "ObjectTrigger" };
+		zone.AddComponent<BoxCollider>().isTrigger = true;
+		zone.AddComponent<CDontFollow>();
+		player.SendMessage("OnTriggerStay", zone.GetComponent<Collider>());
+		float stopped = camera.position.x;
+		for (int i = 0; i < 10; i++) { player.moveright(); StageScene.Run(1); }
+		Assert.Equal(stopped, camera.position.x);
+		player.SendMessage("OnTriggerExit", zone.GetComponent<Collider>());
+		StageScene.Run(1);
+		Assert.Equal(player.transform.position.x, camera.position.x);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void VanishingGroundGoesWhenStoodOnFromAbove()
+	{
+		Host.Reset();
+		CComponentGround tile = null;
+		CPlayerController player = StageScene.Build(stage =>
+		{
+			var go = new GameObject("Tile");
+			go.transform.parent = stage.transform;
+			go.transform.position = new Vector3(0, 2, 0);
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			tile = go.AddComponent<CComponentGround>();
+			tile.spriterender = go.AddComponent<SpriteRenderer>();
+			tile.waittimer = 0;
+			tile.generatortimer = 0;
+			GameObject body = TestScene.Child(go, "Body");
+			body.layer = LayerMask.NameToLayer("Ground");
+			body.transform.localPosition = new Vector3(0, -0.25f, 0);
+			body.AddComponent<BoxCollider>().size = new Vector3(2, 0.5f, 1);
+			TestScene.Child(go, "point").transform.localPosition = new Vector3(0, -0.1f, 0);
+		});
+
+		// Touched from below (the player's feet under its point), it stays.
+		tile.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+		StageScene.Run(3);
+		Assert.True(tile.gameObject.activeSelf);
+		Assert.Equal(0f, player.transform.position.y, 3);
+
+		player.transform.position = new Vector3(0, 2, 0);
+		StageScene.Run(1);
+		Assert.Equal(2f, player.transform.position.y, 3);
+		StageScene.Run(2);
+		Assert.False(tile.gameObject.activeSelf);
+		StageScene.Run(30);
+		Assert.Equal(0f, player.transform.position.y, 3);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void BatLandsWhenItsDetectorTouchesTheGroundOnce()
+	{
+		Host.Reset();
+		CEnemyBat bat = null;
+		StageScene.Build(stage =>
+		{
+			var go = new GameObject("Bat");
+			go.transform.parent = stage.transform;
+			bat = go.AddComponent<CEnemyBat>();
+			bat.maxhitpoint = 10;
+			bat.effect = TestScene.Child(StageScene.Assets, "BatEffect");
+			TestScene.Add<Animator>(go, "Body");
+			TestScene.Add<CDetectedCollision>(go, "Body/Detector");
+			TestScene.Add<BoxCollider>(go, "Body/Detector").isTrigger = true;
+		});
+		StageScene.Run(1);
+		Animator animator = bat.transform.Find("Body").GetComponent<Animator>();
+		GameObject detector = bat.transform.Find("Body/Detector").gameObject;
+
+		detector.SendMessage("OnTriggerEnter", StageScene.Player.GetComponent<Collider>());
+		Assert.False(animator.GetCurrentAnimatorStateInfo(0).IsName("Bat_Landing"));
+		detector.SendMessage("OnTriggerEnter", StageScene.Ground);
+		Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Bat_Landing"));
+		animator.Play("Bat_Idle2");
+		detector.SendMessage("OnTriggerEnter", StageScene.Ground);
+		Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Bat_Idle2"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void PauseBlocksTheStageAndOnlyALivingPlayerWithoutAPopupResumes()
+	{
+		Host.Reset();
+		StageScene.Build();
+		StageScene.Run(2);
+		CUIController hud = StageScene.Hud;
+		Assert.True(hud.GetComponent<AudioSource>().isPlaying);
+
+		hud.setpause();
+		StageScene.Run(1);
+		Assert.True(hud.block.activeSelf);
+		hud.setunPause();
+		StageScene.Run(1);
+		Assert.False(CPlayerData.Instance.ispause);
+		Assert.False(hud.block.activeSelf);
+
+		// The results: their popup holds the pause and silences the stage.
+		hud.setpause();
+		Popup("Result").SetActive(true);
+		Popup("Result").transform.parent.gameObject.SetActive(true);
+		StageScene.Run(1);
+		Assert.False(hud.GetComponent<AudioSource>().isPlaying);
+		Popup("Shop").SetActive(true);
+		hud.setunPause();
+		Assert.True(CPlayerData.Instance.ispause);
+
+		Popup("Shop").SetActive(false);
+		CPlayerData.Instance.playerHitPoint = 0;
+		hud.setunPause();
+		Assert.True(CPlayerData.Instance.ispause);
+		Assert.Empty(Host.Exceptions);
+	}
+}
