@@ -80,9 +80,9 @@ namespace UnityEngine
 		public bool Play(string animation, PlayMode mode)
 		{
 			foreach (AnimationState other in states) other.enabled = false;
+			// The state plays on from its time: 0 unless a script set it (e.g. the end, to play backwards).
 			AnimationState s = State(animation);
 			s.enabled = true;
-			s.time = 0f;
 			s.weight = 1f;
 			return true;
 		}
@@ -111,9 +111,11 @@ namespace UnityEngine
 				{
 					if (!s.enabled) continue;
 					s.time += dt * s.speed;
-					if (s.time >= s.length && s.wrapMode != WrapMode.Loop && s.wrapMode != WrapMode.PingPong && s.wrapMode != WrapMode.ClampForever)
+					bool ended = s.speed >= 0 ? s.time >= s.length : s.time <= 0f;
+					if (ended && s.wrapMode != WrapMode.Loop && s.wrapMode != WrapMode.PingPong && s.wrapMode != WrapMode.ClampForever)
 					{
-						s.time = s.length;
+						// A clip that has played out stops and rewinds.
+						s.time = 0f;
 						s.enabled = false;
 					}
 				}
