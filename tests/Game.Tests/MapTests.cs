@@ -31,13 +31,7 @@ public class MapTests
 		loading.AddClip(new AnimationClip { name = "LoadingAnimation" }, "LoadingAnimation");
 		TestScene.Child(ui, "NextSeneLoading").SetActive(false);
 
-		GameObject popup = TestScene.Child(ui, "PopUpUI/Public_Popup");
-		var animation = popup.AddComponent<Animation>();
-		animation.AddClip(new AnimationClip { name = "Start" }, "Start");
-		animation.AddClip(new AnimationClip { name = "Out" }, "Out");
-		popup.AddComponent<CPublicPopup>().label = TestScene.Child(popup, "Label").transform;
-		TestScene.Add<Text>(popup, "Label/Text");
-		foreach (string button in new[] { "OneButton", "TwoButton", "Frame/OneButton", "Frame/TwoButton" }) TestScene.Child(popup, button);
+		TestScene.PublicPopup(ui);
 		foreach (string other in new[] { "Shop", "Info", "Dragon" }) TestScene.Child(ui, "PopUpUI/" + other).SetActive(false);
 
 		GameObject map = TestScene.Child(ui, "PopUpUI/Map");

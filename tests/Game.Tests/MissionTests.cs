@@ -18,12 +18,7 @@ public class MissionTests
 		var ui = new GameObject("UICamera");
 		TestScene.Child(ui, "HUD/TreasureBox");
 		TestScene.Child(ui, "PopUpUI/Map");
-		GameObject popup = TestScene.Child(ui, "PopUpUI/Public_Popup");
-		popup.AddComponent<Animation>();
-		foreach (string button in new[] { "Frame/OneButton", "Frame/TwoButton", "OneButton", "TwoButton" })
-			TestScene.Child(popup, button);
-		TestScene.Add<Text>(popup, "Label/Text");
-		popup.AddComponent<CPublicPopup>().label = popup.transform.Find("Label");
+		TestScene.PublicPopup(ui);
 		TestScene.Child(ui, "NextSeneLoading").SetActive(false);
 		TestScene.Add<AudioSource>(ui, "Sound/CloseSound");
 		TestScene.Add<AudioSource>(ui, "Sound/StartButtonSound");

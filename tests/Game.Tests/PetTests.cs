@@ -79,16 +79,7 @@ public static class PetScene
 		ui.AddComponent<CUIController>().enabled = false;
 		ui.AddComponent<Animation>();
 		ui.AddComponent<AudioSource>();
-		TestScene.Add<AudioSource>(ui, "Sound/Accept");
-		TestScene.Add<AudioSource>(ui, "Sound/Cancel");
-		GameObject popup = TestScene.Child(ui, "PopUpUI/Public_Popup");
-		var public_popup = popup.AddComponent<CPublicPopup>();
-		Animation animation = popup.AddComponent<Animation>();
-		animation.AddClip(new AnimationClip { name = "Start", length = 0.3f }, "Start");
-		animation.AddClip(new AnimationClip { name = "Out", length = 0.3f }, "Out");
-		public_popup.label = TestScene.Child(popup, "Label").transform;
-		TestScene.Add<Text>(popup, "Label/Text");
-		foreach (string path in new[] { "OneButton", "TwoButton", "Frame/OneButton", "Frame/TwoButton" }) TestScene.Child(popup, path);
+		TestScene.PublicPopup(ui, "Label", 0.3f);
 		return ui;
 	}
 }

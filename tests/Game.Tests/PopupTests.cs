@@ -10,15 +10,7 @@ public class PopupTests
 	static GameObject UI()
 	{
 		var ui = new GameObject("UICamera");
-		TestScene.Add<AudioSource>(ui, "Sound/Accept");
-		TestScene.Add<AudioSource>(ui, "Sound/Cancel");
-		GameObject popup = TestScene.Child(ui, "PopUpUI/Public_Popup");
-		var animation = popup.AddComponent<Animation>();
-		animation.AddClip(new AnimationClip { name = "Start" }, "Start");
-		animation.AddClip(new AnimationClip { name = "Out" }, "Out");
-		popup.AddComponent<CPublicPopup>().label = TestScene.Child(popup, "Label").transform;
-		TestScene.Add<Text>(popup, "Label/Text");
-		foreach (string button in new[] { "OneButton", "TwoButton", "Frame/OneButton", "Frame/TwoButton" }) TestScene.Child(popup, button);
+		TestScene.PublicPopup(ui);
 		TestScene.Child(ui, "PopUpUI/OptionPopup").SetActive(false);
 		return ui;
 	}

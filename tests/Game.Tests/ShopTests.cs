@@ -54,18 +54,9 @@ public class ShopTests
 		var ui = new GameObject("UICamera");
 		TestScene.Child(ui, "HUD/Joystick/Canvas/Skill").SetActive(false);
 		TestScene.Child(ui, "HUD/Joystick/Canvas/Skill2").SetActive(false);
-		TestScene.Add<AudioSource>(ui, "Sound/Accept");
-		TestScene.Add<AudioSource>(ui, "Sound/Cancel");
 		TestScene.Child(ui, "PopUpUI/Popup_Item_R/Popup_Item_R").SetActive(false);
-		GameObject popup = TestScene.Child(ui, "PopUpUI/Public_Popup");
-		var animation = popup.AddComponent<Animation>();
-		animation.AddClip(new AnimationClip { name = "Start", length = 0.3f }, "Start");
-		animation.AddClip(new AnimationClip { name = "Out", length = 0.3f }, "Out");
-		popup.AddComponent<CPublicPopup>().label = TestScene.Child(popup, "Frame/Label").transform;
-		TestScene.Add<Text>(popup, "Frame/Label/Text");
+		GameObject popup = TestScene.PublicPopup(ui, "Frame/Label", 0.3f).gameObject;
 		TestScene.Add<Text>(popup, "Frame/Label/Strength");
-		foreach (string button in new[] { "OneButton", "TwoButton", "Frame/OneButton", "Frame/TwoButton" })
-			TestScene.Child(popup, button);
 		Host.Run(2);
 		// The new game's save has been written; the popup has hidden itself and the pop-up layer.
 		Assert.False(TestScene.Child(ui, "PopUpUI").activeSelf);

@@ -62,4 +62,20 @@ public static class TestScene
 		GameObject go = Child(root, path);
 		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
+
+	/// <summary>The UI camera's public popup (CPublicPopup) with its sounds, animation, label and buttons; label is its path.</summary>
+	public static CPublicPopup PublicPopup(GameObject ui, string label = "Label", float length = 1f)
+	{
+		Add<AudioSource>(ui, "Sound/Accept");
+		Add<AudioSource>(ui, "Sound/Cancel");
+		GameObject popup = Child(ui, "PopUpUI/Public_Popup");
+		var animation = popup.AddComponent<Animation>();
+		animation.AddClip(new AnimationClip { name = "Start", length = length }, "Start");
+		animation.AddClip(new AnimationClip { name = "Out", length = length }, "Out");
+		var publicPopup = popup.AddComponent<CPublicPopup>();
+		publicPopup.label = Child(popup, label).transform;
+		Add<UnityEngine.UI.Text>(popup, label + "/Text");
+		foreach (string button in new[] { "OneButton", "TwoButton", "Frame/OneButton", "Frame/TwoButton" }) Child(popup, button);
+		return publicPopup;
+	}
 }
