@@ -21,7 +21,7 @@ public class CDirectionCut : MonoBehaviour {
 								_animation.Play("FadeOut");
 						}
 				} else if (state == 1) {
-						if (!_animation ["FadeIn"].enabled) {
+						if (!_animation ["FadeOut"].enabled) {
 								maincam.GetComponent<Camera> ().enabled = true;
 								if(maincam.transform.FindChild("Monster Camera")!=null){
 									maincam.transform.FindChild("Monster Camera").gameObject.SetActive(true);
