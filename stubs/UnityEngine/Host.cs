@@ -347,7 +347,6 @@ namespace UnityEngine
 				if (!go.destroyed && go.transform.parent == null && !go.keep) DestroyNow(go);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = Scenes.IndexOf(name);
-			Debug.Log("Loaded scene " + name);
 			if (sceneBuilders.TryGetValue(name, out Action build)) build();
 			foreach (GameObject go in GameObject.all.ToArray())
 				foreach (Component c in go.components.ToArray())
