@@ -110,8 +110,9 @@ public static class FirstScene
 		return introController;
 	}
 
-	/// <summary>Runs frames, tapping the screen, until the intro has loaded the town, then the town's first second; true when it loaded.</summary>
-	public static bool Play(int maxFrames = 3000)
+	/// <summary>Runs frames, tapping the screen, until the intro has loaded the town, then the town's first second; true when it loaded.
+	/// realTime paces the frames at 30 a second, as the player does.</summary>
+	public static bool Play(int maxFrames = 3000, bool realTime = false)
 	{
 		int town = 0;
 		Func<bool> loaded = () => CPlayerData.Instance.nextlevelprogress != null && CPlayerData.Instance.nextlevelprogress.isDone;
@@ -124,6 +125,8 @@ public static class FirstScene
 			if (frame % 15 == 0) Input.PressMouse(0, new Vector3(640, 360, 0));
 			if (frame % 15 == 1) Input.ReleaseMouse(0);
 			Host.Frame(1f / 30f);
+			// A player runs its frames in real time: what it waits for (a download) goes on meanwhile.
+			if (realTime) System.Threading.Thread.Sleep(33);
 		}
 		return loaded() && Application.loadedLevelName == Town;
 	}

@@ -22,7 +22,7 @@ public static class Program
 		Host.SetDataPath(Path.Combine(save, "Data"));
 
 		FirstScene.Build(cdn);
-		bool loaded = FirstScene.Play();
+		bool loaded = FirstScene.Play(3000, true);
 		string files = string.Join(", ", Directory.GetFiles(save).Select(Path.GetFileName).OrderBy(f => f));
 		Console.WriteLine("Scene: " + Application.loadedLevelName + "; save files in " + save + ": " + files);
 		return loaded ? 0 : 1;
