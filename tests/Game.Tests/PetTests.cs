@@ -8,9 +8,11 @@ using Xunit;
 /// the scene, so they are kept active under an inactive holder: they do not run, and their clones do.</summary>
 public static class PetScene
 {
+	static GameObject holder;
+
 	public static GameObject Prefabs()
 	{
-		GameObject holder = GameObject.Find("Prefabs");
+		// GameObject.Find skips the inactive holder, so it is kept here; Host.Reset destroys it.
 		if (holder == null)
 		{
 			holder = new GameObject("Prefabs");
