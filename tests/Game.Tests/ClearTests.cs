@@ -10,14 +10,15 @@ public class ClearTests
 {
 	static Dictionary<string, object> Saved() { return JsonParser.jsonReader(File.ReadAllText(Path.Combine(TestScene.Save, "Playerdata.dat"))); }
 
-	// A counted number on the result popup: places "1", "10", … "1000000", each with the digit images "0".."9".
+	// A counted number on the result popup: places "1", "10", … "1000000", each with the digit images "0".."9",
+	// all shown until the result hides or counts them.
 	static Transform Digits(GameObject popup, string name)
 	{
 		GameObject number = TestScene.Child(popup, name);
 		for (int place = 1; place < 10000001; place *= 10)
 		{
 			TestScene.Add<CCountingAnimation>(number, place.ToString());
-			for (int d = 0; d < 10; d++) TestScene.Child(number, place + "/" + d).SetActive(false);
+			for (int d = 0; d < 10; d++) TestScene.Child(number, place + "/" + d);
 		}
 		return number.transform;
 	}

@@ -303,6 +303,18 @@ public class RealTimeTests
 		Host.Run(40);
 		Assert.True(bob.transform.FindChild("Effect/Shiled").gameObject.activeSelf);
 		Assert.Equal(5f, bob.transform.FindChild("Effect/Shiled").GetComponent<CRealTimeSetTimer>().timer);
+		// a second, shorter buff lasts its own time, not the first one's
+		GameObject shield = bob.transform.FindChild("Effect/Shiled").gameObject;
+		Send("p_bob", "set:pos:180:-2.50:1.50:0:ID:80");
+		Host.Run(260);
+		Assert.False(shield.activeSelf);
+		Send("p_bob", "use:Shiled:2");
+		Send("p_bob", "set:pos:180:-2.50:1.50:20:Shiled:80");
+		Host.Run(40);
+		Send("p_bob", "set:pos:180:-2.50:1.50:0:ID:80");
+		Assert.True(shield.activeSelf);
+		Host.Run(100);
+		Assert.False(shield.activeSelf);
 
 		// the local weapon touches Bob: the hit goes out with the attack the weapon set
 		Collider bobs = bob.transform.FindChild("Trigger").GetComponent<Collider>();

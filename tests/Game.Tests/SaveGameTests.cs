@@ -104,10 +104,10 @@ public class SaveGameTests
 		CGameSystemManager game = Town();
 		Host.Run(5);
 		Assert.Equal(1000, (int)SavedFile()["iGold"]);
+		Assert.Equal(new[] { "sw_9999" }, CPrefabManager.Instance.userweapons.Select(w => w.itemindex));
 
 		CPlayerData.Instance.gold = 4321;
 		CPlayerData.Instance.lv = 2;
-		CPrefabManager.Instance.userweapons.Add(new UserWeapon("sw_9999", "sw_9999", 0, 3, 0, 10, 0));
 		CPrefabManager.Instance.userweapons.Add(new UserWeapon("sw_0002", "sw_0002", 1500, 4, 1, 40, 2));
 		CPrefabManager.Instance.default_weapone = CPrefabManager.Instance.weapone[2];
 		CPrefabManager.Instance.userpets.Add(new UserPet("pet_0002", "pet_0002", 4, 1));
@@ -199,7 +199,7 @@ public class SaveGameTests
 		Assert.Equal("sw_0001", file["strEquipWindex"]);
 		Assert.Equal("", file["strEquipPet"]);
 		Assert.Equal(new[] { "raid" }, (string[])file["usedcoupon"]);
-		Dictionary<string, object> sword = Items(file, "arrayItems").Single();
+		Dictionary<string, object> sword = Items(file, "arrayItems").Last();
 		Assert.Equal(new object[] { "Sword", "sw_0001", 500, 3, 2, 24, 1 },
 			new[] { "name", "itemindex", "price", "maxstrength", "strength", "atk", "tableindex" }.Select(k => sword[k]));
 		Dictionary<string, object> pet = Items(file, "userpet").Single();
@@ -315,7 +315,6 @@ public class SaveGameTests
 		Host.Reset();
 		CGameSystemManager game = Town();
 		Host.Run(3);
-		CPrefabManager.Instance.userweapons.Add(new UserWeapon("sw_9999", "sw_9999", 0, 3, 0, 10, 0));
 		CPrefabManager.Instance.userweapons.Add(new UserWeapon("sw_0001", "sw_0001", 500, 3, 2, 24, 1));
 		CPrefabManager.Instance.default_weapone = CPrefabManager.Instance.weapone[1];
 		game.writePlayerData();

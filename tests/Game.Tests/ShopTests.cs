@@ -41,7 +41,6 @@ public class ShopTests
 			prefabs.weapone_ui.Add(shown);
 		}
 		prefabs.default_weapone = prefabs.weapone[prefabs.default_w_idx];
-		prefabs.userweapons.Add(Owned("sw_9999"));
 
 		var player = new GameObject("Player");
 		CPlayerController controller = player.AddComponent<CPlayerController>();

@@ -120,7 +120,7 @@ public class CUICheckQuestResult : MonoBehaviour
                     }
                     else
                     {
-                        for (int j = 0; j < 9; j++)
+                        for (int j = 0; j < 10; j++)
                         {
                             stage.FindChild(i.ToString()).FindChild(j.ToString()).gameObject.SetActive(false);
                         }

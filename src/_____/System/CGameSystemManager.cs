@@ -695,6 +695,7 @@ public class CGameSystemManager : MonoBehaviour
             int weaponprice = int.Parse(CPrefabManager.Instance.default_weapone.GetComponent<CPrebfSettingData>().price);
             int weaponatk = (CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk);
             weaponitem.Add(new UserWeapon(CPrefabManager.Instance.default_weapone.GetComponent<CPrebfSettingData>().itemname, CPrefabManager.Instance.default_weapone.name, weaponprice, CPrefabManager.Instance.default_weapone.GetComponent<CPrebfSettingData>().maxStrength, 0, weaponatk, 47));
+            CPrefabManager.Instance.userweapons.Add((UserWeapon)weaponitem[0]);
             string writestring = string.Empty;
             Dictionary<string, object> dic = new Dictionary<string, object>();
             dic.Add("strPlayerName", string.Empty);

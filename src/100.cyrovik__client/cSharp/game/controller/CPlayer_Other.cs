@@ -192,8 +192,8 @@ public class CPlayer_Other : MonoBehaviour
 
         if (playerstate == 20 && !_animationstate.enabled)
         {
-            transform.FindChild("Effect/" + buff).gameObject.SetActive(true);
             transform.FindChild("Effect/" + buff).GetComponent<CRealTimeSetTimer>().timer = bufftime;
+            transform.FindChild("Effect/" + buff).gameObject.SetActive(true);
             _animation.Play("Idle");
             _animationstate = _animation["Idle"];
         }
