@@ -54,7 +54,7 @@ namespace UnityEngine
 			behaviours.Clear(); coroutines.Clear(); toDestroy.Clear(); invokes.Clear(); sceneBuilders.Clear();
 			pendingScene = null;
 			Scenes.Clear(); OpenedUrls.Clear(); Exceptions.Clear(); QuitRequested = false; FrameCount = 0; fixedAccumulator = 0;
-			AsyncOperation.pending.Clear(); Physics.gravity = new Vector3(0, -9.81f, 0); Time.Reset(); Input.Reset(); Application.Reset(); Camera.main = null;
+			AsyncOperation.pending.Clear(); Physics.gravity = new Vector3(0, -9.81f, 0); Physics.Reset(); Time.Reset(); Input.Reset(); Application.Reset(); Camera.main = null;
 		}
 
 		public static void SetDataPath(string dataPath, string persistentDataPath = null)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics, plain: Rigidbody keeps velocity and moves by it and gravity each fixed step;
-// ray casts test enabled box, sphere and capsule colliders as axis-aligned boxes and spheres. No contact solving:
-// collision and trigger messages are sent by the run or the test with SendMessage.
+// ray casts test enabled box, sphere and capsule colliders as axis-aligned boxes and spheres. Contacts are
+// overlapping bounds: trigger and collision messages, a moving body kept out of solid colliders that don't fall.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -140,7 +140,7 @@ namespace UnityEngine
 		public Collider thisCollider, otherCollider;
 	}
 
-	/// <summary>What OnCollisionEnter/Stay/Exit receive; built by the run or the test that sends the message.</summary>
+	/// <summary>What OnCollisionEnter/Stay/Exit receive.</summary>
 	public class Collision
 	{
 		public Collision() { }
@@ -171,9 +171,113 @@ namespace UnityEngine
 		public static readonly List<string> Layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Player", "Monster", "Ground" };
 		static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 
+		// The pairs of colliders touching after the last step (true: a trigger pair), and what each body stands on.
+		static Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>();
+		static readonly Dictionary<Rigidbody, (Collider on, Vector3 at)> standing = new Dictionary<Rigidbody, (Collider, Vector3)>();
+
+		internal static void Reset() { ignored.Clear(); contacts.Clear(); standing.Clear(); }
+
+		static bool Moves(Rigidbody r) { return r != null && !r.isKinematic; }
+		static bool Falls(Rigidbody r) { return Moves(r) && r.useGravity; }
+		static bool Live(Collider c) { return c != null && c.enabled && c.gameObject.activeInHierarchy; }
+
 		internal static void Step(float dt)
 		{
 			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) r.Step(dt);
+			// A body standing on a collider moves with it.
+			foreach (var s in standing)
+				if (Live(s.Value.on) && Moves(s.Key)) s.Key.transform.position += s.Value.on.bounds.center - s.Value.at;
+			standing.Clear();
+
+			Collider[] all = Object.FindObjectsOfType<Collider>().Where(Live).ToArray();
+			var now = new Dictionary<(Collider, Collider), bool>();
+			for (int i = 0; i < all.Length; i++)
+				for (int j = i + 1; j < all.Length; j++)
+				{
+					Collider a = all[i], b = all[j];
+					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					if ((ra == null && rb == null) || ra == rb || GetIgnoreCollision(a, b)) continue;
+					bool trigger = a.isTrigger || b.isTrigger;
+					if (!trigger && !Moves(ra) && !Moves(rb)) continue;
+					if (!Overlap(a.bounds, b.bounds)) continue;
+					if (!trigger)
+					{
+						// Of two bodies that don't fall, the upper one rides the other.
+						bool pushA = Moves(ra) && !Falls(rb), pushB = Moves(rb) && !Falls(ra);
+						if (pushA && pushB) pushA = a.bounds.center.y >= b.bounds.center.y;
+						if (pushA) KeepOut(ra, a, b);
+						else if (pushB) KeepOut(rb, b, a);
+					}
+					now[(a, b)] = trigger;
+				}
+
+			Dictionary<(Collider, Collider), bool> before = contacts;
+			contacts = now;
+			foreach (var pair in now)
+			{
+				Collider a = pair.Key.Item1, b = pair.Key.Item2;
+				string phase = before.ContainsKey((a, b)) || before.ContainsKey((b, a)) ? "Stay" : "Enter";
+				Send(a, b, pair.Value, phase);
+			}
+			foreach (var pair in before)
+			{
+				Collider a = pair.Key.Item1, b = pair.Key.Item2;
+				if (!now.ContainsKey((a, b)) && !now.ContainsKey((b, a))) Send(a, b, pair.Value, "Exit");
+			}
+		}
+
+		// Colliders touch within Unity's default contact offset, so a body resting on a surface stays in contact.
+		const float ContactOffset = 0.01f;
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
+			for (int i = 0; i < 3; i++)
+				if (amin[i] >= bmax[i] + ContactOffset || amax[i] <= bmin[i] - ContactOffset) return false;
+			return true;
+		}
+
+		// Pushes the body of c out of the solid other the shortest way (across x or y: the game is drawn in that plane),
+		// drops its velocity into the surface, and has it stand on other when pushed up.
+		static void KeepOut(Rigidbody body, Collider c, Collider other)
+		{
+			Bounds a = c.bounds, b = other.bounds;
+			float up = b.max.y - a.min.y, down = a.max.y - b.min.y, right = b.max.x - a.min.x, left = a.max.x - b.min.x;
+			float least = Math.Min(Math.Min(up, down), Math.Min(right, left));
+			Vector3 v = body.velocity;
+			float depth = Math.Max(least, 0);
+			if (least == up) { body.transform.position += Vector3.up * depth; v.y = Math.Max(v.y, 0); standing[body] = (other, b.center); }
+			else if (least == down) { body.transform.position += Vector3.down * depth; v.y = Math.Min(v.y, 0); }
+			else if (least == right) { body.transform.position += Vector3.right * depth; v.x = Math.Max(v.x, 0); }
+			else { body.transform.position += Vector3.left * depth; v.x = Math.Min(v.x, 0); }
+			body.velocity = v;
+		}
+
+		// OnTrigger/OnCollision + phase to both sides: to each collider's object and, where it differs, its rigidbody's.
+		static void Send(Collider a, Collider b, bool trigger, string phase)
+		{
+			Send(a, b, trigger, phase, a.attachedRigidbody, b.attachedRigidbody);
+			Send(b, a, trigger, phase, b.attachedRigidbody, a.attachedRigidbody);
+		}
+
+		static void Send(Collider to, Collider other, bool trigger, string phase, Rigidbody body, Rigidbody otherBody)
+		{
+			if (!Live(to) || other == null || (phase != "Exit" && !Live(other))) return;
+			object message = other;
+			if (!trigger)
+			{
+				Bounds a = to.bounds, b = other.bounds;
+				Vector3 normal = a.center.y >= b.max.y - 0.01f ? Vector3.up : a.center.y <= b.min.y + 0.01f ? Vector3.down : a.center.x < b.center.x ? Vector3.left : Vector3.right;
+				Vector3 point = new Vector3(Mathf.Clamp(a.center.x, b.min.x, b.max.x), Mathf.Clamp(a.center.y, b.min.y, b.max.y), a.center.z);
+				message = new Collision(other)
+				{
+					contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = to, otherCollider = other } },
+					relativeVelocity = (body != null ? body.velocity : Vector3.zero) - (otherBody != null ? otherBody.velocity : Vector3.zero)
+				};
+			}
+			string name = (trigger ? "OnTrigger" : "OnCollision") + phase;
+			to.gameObject.SendMessage(name, message, SendMessageOptions.DontRequireReceiver);
+			if (body != null && body.gameObject != to.gameObject)
+				body.gameObject.SendMessage(name, message, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }

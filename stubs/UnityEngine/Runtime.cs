@@ -54,7 +54,7 @@ namespace UnityEngine
 		public static bool isLoadingLevel { get { return false; } }
 		public static string version { get { return "1.0"; } }
 		public static int levelCount { get { return Host.Scenes.Count; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 
 		static Application() { Reset(); }

@@ -59,14 +59,7 @@ public class ClearTests
 	/// </summary>
 	static CNextScene Stage(string scenename)
 	{
-		StageScene.Build(stage => {
-			stage.AddComponent<CNextScene>().scenename = scenename;
-			TestScene.Child(stage, "Pos").transform.position = new Vector3(120, 4, 0);
-			TestScene.Child(stage, "ClearSound").SetActive(false);
-			BoxCollider start = TestScene.Add<BoxCollider>(stage, "Clear_DStart");
-			start.isTrigger = true;
-			start.transform.localPosition = new Vector3(100, 1, 0);
-		});
+		StageScene.Build(stage => StageScene.End(stage, scenename, 100));
 		PlayGamesPlatform.Reset();
 		Results();
 		return UnityEngine.Object.FindObjectOfType<CNextScene>();
@@ -148,7 +141,7 @@ public class ClearTests
 		CNextScene exit = Stage("Chapter1 Stage 1_1");
 		Host.RegisterScene("Chapter1 Stage 1_1", () => FirstScene.MainCamera());
 		Collider monster = new GameObject("Bat") { tag = "Enemy" }.AddComponent<BoxCollider>();
-		StageScene.Run(3);
+		Host.Run(3);
 
 		exit.SendMessage("OnTriggerEnter", monster);
 		Assert.True(exit.gameObject.activeSelf);

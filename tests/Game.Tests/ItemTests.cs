@@ -8,42 +8,11 @@ using Xunit;
 // would send them.
 public class ItemTests
 {
-	// The stage with the player's trigger (what gold and pads feel) and the gold toggle's digits, which count
-	// the gold got in the stage.
+	// The stage with the player's trigger (what gold and pads feel).
 	static Collider Stage(System.Action<GameObject> build)
 	{
 		StageScene.Build(build);
-		for (int i = 1; i < 100000; i *= 10)
-		{
-			TestScene.Add<Text>(StageScene.UICamera, "HUD/Canvas2/GoldToggle/Fonts/" + i);
-			TestScene.Add<CCountingAnimation>(StageScene.UICamera, "HUD/Canvas2/GoldToggle/Fonts/" + i);
-		}
-		var feet = TestScene.Child(StageScene.Player, "PlayerTrigger");
-		feet.tag = "PlayerTrigger";
-		return feet.AddComponent<BoxCollider>();
-	}
-
-	// A gold drop: its glow "effect" and its coins, each flying to the toggle when picked.
-	static CGoldController Drop(GameObject parent, string name, int totalgold, int coins)
-	{
-		var effect = TestScene.Child(parent, "GoldEffect");
-		TestScene.Child(effect, "gold").SetActive(false);
-		TestScene.Child(effect, "spark 19").SetActive(false);
-		effect.SetActive(false);
-		var drop = TestScene.Child(parent, name);
-		drop.transform.position = new Vector3(2, 1, 0);
-		TestScene.Child(drop, "effect");
-		var controller = drop.AddComponent<CGoldController>();
-		controller.totalgold = totalgold;
-		for (int i = 0; i < coins; i++)
-		{
-			var coin = TestScene.Add<CGoldGetDirection>(drop, "Coin" + i);
-			coin.gameObject.AddComponent<Animation>();
-			coin.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-			coin.effect = effect;
-			controller.gold.Add(coin);
-		}
-		return controller;
+		return StageScene.Player.transform.Find("PlayerTrigger").GetComponent<Collider>();
 	}
 
 	static GameObject[] Named(string name)
@@ -61,8 +30,8 @@ public class ItemTests
 	{
 		Host.Reset();
 		CGoldController drop = null;
-		Collider feet = Stage(stage => drop = Drop(stage, "GoldDrop", 101, 2));
-		StageScene.Run(2);
+		Collider feet = Stage(stage => drop = StageScene.Drop(stage, "GoldDrop", 101, 2));
+		Host.Run(2);
 		Assert.Equal(new[] { 50, 51 }, drop.gold.Select(c => c.gold));
 		Assert.Equal(101, CPlayerData.Instance.remaingold);
 		CGoldGetDirection first = drop.gold[0], second = drop.gold[1];
@@ -74,10 +43,10 @@ public class ItemTests
 		Assert.False(drop.transform.Find("effect").gameObject.activeSelf);
 		Assert.True(Named("GoldEffect(Clone)").Single().transform.Find("gold").gameObject.activeSelf);
 
-		StageScene.Run(32);
+		Host.Run(32);
 		Assert.Equal(Camera.main.transform, second.transform.parent);
 		Assert.Equal(0, CPlayerData.Instance.addgold);
-		StageScene.Run(30);
+		Host.Run(30);
 		Assert.True(second == null);
 		Assert.Equal(51, CPlayerData.Instance.addgold);
 		Assert.True(StageScene.UICamera.transform.Find("HUD/Canvas2/GoldToggle").GetComponent<Animation>().IsPlaying("Toggle_On"));
@@ -90,7 +59,7 @@ public class ItemTests
 
 		// the drop is cleared once its last coin is picked
 		first.SendMessage("OnTriggerStay", feet);
-		StageScene.Run(62);
+		Host.Run(62);
 		Assert.Equal(101, CPlayerData.Instance.addgold);
 		Assert.Equal(new[] { "1", "0", "1" }, new[] { Digit(100), Digit(10), Digit(1) });
 		Assert.True(drop == null);
@@ -105,7 +74,7 @@ public class ItemTests
 		CGoldController prefab = null;
 		Stage(stage =>
 		{
-			prefab = Drop(stage, "GoldDrop", 0, 2);
+			prefab = StageScene.Drop(stage, "GoldDrop", 0, 2);
 			prefab.gameObject.SetActive(false);
 			chest = TestScene.Child(stage, "Chest");
 			chest.transform.position = new Vector3(5, 0, 0);
@@ -116,7 +85,7 @@ public class ItemTests
 			gold.totalgold = 200;
 			gold.gold_prob = prefab.gameObject;
 		});
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal(100, prefab.totalgold);
 		var weapon = StageScene.Controller.weaponecollision.GetComponent<Collider>();
 
@@ -128,12 +97,12 @@ public class ItemTests
 		Assert.Equal(new Vector3(2, 1, 0), Named("GoldDrop(Clone)")[0].transform.position);
 		Assert.True(chest.GetComponent<Animation>().IsPlaying("chest_ani"));
 
-		StageScene.Run(31);
+		Host.Run(31);
 		chest.SendMessage("OnTriggerEnter", weapon);
 		Assert.Equal(2, Named("GoldDrop(Clone)").Length);
-		StageScene.Run(31);
+		Host.Run(31);
 		chest.SendMessage("OnTriggerEnter", weapon);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(chest == null);
 		Assert.Equal(new Vector3(5, 0, 0), Named("Explosion(Clone)").Single().transform.position);
 		Assert.Equal(200, CPlayerData.Instance.remaingold);
@@ -164,7 +133,7 @@ public class ItemTests
 			never.chance = new List<float> { 0f };
 			never.ea = new List<int> { 50 };
 		});
-		StageScene.Run(2);
+		Host.Run(2);
 
 		Assert.False(coins[0].gameObject.activeInHierarchy);
 		Assert.True(coins[1].gameObject.activeInHierarchy);

@@ -24,7 +24,7 @@ public class MonsterTests
 		mob.questIndex = "item_0001";
 		CPlayerData.Instance.questIndex = "item_0001";
 		Transform body = mob.transform.Find("Body");
-		StageScene.Run(5);
+		Host.Run(5);
 
 		// patrols its path, running
 		Assert.True(body.GetComponent<Animation>().IsPlaying("Run"));
@@ -35,7 +35,7 @@ public class MonsterTests
 		Assert.True(body.GetComponent<Animation>().IsPlaying("Attack"));
 		Assert.Equal(0f, body.GetComponent<Rigidbody>().velocity.x);
 		mob.SendMessage("OnTriggerExit", Trigger(player));
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(body.GetComponent<Animation>().IsPlaying("Run"));
 
 		// the sword takes 30 of its 100 hit points (MonsterTable) and shows them; a second blow within
@@ -52,10 +52,10 @@ public class MonsterTests
 
 		// the last blow: it dies, drops its 10 gold and, being the quest's monster, completes the quest
 		Thread.Sleep(250);
-		StageScene.Run(1);
+		Host.Run(1);
 		Strike(player, body.GetComponent<Collider>(), 80);
 		Assert.True(body.GetComponent<Animation>().IsPlaying("Dead"));
-		StageScene.Run(32);
+		Host.Run(32);
 		Assert.True(mob == null);
 		Assert.Equal(10, CPlayerData.Instance.remaingold);
 		Assert.Contains("item_0001", CPlayerData.Instance.finishquests);
@@ -83,7 +83,7 @@ public class MonsterTests
 		InterfaceNonePlayer done = Mob(kind, name, 0, "Idle", "Run");
 		done.questIndex = "item_0002";
 		CPlayerData.Instance.finishquests.Add("item_0002");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		int[] row = CGameSystemManager.Instance.getMobData(name);
 		Assert.Equal(row[0], mob.maxhitpoint);
@@ -102,7 +102,7 @@ public class MonsterTests
 		Stage();
 		Player(5);
 		var mob = Mob<CSimpleMob>("SimpleMob(Clone)", 0, "Idle");
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Contains(Host.Exceptions, e => (e.InnerException ?? e) is NullReferenceException);
 		Assert.Equal(0, mob.atk);
 	}
@@ -119,14 +119,14 @@ public class MonsterTests
 		mob.revivetime = 0;
 		Transform body = mob.transform.Find("Body");
 		Animation animation = body.GetComponent<Animation>();
-		StageScene.Run(1);
+		Host.Run(1);
 
 		// the player in sight: it runs to him and, within 1.6, attacks
 		mob.SendMessage("OnTriggerStay", Trigger(player));
-		StageScene.Run(5);
+		Host.Run(5);
 		Assert.True(animation.IsPlaying("Run"));
 		Assert.Equal(2f, body.GetComponent<Rigidbody>().velocity.x, 3);
-		StageScene.Run(25);
+		Host.Run(25);
 		Assert.True(animation.IsPlaying("Attack"));
 		Assert.InRange(body.position.x, 1.3f, 1.5f);
 
@@ -134,9 +134,9 @@ public class MonsterTests
 		Strike(player, body.GetComponent<Collider>(), 200);
 		Assert.True(animation.IsPlaying("Dead"));
 		Assert.True(GameObject.Find("Gold(Clone)") != null);
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(animation.IsPlaying("Revive"));
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(animation.IsPlaying("Idle"));
 		Assert.Equal(150, mob.getHitPoint());
 		Assert.False(mob.hpbar.transform.parent.gameObject.activeSelf);
@@ -164,7 +164,7 @@ public class MonsterTests
 		archer.startingPoints.Add(TestScene.Child(archer.gameObject, "Body/Point").transform);
 		archer.startingPoints[0].localPosition = Vector3.up;
 		archer.startingPoints[0].localEulerAngles = new Vector3(0, 0, 30);
-		StageScene.Run(1);
+		Host.Run(1);
 
 		// the player in range: it turns to him and draws; its animation looses the arrow
 		archer.SendMessage("OnTriggerStay", Trigger(player));
@@ -174,7 +174,7 @@ public class MonsterTests
 		Assert.True(shot.gameObject.activeSelf);
 		Assert.Equal(new Vector3(0, 1, 0), shot.position);
 		Assert.Equal(12, shot.Find("Image").GetComponent<CArrowComponent>().atk);
-		StageScene.Run(15);
+		Host.Run(15);
 		Assert.InRange(shot.position.x, -2.1f, -1.6f);
 
 		// it flies through other monsters and stops on the ground
@@ -208,20 +208,20 @@ public class MonsterTests
 		GameObject end;
 		InterfaceNonePlayer boss = Boss(kind, Direction(out end));
 		Animation animation = boss.GetComponentsInChildren<Animation>().First(a => a.GetClipCount() > 0);
-		StageScene.Run(1);
+		Host.Run(1);
 
 		CPlayerData.Instance.laptime = 61000;
 		Strike(player, boss.GetComponentsInChildren<Collider>().First(c => c.tag == "Enemy"), 1000);
 		Assert.True(animation.IsPlaying(dead));
 		Assert.Equal(0f, boss.hpbar.fillAmount);
 		Assert.Equal(kind == "CBossDoctor" ? 0 : 61000, CPlayerData.Instance.finishlaptime); // the doctor keeps no time
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(Camera.main.GetComponent<Animation>().IsPlaying("FadeOut"));
 		Assert.False(end.activeSelf);
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(end.activeSelf);
 		Assert.True(CPlayerData.Instance.ispause);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal("P01", CPrincessInGame.Instance.index);
 		Assert.True(CPrincessInGame.Instance.transform.Find("Body/Body").GetComponent<Animation>().IsPlaying("PrinRun"));
 		Clean();
@@ -235,10 +235,10 @@ public class MonsterTests
 		GameObject end;
 		InterfaceNonePlayer boss = Boss("CBossFirst", Direction(out end));
 		CPlayerData.Instance.princess.Add("P01");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		Strike(player, boss.transform.Find("Body").GetComponent<Collider>(), 1000);
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(GameObject.Find("UICamera").transform.Find("PopUpUI/Result_T").gameObject.activeSelf);
 		Assert.True(CPlayerData.Instance.ispause);
 		Assert.False(Camera.main.GetComponent<Animation>().isPlaying);
@@ -254,7 +254,7 @@ public class MonsterTests
 		CBossController spider = Spider();
 		var phase = spider.GetComponentInChildren<CSpiderPhase1>();
 		Rigidbody body = spider.GetComponent<Rigidbody>();
-		StageScene.Run(2);
+		Host.Run(2);
 
 		// it walks over to where it drops, then falls
 		Assert.False(phase.Patterns[0].gameObject.activeSelf);
@@ -266,7 +266,7 @@ public class MonsterTests
 		spider.SendMessage("OnTriggerEnter", Ground());
 		Assert.Equal("BossDummy", phase.coll.tag);
 		Assert.False(body.useGravity);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(phase.Patterns[2].Find("Barrage/0").gameObject.activeSelf);
 
 		// then climbs back up to its line, hides and summons its spiders
@@ -280,7 +280,7 @@ public class MonsterTests
 
 		// the spiders struck down, it comes back to walk again
 		foreach (CSmallSpider_Advance s in summoned) Strike(player, s.transform.Find("Body").GetComponent<Collider>(), 10);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(phase.Patterns[0].gameObject.activeSelf);
 		Assert.False(phase.Patterns[3].gameObject.activeSelf);
 		Assert.Equal("Boss", phase.coll.tag);
@@ -297,7 +297,7 @@ public class MonsterTests
 		var first = spider.GetComponentInChildren<CSpiderPhase1>();
 		var second = spider.GetComponentsInChildren<CSpiderPhase2>(true).Single();
 		Collider coll = spider.GetComponent<Collider>();
-		StageScene.Run(1);
+		Host.Run(1);
 
 		// 30 of 100: its bar shrinks, the first phase goes on
 		Strike(player, coll, 30);
@@ -313,7 +313,7 @@ public class MonsterTests
 		Strike(player, coll, 30);
 		Assert.False(first.gameObject.activeSelf);
 		Assert.True(second.gameObject.activeSelf);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(second.startOnActive.activeSelf);
 
 		// it dives from its line at one of its places, stops on the ground, climbs back and the next dive comes
@@ -322,7 +322,7 @@ public class MonsterTests
 		CDivePattern dive = second.Patterns.Single(d => d.gameObject.activeSelf);
 		Assert.Equal(5f, spider.transform.position.y, 3);
 		Assert.Contains(spider.transform.position.x, second.AppearPostion.Select(t => t.position.x));
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(spider.GetComponent<Rigidbody>().useGravity);
 		spider.SendMessage("OnTriggerEnter", Ground());
 		Assert.Equal("BossDummy", coll.tag);
@@ -363,17 +363,17 @@ public class MonsterTests
 		Stage();
 		GameObject player = Player(5);
 		InterfaceNonePlayer mob = Kind(kind);
-		StageScene.Run(1);
+		Host.Run(1);
 
 		Strike(player, mob.transform.Find("Body").GetComponent<Collider>(), 1000);
 		if (dying != null)
 		{
 			Assert.True(Playing(mob.gameObject, dying), kind + " plays " + dying);
-			StageScene.Run(1);
+			Host.Run(1);
 			Assert.False(mob == null);
-			StageScene.Run(35);
+			Host.Run(35);
 		}
-		else StageScene.Run(1);
+		else Host.Run(1);
 		Assert.True(mob == null, kind + " is gone");
 		Clean();
 	}
@@ -388,12 +388,12 @@ public class MonsterTests
 		Stage();
 		GameObject player = Player(5);
 		InterfaceNonePlayer mob = Kind(kind);
-		StageScene.Run(1);
+		Host.Run(1);
 		player.GetComponent<CPlayerController>().isnonecontroll = true;
 
 		mob.SendMessage("OnTriggerStay", Trigger(player));
 		Assert.True(Playing(mob.gameObject, attack), kind + " plays " + attack);
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(Playing(mob.gameObject, after), kind + " goes back to " + after);
 		// the frog's tongue lets the player go
 		if (mob is CFrogMonster) Assert.False(player.GetComponent<CPlayerController>().isnonecontroll);
@@ -407,11 +407,11 @@ public class MonsterTests
 		GameObject player = Player(5);
 		InterfaceNonePlayer fish = Kind("CPiranhaController");
 		Transform body = fish.transform.Find("Body");
-		StageScene.Run(1);
+		Host.Run(1);
 		Vector3 start = body.position;
 
 		fish.SendMessage("OnTriggerStay", Trigger(player));
-		StageScene.Run(10);
+		Host.Run(10);
 		Assert.Equal(5f, body.GetComponent<Rigidbody>().velocity.x, 3);
 		Assert.True(body.position.x > start.x + 1);
 
@@ -430,11 +430,11 @@ public class MonsterTests
 		GameObject player = Player(5);
 		var crab = (CMiniCrabController)Kind("CMiniCrabController");
 		for (int i = 0; i < 3; i++) TestScene.Add<CObjects>(crab.objectpool.gameObject, "Bubble" + i).gameObject.SetActive(false);
-		StageScene.Run(1);
+		Host.Run(1);
 
 		crab.SendMessage("OnTriggerStay", Trigger(player));
 		crab.SendMessage("shot");
-		StageScene.Run(1);
+		Host.Run(1);
 		Transform shot = crab.objectpool.GetChild(0);
 		Assert.True(shot.gameObject.activeSelf);
 		Assert.Equal(crab.transform.Find("Coll").position, shot.position);
@@ -450,7 +450,7 @@ public class MonsterTests
 		Stage();
 		GameObject player = Player(5);
 		var golem = (CGolemField)Kind("CGolemField");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		golem.SendMessage("OnTriggerStay", Trigger(player));
 		golem.SendMessage("gettarget");
@@ -469,20 +469,20 @@ public class MonsterTests
 		var jelly = (CJellyFishController)Kind("CJellyFishController");
 		jelly.wait = 0.05f;
 		jelly.electronic = 0.05f;
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal(-5f, jelly.GetComponent<Rigidbody>().velocity.x, 3);
 
 		// the player near: it charges for its wait, then shocks him while its charge lasts
 		jelly.SendMessage("OnTriggerStay", Trigger(player));
 		Thread.Sleep(60);
-		StageScene.Run(2);
+		Host.Run(2);
 		jelly.SendMessage("OnTriggerStay", Trigger(player));
 		Assert.True(jelly.transform.Find("NewEffect").gameObject.activeSelf);
 		Assert.True(Playing(jelly.gameObject, "Attack"));
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(jelly.GetComponent<Rigidbody>().isKinematic);
 		Thread.Sleep(60);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.False(jelly.transform.Find("NewEffect").gameObject.activeSelf);
 		Assert.True(Playing(jelly.gameObject, "Idle"));
 		Assert.False(jelly.GetComponent<Rigidbody>().isKinematic);
@@ -496,12 +496,12 @@ public class MonsterTests
 		GameObject player = Player(5);
 		var red = (CRedMushroom)Kind("CRedMushroom");
 		red.movespeed = 3;
-		StageScene.Run(1);
+		Host.Run(1);
 
 		red.SendMessage("OnTriggerStay", Trigger(player));
 		Assert.False(red.GetComponent<CPathFallow>().enabled);
 		Assert.True(Playing(red.gameObject, "10001_idletoroll"));
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.Equal(3f, red.GetComponent<Rigidbody>().velocity.x, 3);
 		Assert.Equal(180f, red.transform.localEulerAngles.y, 3);
 		Until(() => Playing(red.gameObject, "10001_attack"));
@@ -520,28 +520,28 @@ public class MonsterTests
 		GameObject player = Player(3);
 		var ghost = (CGhostController)Kind("CGhostController");
 		Rigidbody body = ghost.transform.Find("Body").GetComponent<Rigidbody>();
-		StageScene.Run(1);
+		Host.Run(1);
 
 		ghost.SendMessage("OnCollisionStay", new Collision(player.GetComponent<Collider>()));
 		Assert.False(ghost.GetComponent<BoxCollider>().enabled);
 		Assert.True(Playing(ghost.gameObject, "ghost_appear"));
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(Playing(ghost.gameObject, "ghost_idle"));
 		Assert.True(body.GetComponent<CPathFallow>().isablemove);
 
 		// the player within its bounds: it dashes at him part way through its attack
 		ghost.SendMessage("checkPlayer", player.transform.position);
 		Assert.True(Playing(ghost.gameObject, "ghost_attack"));
-		StageScene.Run(15);
+		Host.Run(15);
 		Assert.True(body.velocity.x > 0, "dashes at the player: " + body.velocity);
 
 		// hit, it flees and drops, until it is back on the ground
 		Strike(player, body.GetComponent<Collider>(), 10);
 		Assert.Equal(40, ghost.getHitPoint());
 		Assert.True(Playing(ghost.gameObject, "ghost_hit"));
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(Playing(ghost.gameObject, "ghost_runaway"));
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(body.useGravity);
 		ghost.SendMessage("onGround");
 		Assert.True(Playing(ghost.gameObject, "ghost_idle"));
@@ -556,12 +556,12 @@ public class MonsterTests
 		var bat = (CLittleBat)Kind("CLittleBat");
 		bat.movespeed = 3;
 		Transform body = bat.transform.Find("Body");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		bat.SendMessage("OnTriggerStay", Trigger(player));
 		Assert.False(bat.GetComponent<SphereCollider>().enabled);
 		Assert.True(Playing(bat.gameObject, "littlebat_fly"));
-		StageScene.Run(10);
+		Host.Run(10);
 		Assert.Equal(3f, body.GetComponent<Rigidbody>().velocity.x, 3);
 
 		// at the ground it turns back; home, it waits again
@@ -585,14 +585,14 @@ public class MonsterTests
 		var bat = (CEnemyBat)Kind("CEnemyBat");
 		Transform body = bat.transform.Find("Body");
 		TestScene.Add<CDetectedCollision>(bat.gameObject, "Body/Detect");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		bat.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
 		Assert.True(Playing(bat.gameObject, "Bat_Idle2"));
-		StageScene.Run(31);
+		Host.Run(31);
 		Assert.True(Playing(bat.gameObject, "Bat_Attack"));
 		Thread.Sleep(100);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(body.position.x > 0.2f, "dives at the player: " + body.position);
 
 		// its feeler meets the ground: it lands and flies on
@@ -615,10 +615,10 @@ public class MonsterTests
 		var mob = (CBaseMob)Kind("CBaseMob");
 		mob.jumpCycle = 0.05f;
 		Rigidbody body = mob.transform.Find("Body").GetComponent<Rigidbody>();
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal(-5f, body.velocity.x, 3);
 		Thread.Sleep(60);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(body.velocity.y > 0, "jumps: " + body.velocity);
 
 		Strike(player, body.GetComponent<Collider>(), 10);
@@ -627,7 +627,7 @@ public class MonsterTests
 		Assert.True(Playing(mob.gameObject, "Hit"));
 		Assert.False(body.GetComponent<CPathFallow>().isablemove);
 		Assert.Equal(-2f, body.velocity.x, 3);
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(Playing(mob.gameObject, "Run"));
 		Assert.True(body.GetComponent<CPathFallow>().isablemove);
 		Clean();
@@ -643,11 +643,11 @@ public class MonsterTests
 		wyvern.repeatcount = 1;
 		wyvern.direction = Vector3.left;
 		Transform body = wyvern.transform.Find("Body");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		wyvern.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
 		Assert.True(Playing(wyvern.gameObject, "wyvern_breath"));
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(0f, body.GetComponent<Rigidbody>().velocity.x);
 		wyvern.breath.SetActive(true);
 		Until(() => body.position.x < -1);
@@ -655,7 +655,7 @@ public class MonsterTests
 
 		// past its range it turns back once, a second after it came; past it again it leaves
 		Thread.Sleep(1000);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(1f, wyvern.direction.x);
 		Until(() => wyvern == null);
 		Clean();
@@ -667,15 +667,15 @@ public class MonsterTests
 		Stage();
 		GameObject player = Player(5);
 		var rage = (CRage_Spirits)Kind("CRage_Spirits");
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal(5f, rage.GetComponent<Rigidbody>().velocity.x, 3);
 
 		rage.SendMessage("OnTriggerStay", Trigger(player));
 		Assert.Equal(0f, rage.GetComponent<Rigidbody>().velocity.x);
 		Assert.True(Playing(rage.gameObject, "Idle"));
-		StageScene.Run(31);
+		Host.Run(31);
 		Assert.True(Playing(rage.gameObject, "Attack"));
-		StageScene.Run(31);
+		Host.Run(31);
 		Assert.True(Playing(rage.gameObject, "Run"));
 
 		// struck down it guards while it fades, and the player in it then is blinded
@@ -685,9 +685,9 @@ public class MonsterTests
 		Transform blind = Camera.main.transform.Find("Blind");
 		Assert.True(blind.gameObject.activeSelf);
 		Thread.Sleep(50);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(blind.GetComponent<SpriteRenderer>().color.a > 0);
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(rage == null);
 		Clean();
 	}
@@ -698,7 +698,7 @@ public class MonsterTests
 		Stage();
 		GameObject player = Player(1);
 		var trap = (CElegatorMonsterTrap)Kind("CElegatorMonsterTrap");
-		StageScene.Run(1);
+		Host.Run(1);
 		CPlayerController controller = player.GetComponent<CPlayerController>();
 
 		// the player steps in: its jaws play, and closed ("1" shown) they hold him
@@ -708,7 +708,7 @@ public class MonsterTests
 		player.GetComponent<Rigidbody>().velocity = Vector3.one;
 		trap.SendMessage("OnTriggerStay", Trigger(player));
 		Assert.Equal(Vector3.zero, player.GetComponent<Rigidbody>().velocity);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(CPlayerData.Instance.issturn);
 		Assert.True(controller.isnonecontroll);
 
@@ -716,12 +716,12 @@ public class MonsterTests
 		Strike(player, trap.transform.Find("Body").GetComponent<Collider>(), 1000);
 		Assert.Equal(50, trap.getHitPoint());
 		Thread.Sleep(1050);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.False(CPlayerData.Instance.issturn);
 		Assert.False(controller.isnonecontroll);
 		Strike(player, trap.transform.Find("Body").GetComponent<Collider>(), 1000);
 		Assert.Equal(trap.transform.Find("0").position, GameObject.Find("Splash(Clone)").transform.position);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(trap == null);
 		Clean();
 	}
@@ -735,11 +735,11 @@ public class MonsterTests
 		water.delaytime = 0.05f;
 		water.attacktime = 0.3f;
 		GameObject whirl = water.transform.Find("Attack").gameObject;
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.False(whirl.activeSelf);
 
 		Thread.Sleep(60);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(whirl.activeSelf);
 		water.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
 		Assert.True(player.GetComponent<CPlayerController>().isnonecontroll);
@@ -747,7 +747,7 @@ public class MonsterTests
 		Assert.Equal(0f, player.GetComponent<Rigidbody>().velocity.y, 3);
 
 		Thread.Sleep(350);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.False(whirl.activeSelf);
 		Assert.False(player.GetComponent<CPlayerController>().isnonecontroll);
 
@@ -764,9 +764,9 @@ public class MonsterTests
 		Player(5);
 		var bubble = (CBubbleType)Kind("CBubbleType");
 		bubble.direction = Vector3.up;
-		StageScene.Run(1);
+		Host.Run(1);
 		bubble.reset();
-		StageScene.Run(3);
+		Host.Run(3);
 		Assert.Equal(Vector3.up, bubble.GetComponent<Rigidbody>().velocity);
 		Assert.True(bubble.transform.localScale.x > 0.1f);
 		Assert.Equal(1, bubble.getHitPoint());
@@ -786,27 +786,27 @@ public class MonsterTests
 		var ted = (CHumonoidMob)Kind("CHumonoidMob");
 		ted.tiredtime = 0.4f;
 		Transform body = ted.transform.Find("Body");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		// its patterns fire by their times, then it tires for half its tired time
 		Thread.Sleep(60);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(ted.pattern[0].gameObject.activeSelf);
 		Thread.Sleep(400);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(body.Find("Ani/1").gameObject.activeSelf);
 		Assert.False(body.Find("BarrageA_1").gameObject.activeSelf);
 		Thread.Sleep(250);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(body.Find("Ani/0").gameObject.activeSelf);
 		Assert.True(body.Find("BarrageA_1").gameObject.activeSelf);
 
 		// the player beside it: it strikes, then is gone to one of its points, facing him
 		player.transform.position = new Vector3(0.5f, 0, 0);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(body.Find("Ani/2").gameObject.activeSelf);
 		Assert.True(body.Find("effect").gameObject.activeSelf);
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.Equal(new Vector3(-8, 0, 0), ted.transform.position);
 		Assert.Equal(180f, ted.transform.eulerAngles.y, 3);
 		Assert.Equal(-1, body.Find("BarrageA_1/0").GetComponent<CBarrage_R>().dir);
@@ -835,18 +835,18 @@ public class MonsterTests
 			bullet.AddComponent<Rigidbody>().useGravity = false;
 			bullet.AddComponent<CObjects>();
 		}
-		StageScene.Run(1);
+		Host.Run(1);
 
 		spider.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
 		Thread.Sleep(250);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(Playing(spider.gameObject, "Attack"));
 		Transform web = pool.GetChild(0);
 		Until(() => web.gameObject.activeSelf);
 		Assert.Equal(spider.transform.Find("Body/point").position, web.position);
 		Assert.Equal(1, web.GetComponent<CObjects>().atk);
 		Assert.Equal(10f, web.GetComponent<Rigidbody>().velocity.x, 3);
-		StageScene.Run(20);
+		Host.Run(20);
 		Assert.True(Playing(spider.gameObject, "Idle"));
 
 		// a hit pushes it back; it shoots again once its colour is back
@@ -884,17 +884,17 @@ public class MonsterTests
 		Set(barrage, "reloadTime", 0.2f);
 		Set(barrage, "damage", 5);
 		shooter.SetActive(true);
-		StageScene.Run(1);
+		Host.Run(1);
 
 		Thread.Sleep(250);
-		StageScene.Run(2);
+		Host.Run(2);
 		Transform pool = shooter.transform.Find("Copyed/Bullet");
 		CObjects[] fired = pool.GetComponentsInChildren<CObjects>();
 		Assert.Equal(4, fired.Length);
 		Assert.All(fired, b => Assert.Equal(5, b.atk));
 		Assert.Equal(new[] { new Vector3(0, 5, 0), new Vector3(-5, 0, 0), new Vector3(0, -5, 0), new Vector3(5, 0, 0) },
 			fired.Select(b => new Vector3(Mathf.Round(b.direction.x), Mathf.Round(b.direction.y), 0)));
-		StageScene.Run(3);
+		Host.Run(3);
 		Assert.True(fired[3].transform.position.x > 0.2f);
 		Assert.Equal(firesAgain, barrage.gameObject.activeSelf);
 
@@ -903,7 +903,7 @@ public class MonsterTests
 		if (firesAgain)
 		{
 			Thread.Sleep(250);
-			StageScene.Run(2);
+			Host.Run(2);
 			Assert.Equal(7, pool.GetComponentsInChildren<CObjects>().Length);
 		}
 		Clean();
@@ -917,7 +917,7 @@ public class MonsterTests
 		player.transform.eulerAngles = new Vector3(0, 180, 0);
 		GameObject end;
 		var golem = (CGolem)Boss("CGolem", Direction(out end));
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal(180f, golem.transform.eulerAngles.y, 3);
 		Assert.True(GameObject.Find("UICamera/HUD/Canvas2/Resource_tap/HpBar") != null);
 
@@ -925,25 +925,25 @@ public class MonsterTests
 		golem.SendMessage("shot");
 		GameObject ball = GameObject.Find("spikeball");
 		Assert.Equal(golem.startpos.position, ball.transform.position);
-		StageScene.Run(3);
+		Host.Run(3);
 		Assert.True(ball.GetComponent<Rigidbody>().velocity.x > 0);
 
 		// the sword sends it back twice as fast and twice as hard, into the golem
 		Strike(player, ball.GetComponent<Collider>(), 10);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(-2f, ball.GetComponent<Rigidbody>().velocity.x, 3);
 		Assert.Equal(40, ball.GetComponent<CSpikeBall>().returndamage);
 		ball.SendMessage("OnTriggerStay", golem.transform.Find("GColl").GetComponent<Collider>());
 		Assert.Equal(960, golem.getHitPoint());
 		Assert.Equal(0.96f, golem.hpbar.fillAmount, 3);
 		Assert.True(golem.GetComponent<Animation>().IsPlaying("Golem_Hit"));
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(ball == null);
 
 		// then it jumps, its shadow follows the player, and it falls on him
 		Until(() => golem.shadow.gameObject.activeSelf);
 		player.transform.position = new Vector3(4, 0, 0);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(4f, golem.transform.position.x, 3);
 		Until(() => golem.GetComponent<Animation>().IsPlaying("Golem_fall"));
 		Assert.False(golem.shadow.gameObject.activeSelf);
@@ -966,7 +966,7 @@ public class MonsterTests
 		GameObject end;
 		var catcher = (CCatcherBoss)Boss("CCatcherBoss", Direction(out end));
 		Transform body = catcher.transform.Find("Body");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		// its arrow flies the way it faces
 		catcher.SendMessage("shot");
@@ -979,17 +979,17 @@ public class MonsterTests
 		CTraceBullet[] missiles = UnityEngine.Object.FindObjectsOfType<CTraceBullet>();
 		Assert.Equal(8, missiles.Length);
 		Assert.All(missiles, m => Assert.Equal(15f, m.transform.position.y));
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(1, missiles.Count(m => m.GetComponent<Rigidbody>().useGravity));
 
 		// two blows and it fades out to the far side
 		Strike(player, body.GetComponent<Collider>(), 50);
 		Thread.Sleep(250);
-		StageScene.Run(1);
+		Host.Run(1);
 		Strike(player, body.GetComponent<Collider>(), 50);
 		Assert.Equal(900, catcher.getHitPoint());
 		Assert.True(body.GetComponent<Animation>().IsPlaying("Fading"));
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.Equal(catcher.points[2].position, body.position);
 		Assert.Equal(180f, body.eulerAngles.y, 3);
 		Clean();
@@ -1004,23 +1004,23 @@ public class MonsterTests
 		var doctor = (CBossDoctor)Boss("CBossDoctor", Direction(out end));
 		doctor.movespeed = 5;
 		Transform body = doctor.transform.Find("Body");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		Strike(player, body.GetComponent<Collider>(), 250);
 		Assert.Equal(750, doctor.getHitPoint());
 		CBossDoctorClone clone = UnityEngine.Object.FindObjectsOfType<CBossDoctorClone>().SingleOrDefault();
 		Assert.Null(clone);
 		Thread.Sleep(250);
-		StageScene.Run(1);
+		Host.Run(1);
 		Strike(player, body.GetComponent<Collider>(), 250);
 		Assert.Equal(750, doctor.getHitPoint());
 
 		// it lands at one of its points, and its clone shows at the other
-		StageScene.Run(25);
+		Host.Run(25);
 		Thread.Sleep(2050);
 		Until(() => doctor.GetComponentInChildren<Animation>().IsPlaying("Idle") && GameObject.Find("DoctorClone(Clone)") != null);
 		clone = GameObject.Find("DoctorClone(Clone)").GetComponent<CBossDoctorClone>();
-		StageScene.Run(1);
+		Host.Run(1);
 		Vector3[] points = doctor.points.Select(p => p.position).ToArray();
 		Assert.Contains(body.position, points);
 		Assert.Contains(clone._nextmove, points);
@@ -1031,10 +1031,10 @@ public class MonsterTests
 		Assert.Equal(749, doctor.getHitPoint());
 		Strike(player, clone.transform.Find("Body").GetComponent<Collider>(), 10);
 		Assert.True(clone.GetComponent<Animation>().IsPlaying("Dead"));
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(clone == null);
 		Thread.Sleep(250);
-		StageScene.Run(1);
+		Host.Run(1);
 		Strike(player, body.GetComponent<Collider>(), 100);
 		Assert.Equal(649, doctor.getHitPoint());
 		Clean();
@@ -1051,16 +1051,16 @@ public class MonsterTests
 		Transform body = boss.transform.Find("Body");
 		var ground = Ground();
 		ground.transform.position = new Vector3(6, -3, 0);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal(-2f, body.GetComponent<Rigidbody>().velocity.x, 3);
 
 		Thread.Sleep(60);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(body.GetComponent<Animation>().IsPlaying("attack01"));
-		StageScene.Run(35);
+		Host.Run(35);
 		boss.SendMessage("OnTriggerStay", Trigger(player));
 		Thread.Sleep(60);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.True(body.GetComponent<Animation>().IsPlaying("attack02"));
 
 		boss.SendMessage("shot");
@@ -1078,17 +1078,17 @@ public class MonsterTests
 		var boss = (CBossSimple)Boss("CBossSimple", Direction(out end));
 		boss.fire1.worldVelocity = new Vector3(-3, 0, 0);
 		Transform body = boss.transform.Find("Body");
-		StageScene.Run(1);
+		Host.Run(1);
 
 		for (int i = 0; i < 200 && !body.GetComponent<Animation>().IsPlaying("Attack2"); i++)
 		{
 			Thread.Sleep(20);
-			StageScene.Run(1);
+			Host.Run(1);
 		}
 		Assert.True(body.GetComponent<Animation>().IsPlaying("Attack2"));
 		Assert.Equal(3f, boss.fire1.worldVelocity.x);
 		Assert.Equal(-1f, body.localScale.x);
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.True(body.GetComponent<Animation>().IsPlaying("Run"));
 		Assert.True(body.GetComponent<CPathFallow>().isablemove);
 		Clean();
@@ -1108,7 +1108,7 @@ public class MonsterTests
 		coll.tag = "Enemy";
 		coll.AddComponent<BoxCollider>();
 		mushroom.gameObject.SetActive(true);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal(8, cap.atk);
 		Assert.Equal(80, cap.getHitPoint());
 
@@ -1116,7 +1116,7 @@ public class MonsterTests
 		Assert.True(mushroom.GetComponent<Animation>().IsPlaying("10026_attack"));
 		Strike(player, coll.GetComponent<Collider>(), 30, 2);
 		Assert.Equal(50, mushroom.getHitPoint());
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(50, cap.getHitPoint());
 		Clean();
 	}
@@ -1554,7 +1554,7 @@ public class MonsterTests
 	// Runs frames until the condition holds (at most 10 s of them).
 	static void Until(Func<bool> condition)
 	{
-		for (int i = 0; i < 300 && !condition(); i++) StageScene.Run(1);
+		for (int i = 0; i < 300 && !condition(); i++) Host.Run(1);
 		Assert.True(condition());
 	}
 

@@ -33,33 +33,48 @@ public class PlayerTests
 	static GameObject Popup(string path) { return StageScene.UICamera.transform.Find("PopUpUI/" + path).gameObject; }
 
 	[Fact]
-	public void PlayerRunsJumpsLandsAndHitsAMonster()
+	public void PlayerPlaysAStageWithTheMouseThroughToItsClear()
 	{
 		Host.Reset();
-		CPlayerController player = StageScene.Build(stage => Frog(stage, 3));
-		StageScene.Run(2);
-
-		for (int i = 0; i < 10; i++) { player.moveright(); StageScene.Run(1); }
-		player.setIdle();
-		Assert.InRange(player.transform.position.x, 1.5f, 1.8f);
-		Assert.Equal(0f, Body(player).velocity.x);
-
-		player.Jump();
-		StageScene.Run(5);
-		Assert.True(player.transform.position.y > 0.5f);
-		StageScene.Run(30);
+		CPlayerController player = StageScene.Build(stage => {
+			StageScene.Drop(stage, "GoldDrop", 40, 1);
+			StageScene.End(stage, "Chapter1 Stage 2_0", 14);
+		});
+		// The lift waits for the player: he starts it on entering the trigger over its deck.
+		CMovementsPlatform lift = StageScene.Platform(Vector3.right, false);
+		lift.transform.position = new Vector3(8, 1.25f, 0);
+		BoxCollider start = lift.gameObject.AddComponent<BoxCollider>();
+		start.isTrigger = true;
+		start.size = new Vector3(4, 1.5f, 1);
+		Transform deck = lift.transform.Find("Body");
+		deck.position = new Vector3(8, 0.25f, 0);
+		deck.GetComponent<BoxCollider>().size = new Vector3(4, 0.5f, 1);
+		player.transform.position = new Vector3(0, 1, 0);
+		Host.Run(10);
 		Assert.Equal(0f, player.transform.position.y, 3);
 
-		player.MeleeAttack();
-		StageScene.Run(3);
-		Assert.True(player.weapon.gameObject.activeInHierarchy);
-		player.weapon.SendMessage("OnTriggerStay", FrogColl);
-		Assert.Equal(100 - (15 + 10), FrogMob.getHitPoint());
-		player.weapon.SendMessage("OnTriggerStay", FrogColl);
-		Assert.Equal(75, FrogMob.getHitPoint());
+		// Right held: he runs through the coin; Jump: he lands on the lift.
+		StageScene.Press("HUD/Joystick/Right");
+		Host.Run(24);
+		Assert.InRange(player.transform.position.x, 3.7f, 4.3f);
+		StageScene.Press("HUD/Joystick/Canvas/Jump");
+		Host.Run(5);
+		Assert.True(player.transform.position.y > 0.5f);
+		Host.Run(25);
+		StageScene.Release("HUD/Joystick/Right");
+		Host.Run(2);
+		Assert.Equal(0.5f, player.transform.position.y, 2);
+		Assert.Equal(0f, Body(player).velocity.x);
 
-		StageScene.Run(30);
-		Assert.False(player.weapon.gameObject.activeInHierarchy);
+		// Standing still, he rides the lift into the clear zone.
+		float x = player.transform.position.x, deckX = deck.position.x;
+		Host.Run(30);
+		Assert.Equal(deck.position.x - deckX, player.transform.position.x - x, 1);
+		Assert.True(player.transform.position.x > x + 1.5f);
+		Host.Run(60);
+		Assert.Equal(40, CPlayerData.Instance.addgold);
+		Assert.True(GameObject.Find("UICamera/FireWork").activeSelf);
+		Assert.Equal(1, CPlayerData.Instance.clearstage);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -68,16 +83,16 @@ public class PlayerTests
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build();
-		StageScene.Run(2);
+		Host.Run(2);
 
 		player.Jump();
 		Assert.Equal(10f, Body(player).velocity.y, 3);
-		StageScene.Run(5);
+		Host.Run(5);
 		float rising = Body(player).velocity.y;
 		player.Jump();
 		Assert.Equal(rising, Body(player).velocity.y);
 
-		StageScene.Run(30);
+		Host.Run(30);
 		CPlayerData.Instance.issturn = true;
 		player.Jump();
 		Assert.Equal(0f, Body(player).velocity.y);
@@ -92,7 +107,7 @@ public class PlayerTests
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f));
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
 
 		player.SendMessage("OnTriggerStay", FrogColl);
@@ -102,11 +117,11 @@ public class PlayerTests
 		player.SendMessage("OnTriggerStay", FrogColl);
 		Assert.Equal(120, CPlayerData.Instance.playerHitPoint);
 
-		StageScene.Run(5);
+		Host.Run(5);
 		Assert.True(CPlayerData.Instance.playerPrevHitPoint < 150);
 		Assert.True(StageScene.Hud.hpbar_back.fillAmount < 1f);
 
-		StageScene.Run(100);
+		Host.Run(100);
 		player.SendMessage("OnTriggerStay", FrogColl);
 		Assert.Equal(90, CPlayerData.Instance.playerHitPoint);
 		Assert.False(CPlayerData.Instance.ispause);
@@ -118,7 +133,7 @@ public class PlayerTests
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f, 200));
-		StageScene.Run(2);
+		Host.Run(2);
 
 		player.SendMessage("OnTriggerStay", FrogColl);
 		Assert.Equal(0, CPlayerData.Instance.playerHitPoint);
@@ -127,21 +142,21 @@ public class PlayerTests
 		Assert.Equal(1, CGameSystemManager.Instance.retrycount);
 		Assert.Equal(0f, StageScene.Hud.hpbar.fillAmount);
 
-		StageScene.Run(2);
+		Host.Run(2);
 		Animation body = player.transform.Find("Body").GetComponent<Animation>();
 		Assert.True(body.IsPlaying("Dead"));
 		Assert.True(Body(player).isKinematic);
 		Assert.True(StageScene.Hud.block.activeSelf);
-		StageScene.Run(40);
+		Host.Run(40);
 		Assert.True(body.IsPlaying("Tombstone"));
 
 		// Retry: the button's OnClick (CInGameButtons.regame) runs during a frame; the stage loads again at its end.
 		Popup("Gameover/Retry").GetComponent<CInGameButtons>().Invoke("regame", 0f);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(StageScene.Name, Application.loadedLevelName);
 		Assert.Equal(2, CGameSystemManager.Instance.retrycount);
 		Assert.Equal(CPlayerData.Instance.playerMaxHitPoint, CPlayerData.Instance.playerHitPoint);
-		StageScene.Run(3);
+		Host.Run(3);
 		CPlayerController again = StageScene.Controller;
 		Assert.NotSame(player, again);
 		Assert.False(CPlayerData.Instance.ispause);
@@ -156,10 +171,10 @@ public class PlayerTests
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f, 200));
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.Equal(5, CPlayerData.Instance.ticektcount);
 		player.SendMessage("OnTriggerStay", FrogColl);
-		StageScene.Run(2);
+		Host.Run(2);
 
 		CInGameButtons revive = Popup("Gameover/Revive").GetComponent<CInGameButtons>();
 		revive.revive();
@@ -186,7 +201,7 @@ public class PlayerTests
 		Host.Reset();
 		CPlayerController player = StageScene.Build();
 		player.waterJumpPower = 3f;
-		StageScene.Run(2);
+		Host.Run(2);
 
 		player.setSwim(true);
 		Assert.Equal(20f, Body(player).drag);
@@ -195,10 +210,10 @@ public class PlayerTests
 		player.Jump();
 		Assert.Equal(30f, Body(player).velocity.y, 3);
 
-		StageScene.Run(250);
+		Host.Run(250);
 		Assert.Equal(0.5f, player.breath.GetComponent<Image>().fillAmount, 2);
 		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
-		StageScene.Run(260);
+		Host.Run(260);
 		Assert.Equal(0, CPlayerData.Instance.playerHitPoint);
 		Assert.True(Popup("Gameover").activeInHierarchy);
 		Assert.True(player.transform.Find("Body").GetComponent<Animation>().IsPlaying("Swim_Dead"));
@@ -211,15 +226,15 @@ public class PlayerTests
 		Host.Reset();
 		CPlayerController player = StageScene.Build();
 		player.isonice = true;
-		StageScene.Run(2);
+		Host.Run(2);
 
 		player.moveright();
 		Assert.Equal(0.5f, Body(player).velocity.x, 3);
-		for (int i = 0; i < 20; i++) { player.moveright(); StageScene.Run(1); }
+		for (int i = 0; i < 20; i++) { player.moveright(); Host.Run(1); }
 		float speed = Body(player).velocity.x;
 		Assert.InRange(speed, 5f, 5.5f);
 		player.setIdle();
-		StageScene.Run(5);
+		Host.Run(5);
 		Assert.Equal(speed, Body(player).velocity.x);
 
 		player.setSwim(true);
@@ -263,18 +278,18 @@ public class PlayerTests
 		skill.range = 2;
 		skill.skilldmg = 2;
 		Skills(new[] { prefab }, new[] { "Skill" });
-		StageScene.Run(2);
+		Host.Run(2);
 
 		GameObject button = StageScene.UICamera.transform.Find("HUD/Joystick/Canvas/Skill").gameObject;
 		Assert.True(button.activeSelf);
 		Assert.False(StageScene.UICamera.transform.Find("HUD/Joystick/Canvas/Skill2").gameObject.activeSelf);
 		Assert.Equal("Slash", button.transform.Find("Image").GetComponent<Image>().sprite.name);
-		StageScene.Run(45);
+		Host.Run(45);
 		Assert.InRange(button.transform.Find("Shadow").GetComponent<Image>().fillAmount, 0.45f, 0.55f);
 
 		Assert.True(player.SkillAttack("Skill", 0));
 		Assert.False(player.SkillAttack("Skill", 0));
-		StageScene.Run(26);
+		Host.Run(26);
 		GameObject shot = GameObject.Find("Slash(Clone)");
 		Assert.NotNull(shot);
 		Assert.Equal(1f, shot.GetComponent<CPlayerSkillBullet>().dir.x);
@@ -282,7 +297,7 @@ public class PlayerTests
 		shot.SendMessage("OnTriggerStay", FrogColl);
 		Assert.Equal(100 - 2 * 25, FrogMob.getHitPoint());
 
-		StageScene.Run(10);
+		Host.Run(10);
 		Assert.Null(GameObject.Find("Slash(Clone)"));
 		Assert.Empty(Host.Exceptions);
 	}
@@ -298,10 +313,10 @@ public class PlayerTests
 		skill.power = 0.2f;
 		skill.skilltext = "skill_0001";
 		Skills(new[] { prefab }, new[] { "Shiled" });
-		StageScene.Run(2);
+		Host.Run(2);
 
 		Assert.True(player.UserSkill("Shiled", 0));
-		StageScene.Run(32);
+		Host.Run(32);
 		Transform hud = StageScene.UICamera.transform;
 		Assert.True(hud.Find("HUD/Joystick/Canvas/Image/Buff").gameObject.activeSelf);
 		Assert.Equal("Shield 0.2 for 30 s", hud.Find("HUD/Canvas2/Resource_tap/SkillToggle/Text").GetComponent<Text>().text);
@@ -315,7 +330,7 @@ public class PlayerTests
 		Assert.Equal(10f / 30f, bar.fillAmount, 3);
 		player.SendMessage("OnTriggerStay", FrogColl);
 		Assert.Equal(10f / 30f, bar.fillAmount, 3);
-		StageScene.Run(51);
+		Host.Run(51);
 		player.SendMessage("OnTriggerStay", FrogColl);
 		Assert.Equal(140, CPlayerData.Instance.playerHitPoint);
 		Assert.Equal(0f, bar.fillAmount);
@@ -330,8 +345,8 @@ public class PlayerTests
 		Host.Reset();
 		CPlayerController player = StageScene.Build();
 		Transform camera = Camera.main.transform;
-		StageScene.Run(2);
-		for (int i = 0; i < 10; i++) { player.moveleft(); StageScene.Run(1); }
+		Host.Run(2);
+		for (int i = 0; i < 10; i++) { player.moveleft(); Host.Run(1); }
 		Assert.Equal(180f, player.transform.eulerAngles.y, 3);
 		Assert.True(player.transform.position.x < -1.5f);
 		Assert.Equal(player.transform.position.x, camera.position.x);
@@ -345,10 +360,10 @@ public class PlayerTests
 		zone.AddComponent<CDontFollow>();
 		player.SendMessage("OnTriggerStay", zone.GetComponent<Collider>());
 		float stopped = camera.position.x;
-		for (int i = 0; i < 10; i++) { player.moveright(); StageScene.Run(1); }
+		for (int i = 0; i < 10; i++) { player.moveright(); Host.Run(1); }
 		Assert.Equal(stopped, camera.position.x);
 		player.SendMessage("OnTriggerExit", zone.GetComponent<Collider>());
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(player.transform.position.x, camera.position.x);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -377,16 +392,16 @@ public class PlayerTests
 
 		// Touched from below (the player's feet under its point), it stays.
 		tile.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
-		StageScene.Run(3);
+		Host.Run(3);
 		Assert.True(tile.gameObject.activeSelf);
 		Assert.Equal(0f, player.transform.position.y, 3);
 
 		player.transform.position = new Vector3(0, 2, 0);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(2f, player.transform.position.y, 3);
-		StageScene.Run(2);
+		Host.Run(2);
 		Assert.False(tile.gameObject.activeSelf);
-		StageScene.Run(30);
+		Host.Run(30);
 		Assert.Equal(0f, player.transform.position.y, 3);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -407,7 +422,7 @@ public class PlayerTests
 			TestScene.Add<CDetectedCollision>(go, "Body/Detector");
 			TestScene.Add<BoxCollider>(go, "Body/Detector").isTrigger = true;
 		});
-		StageScene.Run(1);
+		Host.Run(1);
 		Animator animator = bat.transform.Find("Body").GetComponent<Animator>();
 		GameObject detector = bat.transform.Find("Body/Detector").gameObject;
 
@@ -426,15 +441,15 @@ public class PlayerTests
 	{
 		Host.Reset();
 		StageScene.Build();
-		StageScene.Run(2);
+		Host.Run(2);
 		CUIController hud = StageScene.Hud;
 		Assert.True(hud.GetComponent<AudioSource>().isPlaying);
 
 		hud.setpause();
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.True(hud.block.activeSelf);
 		hud.setunPause();
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.False(CPlayerData.Instance.ispause);
 		Assert.False(hud.block.activeSelf);
 
@@ -442,7 +457,7 @@ public class PlayerTests
 		hud.setpause();
 		Popup("Result").SetActive(true);
 		Popup("Result").transform.parent.gameObject.SetActive(true);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.False(hud.GetComponent<AudioSource>().isPlaying);
 		Popup("Shop").SetActive(true);
 		hud.setunPause();

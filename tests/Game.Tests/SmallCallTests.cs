@@ -190,9 +190,9 @@ public class SmallCallTests
 	static void Click()
 	{
 		Input.PressMouse(0, Vector3.zero);
-		StageScene.Run(1);
+		Host.Run(1);
 		Input.ReleaseMouse(0);
-		StageScene.Run(1);
+		Host.Run(1);
 	}
 
 	[Fact]
@@ -200,7 +200,7 @@ public class SmallCallTests
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build();
-		StageScene.Run(2);
+		Host.Run(2);
 		CSimpleDoor door;
 		GameObject sw;
 		CLockpickRound round = LockedSwitch(out door, out sw);
@@ -226,7 +226,7 @@ public class SmallCallTests
 		Assert.False(door.transform.Find("Image").gameObject.activeSelf);
 		Assert.False(CPlayerData.Instance.ispause);
 		Assert.True(lockpick.GetComponent<Animation>().IsPlaying("unlock"));
-		StageScene.Run(35);
+		Host.Run(35);
 		Assert.False(lockpick.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -236,13 +236,13 @@ public class SmallCallTests
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build();
-		StageScene.Run(2);
+		Host.Run(2);
 		CSimpleDoor door;
 		GameObject sw;
 		CLockpickRound round = LockedSwitch(out door, out sw);
 		CPlayerData.Instance.playerHitPoint = CPlayerData.Instance.playerMaxHitPoint = 100;
 		round.transform.parent.gameObject.SetActive(true);
-		StageScene.Run(1);
+		Host.Run(1);
 
 		round.SendMessage("OnTriggerStay", Touch("Area", "UnlockArea"));
 		round.SendMessage("OnTriggerExit", Touch("Area", "UnlockArea"));
@@ -261,7 +261,7 @@ public class SmallCallTests
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build();
-		StageScene.Run(2);
+		Host.Run(2);
 		var target = new GameObject("Exit").AddComponent<CNextMoveTarget>();
 		target.transform.position = new Vector3(20, 0, 0);
 		var door = new GameObject("MoveDoor").AddComponent<CNextMoveTarget>();
@@ -273,7 +273,7 @@ public class SmallCallTests
 		Assert.Equal(new Vector3(20, 0, 0), player.transform.position);
 		Assert.True(CPlayerData.Instance.ispause);
 		Assert.True(Camera.main.GetComponent<Animation>().IsPlaying("FadeOut"));
-		StageScene.Run(40);
+		Host.Run(40);
 		Assert.False(CPlayerData.Instance.ispause);
 		Assert.True(Camera.main.GetComponent<Animation>().IsPlaying("FadeIn"));
 		Assert.Empty(Host.Exceptions);
@@ -284,9 +284,9 @@ public class SmallCallTests
 	{
 		Host.Reset();
 		StageScene.Build();
-		StageScene.Run(2);
+		Host.Run(2);
 		var check = new GameObject("Check").AddComponent<CCheckPressUp>();
-		StageScene.Run(1);
+		Host.Run(1);
 		int hp = CPlayerData.Instance.playerHitPoint;
 		Collider player = Touch("PlayerTrigger", "PlayerTrigger");
 		Collider ground = StageScene.Ground;

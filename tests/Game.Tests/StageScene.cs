@@ -37,7 +37,6 @@ public static class StageScene
 	public static CPlayerController Build(Action<GameObject> build = null)
 	{
 		TestScene.Game();
-		touching.Clear();
 		extra = build;
 		Prefabs();
 		Host.Frame();
@@ -130,16 +129,18 @@ public static class StageScene
 		ground.transform.position = new Vector3(0, -0.5f, 0);
 		ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 1);
 
-		// The HUD.
+		// The HUD: its camera and 3D buttons stand in front of the stage, the joystick on the left half of its view
+		// and the attack and jump buttons on the right.
+		ui.transform.position = new Vector3(0, 0, -20);
 		ui.AddComponent<Camera>();
 		ui.AddComponent<AudioSource>();
 		CUIController hud = ui.AddComponent<CUIController>();
 		TestScene.Child(ui, "HUD/Joystick").SetActive(false);
 		TestScene.Child(ui, "HUD/Joystick/Base/Addtive");
-		Button(ui, "HUD/Joystick/Left", "Left");
-		Button(ui, "HUD/Joystick/Right", "Right");
-		Button(ui, "HUD/Joystick/Canvas/Attack", "Attack");
-		Button(ui, "HUD/Joystick/Canvas/Jump", "Jump");
+		Button(ui, "HUD/Joystick/Left", "Left").transform.localPosition = new Vector3(-7, -3, 5);
+		Button(ui, "HUD/Joystick/Right", "Right").transform.localPosition = new Vector3(-5, -3, 5);
+		Button(ui, "HUD/Joystick/Canvas/Attack", "Attack").transform.localPosition = new Vector3(5, -3, 5);
+		Button(ui, "HUD/Joystick/Canvas/Jump", "Jump").transform.localPosition = new Vector3(7, -3, 5);
 		Button(ui, "HUD/Joystick/Canvas/Skill", "Skill").gameObject.SetActive(false);
 		Button(ui, "HUD/Joystick/Canvas/Skill2", "Skill2").gameObject.SetActive(false);
 		TestScene.Add<Button>(ui, "HUD/Joystick/Canvas/Image/Cha_Icon");
@@ -159,7 +160,11 @@ public static class StageScene
 		TestScene.Child(ui, "HUD/Canvas2/Resource_tap/Complete");
 		TestScene.Add<Animation>(ui, "HUD/Canvas2/GoldToggle").playAutomatically = false;
 		RectTransform goldToggle = TestScene.Add<RectTransform>(ui, "HUD/Canvas2/GoldToggle/Toggle");
-		for (int i = 1; i < 100000; i *= 10) TestScene.Child(ui, "HUD/Canvas2/GoldToggle/Fonts/" + i).SetActive(false);
+		for (int i = 1; i < 100000; i *= 10)
+		{
+			TestScene.Add<Text>(ui, "HUD/Canvas2/GoldToggle/Fonts/" + i);
+			TestScene.Add<CCountingAnimation>(ui, "HUD/Canvas2/GoldToggle/Fonts/" + i).gameObject.SetActive(false);
+		}
 		hud.block = TestScene.Child(ui, "Block");
 		hud.block.SetActive(false);
 		foreach (string popup in new[] { "Gameover", "Result", "Info" })
@@ -211,6 +216,12 @@ public static class StageScene
 		var body = (GameObject)UnityEngine.Object.Instantiate(CPrefabManager.Instance.default_body_clone);
 		body.name = "Body";
 		body.transform.SetParent(player.transform, false);
+		GameObject trigger = TestScene.Child(player, "PlayerTrigger");
+		trigger.tag = "PlayerTrigger";
+		BoxCollider feel = trigger.AddComponent<BoxCollider>();
+		feel.isTrigger = true;
+		feel.center = new Vector3(0, 1, 0);
+		feel.size = new Vector3(1, 2, 1);
 		TestScene.Child(player, "Jump").transform.localPosition = new Vector3(0, -0.05f, 0);
 		TestScene.Child(player, "bottom");
 		TestScene.Add<AudioSource>(player, "FootStep").gameObject.SetActive(false);
@@ -229,6 +240,75 @@ public static class StageScene
 
 		if (extra != null) extra(stage);
 		foreach (GameObject root in roots) root.SetActive(true);
+	}
+
+	/// <summary>A gold drop: its glow "effect" and its coins (trigger colliders), each flying to the toggle when picked.</summary>
+	public static CGoldController Drop(GameObject parent, string name, int totalgold, int coins)
+	{
+		var effect = TestScene.Child(parent, "GoldEffect");
+		TestScene.Child(effect, "gold").SetActive(false);
+		TestScene.Child(effect, "spark 19").SetActive(false);
+		effect.SetActive(false);
+		var drop = TestScene.Child(parent, name);
+		drop.transform.position = new Vector3(2, 1, 0);
+		TestScene.Child(drop, "effect");
+		var controller = drop.AddComponent<CGoldController>();
+		controller.totalgold = totalgold;
+		for (int i = 0; i < coins; i++)
+		{
+			var coin = TestScene.Add<CGoldGetDirection>(drop, "Coin" + i);
+			coin.gameObject.AddComponent<Animation>();
+			coin.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			coin.effect = effect;
+			controller.gold.Add(coin);
+		}
+		return controller;
+	}
+
+	/// <summary>The stage's end under its root: the CNextScene to scenename, the clear direction's start trigger at x,
+	/// its sound and the position the player comes back to ("Pos").</summary>
+	public static CNextScene End(GameObject stage, string scenename, float x)
+	{
+		CNextScene end = stage.AddComponent<CNextScene>();
+		end.scenename = scenename;
+		TestScene.Child(stage, "Pos").transform.position = new Vector3(120, 4, 0);
+		TestScene.Child(stage, "ClearSound").SetActive(false);
+		BoxCollider start = TestScene.Add<BoxCollider>(stage, "Clear_DStart");
+		start.isTrigger = true;
+		start.transform.localPosition = new Vector3(x, 1, 0);
+		return end;
+	}
+
+	/// <summary>A platform whose "Body" (a Rigidbody without gravity) carries the rider; it moves along direction.</summary>
+	public static CMovementsPlatform Platform(Vector3 direction, bool onStart)
+	{
+		var go = new GameObject("Platform");
+		go.SetActive(false);
+		var body = TestScene.Child(go, "Body");
+		body.AddComponent<Rigidbody>().useGravity = false;
+		body.AddComponent<BoxCollider>();
+		body.AddComponent<PlatformBody>();
+		var platform = go.AddComponent<CMovementsPlatform>();
+		platform.direction = direction;
+		platform.movespeed = 2f;
+		platform.waittime = 0f;
+		platform.onStart = onStart;
+		go.SetActive(true);
+		return platform;
+	}
+
+	/// <summary>Presses the mouse on the HUD's button at the path during the next frame (the player's finger).</summary>
+	public static void Press(string path)
+	{
+		Transform button = UICamera.transform.Find(path);
+		Input.PressMouse(0, UICamera.GetComponent<Camera>().WorldToScreenPoint(button.position));
+	}
+
+	/// <summary>Lifts the mouse over the HUD's button at the path during the next frame.</summary>
+	public static void Release(string path)
+	{
+		Input.mousePosition = UICamera.GetComponent<Camera>().WorldToScreenPoint(UICamera.transform.Find(path).position);
+		Input.ReleaseMouse(0);
 	}
 
 	/// <summary>A joystick button (CButtonGetEvent for "Left"/"Right", else CButtonGetEventRight) with its image,
@@ -263,63 +343,5 @@ public static class StageScene
 		var button = go.AddComponent<CInGameButtons>();
 		button.properties = properties;
 		return button;
-	}
-
-	static readonly HashSet<Collider> touching = new HashSet<Collider>();
-
-	/// <summary>
-	/// Runs frames with the contacts the physics engine would find between the player and the ground: a player
-	/// falling into a collider on the "Ground" layer stops on its top, and both are sent OnCollisionEnter, then
-	/// OnCollisionStay each frame, and OnCollisionExit when the player leaves it (the ground's message also goes to
-	/// the object of its Rigidbody, if it has one elsewhere above it, as Unity sends it).
-	/// </summary>
-	public static void Run(int frames)
-	{
-		for (int f = 0; f < frames; f++)
-		{
-			Host.Frame();
-			GameObject player = Player;
-			if (player == null) continue;
-			CapsuleCollider capsule = player.GetComponent<CapsuleCollider>();
-			Rigidbody body = player.GetComponent<Rigidbody>();
-			var now = new HashSet<Collider>();
-			if (capsule.enabled && !body.isKinematic)
-			{
-				foreach (BoxCollider ground in UnityEngine.Object.FindObjectsOfType<BoxCollider>())
-				{
-					if (!ground.enabled || ground.isTrigger || ground.gameObject.layer != LayerMask.NameToLayer("Ground")) continue;
-					Bounds g = ground.bounds, p = capsule.bounds;
-					if (p.max.x < g.min.x || p.min.x > g.max.x) continue;
-					if (p.min.y > g.max.y + 0.001f || p.min.y < g.min.y || body.velocity.y > 0) continue;
-					player.transform.position += Vector3.up * (g.max.y - p.min.y);
-					Vector3 v = body.velocity;
-					v.y = 0;
-					body.velocity = v;
-					now.Add(ground);
-				}
-			}
-			foreach (Collider ground in now)
-			{
-				string message = touching.Contains(ground) ? "OnCollisionStay" : "OnCollisionEnter";
-				player.SendMessage(message, new Collision(ground), SendMessageOptions.DontRequireReceiver);
-				Touch(ground, message, capsule);
-			}
-			foreach (Collider ground in touching)
-			{
-				if (now.Contains(ground) || ground == null) continue;
-				player.SendMessage("OnCollisionExit", new Collision(ground), SendMessageOptions.DontRequireReceiver);
-				Touch(ground, "OnCollisionExit", capsule);
-			}
-			touching.Clear();
-			touching.UnionWith(now);
-		}
-	}
-
-	static void Touch(Collider ground, string message, Collider player)
-	{
-		ground.SendMessage(message, new Collision(player), SendMessageOptions.DontRequireReceiver);
-		Rigidbody body = ground.attachedRigidbody;
-		if (body != null && body.gameObject != ground.gameObject)
-			body.SendMessage(message, new Collision(player), SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -44,24 +44,6 @@ public class TrapTests
 		return go.AddComponent<CSimpleDoor>();
 	}
 
-	// A platform whose "Body" carries the rider; it moves along direction.
-	static CMovementsPlatform Platform(Vector3 direction, bool onStart)
-	{
-		var go = new GameObject("Platform");
-		go.SetActive(false);
-		var body = TestScene.Child(go, "Body");
-		body.AddComponent<Rigidbody>().useGravity = false;
-		body.AddComponent<BoxCollider>();
-		body.AddComponent<PlatformBody>();
-		var platform = go.AddComponent<CMovementsPlatform>();
-		platform.direction = direction;
-		platform.movespeed = 2f;
-		platform.waittime = 0f;
-		platform.onStart = onStart;
-		go.SetActive(true);
-		return platform;
-	}
-
 	static Transform Body(Component c)
 	{
 		return c.transform.Find("Body");
@@ -73,7 +55,7 @@ public class TrapTests
 		Host.Reset();
 		TestScene.Game();
 		var door = Door(true);
-		var platform = Platform(Vector3.right, false);
+		var platform = StageScene.Platform(Vector3.right, false);
 		var lever = Switch<CSimpleLever>(door);
 		lever.mapobject = platform;
 		Host.Run(2);
@@ -98,7 +80,7 @@ public class TrapTests
 		var door = Door(false);
 		door.state = 1;
 		door.transform.Find("Image").gameObject.SetActive(false);
-		var platform = Platform(Vector3.right, true);
+		var platform = StageScene.Platform(Vector3.right, true);
 		var lever = Switch<CSimpleLever>(door);
 		lever.onStart = true;
 		Light(lever);
@@ -368,9 +350,9 @@ public class TrapTests
 	{
 		Host.Reset();
 		TestScene.Game();
-		var platform = Platform(Vector3.right, true);
+		var platform = StageScene.Platform(Vector3.right, true);
 		var end = TestScene.Child(platform.gameObject, "Points/TriggerPointE").AddComponent<BoxCollider>();
-		var other = Platform(Vector3.up, true);
+		var other = StageScene.Platform(Vector3.up, true);
 		var otherEnd = TestScene.Child(other.gameObject, "Points/TriggerPointE").AddComponent<BoxCollider>();
 		Host.Run(10);
 		float x = Body(platform).position.x;
@@ -397,7 +379,7 @@ public class TrapTests
 	{
 		Host.Reset();
 		TestScene.Game();
-		var platform = Platform(Vector3.right, true);
+		var platform = StageScene.Platform(Vector3.right, true);
 		TestScene.Child(platform.gameObject, "Area").AddComponent<BoxCollider>().isTrigger = true;
 		var rider = Touch("PlayerTrigger", "PlayerTrigger", Vector3.zero);
 		Host.Run(5);
@@ -625,7 +607,7 @@ public class TrapTests
 			press.waittime = 0f;
 			press._colls = colls;
 		});
-		StageScene.Run(5);
+		Host.Run(5);
 		int hp = CPlayerData.Instance.playerHitPoint;
 		Assert.True(hp > 7);
 		var player = StageScene.Player;
@@ -639,7 +621,7 @@ public class TrapTests
 		Assert.Equal(hp - 3, CPlayerData.Instance.playerHitPoint);
 
 		// the press hurts once it falls (its collider is then an enemy bullet); a hit leaves the player unhurt for 100 frames
-		StageScene.Run(101);
+		Host.Run(101);
 		Assert.True(press.isfalling);
 		Put(0, 0);
 		player.SendMessage("OnTriggerStay", press._colls.GetComponent<Collider>());
@@ -659,7 +641,7 @@ public class TrapTests
 		var check = TestScene.Add<CCheckWater>(StageScene.Player, "WaterCheck");
 		var zone = new GameObject("Lake") { tag = "WaterZone" }.AddComponent<BoxCollider>();
 		zone.isTrigger = true;
-		StageScene.Run(3);
+		Host.Run(3);
 
 		check.SendMessage("OnTriggerStay", Touch("Bush", "Untagged", Vector3.zero));
 		Assert.False(water.activeSelf);
@@ -682,19 +664,19 @@ public class TrapTests
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build();
-		StageScene.Run(3);
+		Host.Run(3);
 		var effect = StageScene.Player.transform.Find("Effect/AddAtk");
 		effect.GetComponent<CTimerEmit>().timer = 0.5f;
 		player.weaponecollision.addatk = 5;
 		effect.gameObject.SetActive(true);
 
 		CPlayerData.Instance.ispause = true;
-		StageScene.Run(30);
+		Host.Run(30);
 		CPlayerData.Instance.ispause = false;
-		StageScene.Run(20);
+		Host.Run(20);
 		Assert.True(effect.gameObject.activeSelf);
 		Assert.Equal(5, player.weaponecollision.addatk);
-		StageScene.Run(10);
+		Host.Run(10);
 		Assert.False(effect.gameObject.activeSelf);
 		Assert.Equal(0, player.weaponecollision.addatk);
 		Assert.Empty(Host.Exceptions);
@@ -714,12 +696,12 @@ public class TrapTests
 		var feet = TestScene.Child(StageScene.Player, "PlayerTrigger");
 		feet.tag = "PlayerTrigger";
 		var trigger = feet.AddComponent<BoxCollider>();
-		StageScene.Run(3);
+		Host.Run(3);
 
 		pad.SendMessage("OnTriggerStay", trigger);
 		Assert.Equal(20f, StageScene.Player.GetComponent<Rigidbody>().velocity.y);
 		Assert.False(StageScene.Player.transform.Find("FootStep").gameObject.activeSelf);
-		StageScene.Run(5);
+		Host.Run(5);
 		Assert.True(StageScene.Player.transform.position.y > 1f);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -729,9 +711,9 @@ public class TrapTests
 	{
 		Host.Reset();
 		StageScene.Build();
-		var flat = Platform(Vector3.right, true);
-		var lift = Platform(Vector3.up, true);
-		StageScene.Run(3);
+		var flat = StageScene.Platform(Vector3.right, true);
+		var lift = StageScene.Platform(Vector3.up, true);
+		Host.Run(3);
 		var capsule = StageScene.Player.GetComponent<CapsuleCollider>();
 		var rigidbody = StageScene.Player.GetComponent<Rigidbody>();
 
@@ -790,28 +772,28 @@ public class TrapTests
 		zone.point = new GameObject("Point").transform;
 		zone.point.position = new Vector3(20, 5, 0);
 		var free = new GameObject("FreeZone").AddComponent<CCameraFixZone>();
-		StageScene.Run(3);
+		Host.Run(3);
 		Put(3, 0);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(new Vector3(3, 2, -10), camera.position);
 
 		zone.SendMessage("OnTriggerEnter", Touch("Box", "Untagged", Vector3.zero));
 		Put(4, 0);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(new Vector3(4, 2, -10), camera.position);
 
 		zone.SendMessage("OnTriggerEnter", body);
 		Put(6, 0);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(new Vector3(20, 5, -10), camera.position);
 
 		zone.SendMessage("OnTriggerExit", body);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(new Vector3(6, 2, -10), camera.position);
 
 		free.SendMessage("OnTriggerEnter", body);
 		Put(9, 0);
-		StageScene.Run(1);
+		Host.Run(1);
 		Assert.Equal(new Vector3(6, 2, -10), camera.position);
 		Assert.Empty(Host.Exceptions);
 	}
