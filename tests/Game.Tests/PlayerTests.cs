@@ -4,10 +4,10 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Playing a stage (StageScene): the joystick's buttons read the mouse only in the editor and touches only on
-/// Android, so on this desktop player the tests call the controller's handlers as the held or pressed buttons call
-/// them (moveright/moveleft each frame while held, setIdle on release, Jump, MeleeAttack, SkillAttack/UserSkill),
-/// and the popup buttons' OnClick handlers (regame, revive) as the scene wires them.
+/// Playing a stage (StageScene): the mouse presses the joystick's buttons as the player's finger does (the engine
+/// runs the scripts as Unity's editor), and the engine's contacts land him, hurt him and carry him. The skills are
+/// called as their buttons call them (SkillAttack/UserSkill), the popup buttons' OnClick handlers (regame, revive)
+/// as the scene wires them.
 /// </summary>
 public class PlayerTests
 {
@@ -28,9 +28,14 @@ public class PlayerTests
 	}
 
 	static CFrogMonster FrogMob { get { return GameObject.Find("Stage/Frog").GetComponent<CFrogMonster>(); } }
+	// The frog steps onto the player; the contact reaches him in the next physics step.
+	static void FrogMeetsThePlayer() { FrogMob.transform.position = new Vector3(0.5f, 0, 0); Host.Run(2); }
 	static Collider FrogColl { get { return GameObject.Find("Stage/Frog/Coll").GetComponent<Collider>(); } }
 	static Rigidbody Body(CPlayerController player) { return player.GetComponent<Rigidbody>(); }
 	static GameObject Popup(string path) { return StageScene.UICamera.transform.Find("PopUpUI/" + path).gameObject; }
+	const string Left = "HUD/Joystick/Left", Right = "HUD/Joystick/Right", Jump = "HUD/Joystick/Canvas/Jump";
+	// A tap on a HUD button: pressed and let go in the next frame.
+	static void Tap(string button) { StageScene.Press(button); Host.Frame(); StageScene.Release(button); }
 
 	[Fact]
 	public void PlayerPlaysAStageWithTheMouseThroughToItsClear()
@@ -79,25 +84,50 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void TheAttackButtonSwingsTheWeaponWhichHitsAMonsterInItsReachOnce()
+	{
+		Host.Reset();
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 1.6f));
+		// The sword's reach: its area (with a body of its own) reaches in front of the player.
+		Transform area = CPrefabManager.Instance.default_weapone.transform.Find("WeaponArea");
+		area.GetComponent<BoxCollider>().center = new Vector3(1, 0, 0);
+		area.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 1);
+		area.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		Host.Run(2);
+
+		StageScene.Press("HUD/Joystick/Canvas/Attack");
+		Host.Run(5);
+		Assert.True(player.weapon.gameObject.activeInHierarchy);
+		Assert.Equal(100 - (15 + 10), FrogMob.getHitPoint());
+		Host.Run(5);
+		Assert.Equal(75, FrogMob.getHitPoint());
+		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
+
+		Host.Run(30);
+		Assert.False(player.weapon.gameObject.activeInHierarchy);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void PlayerJumpsOnlyFromTheGroundAndNotWhileStunned()
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build();
 		Host.Run(2);
 
-		player.Jump();
+		Tap(Jump);
 		Assert.Equal(10f, Body(player).velocity.y, 3);
 		Host.Run(5);
 		float rising = Body(player).velocity.y;
-		player.Jump();
-		Assert.Equal(rising, Body(player).velocity.y);
+		Tap(Jump);
+		Assert.True(Body(player).velocity.y < rising);
 
 		Host.Run(30);
 		CPlayerData.Instance.issturn = true;
-		player.Jump();
+		Tap(Jump);
 		Assert.Equal(0f, Body(player).velocity.y);
 		CPlayerData.Instance.issturn = false;
-		player.Jump();
+		Tap(Jump);
 		Assert.Equal(10f, Body(player).velocity.y, 3);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -106,23 +136,23 @@ public class PlayerTests
 	public void MonsterHurtsThePlayerWhoIsThenUnbeatableForTwoSeconds()
 	{
 		Host.Reset();
-		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f));
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 3));
 		Host.Run(2);
 		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
 
-		player.SendMessage("OnTriggerStay", FrogColl);
+		FrogMeetsThePlayer();
 		Assert.Equal(120, CPlayerData.Instance.playerHitPoint);
 		Assert.Equal(0.8f, StageScene.Hud.hpbar.fillAmount, 3);
 		Assert.NotNull(GameObject.Find("DamageFont(Clone)/10/3"));
-		player.SendMessage("OnTriggerStay", FrogColl);
-		Assert.Equal(120, CPlayerData.Instance.playerHitPoint);
 
+		// Still touching the frog, he is not hurt again until two seconds have passed.
 		Host.Run(5);
+		Assert.Equal(120, CPlayerData.Instance.playerHitPoint);
 		Assert.True(CPlayerData.Instance.playerPrevHitPoint < 150);
 		Assert.True(StageScene.Hud.hpbar_back.fillAmount < 1f);
-
-		Host.Run(100);
-		player.SendMessage("OnTriggerStay", FrogColl);
+		Host.Run(90);
+		Assert.Equal(120, CPlayerData.Instance.playerHitPoint);
+		Host.Run(10);
 		Assert.Equal(90, CPlayerData.Instance.playerHitPoint);
 		Assert.False(CPlayerData.Instance.ispause);
 		Assert.Empty(Host.Exceptions);
@@ -132,10 +162,10 @@ public class PlayerTests
 	public void PlayerDiesAtNoHitPointsAndTheGameOverPopupOffersRetry()
 	{
 		Host.Reset();
-		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f, 200));
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 3, 200));
 		Host.Run(2);
 
-		player.SendMessage("OnTriggerStay", FrogColl);
+		FrogMeetsThePlayer();
 		Assert.Equal(0, CPlayerData.Instance.playerHitPoint);
 		Assert.True(CPlayerData.Instance.ispause);
 		Assert.True(Popup("Gameover").activeInHierarchy);
@@ -170,10 +200,10 @@ public class PlayerTests
 	public void ReviveSpendsATicketAndWithoutOneOpensTheCharge()
 	{
 		Host.Reset();
-		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f, 200));
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 3, 200));
 		Host.Run(2);
 		Assert.Equal(5, CPlayerData.Instance.ticektcount);
-		player.SendMessage("OnTriggerStay", FrogColl);
+		FrogMeetsThePlayer();
 		Host.Run(2);
 
 		CInGameButtons revive = Popup("Gameover/Revive").GetComponent<CInGameButtons>();
@@ -185,7 +215,7 @@ public class PlayerTests
 		Assert.False(Popup("Gameover").activeSelf);
 		Assert.False(Body(player).isKinematic);
 		Assert.Equal(5f, player.unbeatabletime);
-		player.SendMessage("OnTriggerStay", FrogColl);
+		Host.Run(2);
 		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
 
 		CPlayerData.Instance.ticektcount = 0;
@@ -207,7 +237,7 @@ public class PlayerTests
 		Assert.Equal(20f, Body(player).drag);
 		Assert.True(player.breath.transform.parent.gameObject.activeSelf);
 		Assert.True(player.transform.Find("Body").GetComponent<Animation>().IsPlaying("Swim"));
-		player.Jump();
+		Tap(Jump);
 		Assert.Equal(30f, Body(player).velocity.y, 3);
 
 		Host.Run(250);
@@ -228,12 +258,13 @@ public class PlayerTests
 		player.isonice = true;
 		Host.Run(2);
 
-		player.moveright();
+		StageScene.Press(Right);
+		Host.Frame();
 		Assert.Equal(0.5f, Body(player).velocity.x, 3);
-		for (int i = 0; i < 20; i++) { player.moveright(); Host.Run(1); }
+		Host.Run(20);
 		float speed = Body(player).velocity.x;
 		Assert.InRange(speed, 5f, 5.5f);
-		player.setIdle();
+		StageScene.Release(Right);
 		Host.Run(5);
 		Assert.Equal(speed, Body(player).velocity.x);
 
@@ -306,7 +337,7 @@ public class PlayerTests
 	public void ShieldBuffTakesTheHitsUntilItIsSpent()
 	{
 		Host.Reset();
-		CPlayerController player = StageScene.Build(stage => Frog(stage, 0.5f, 20));
+		CPlayerController player = StageScene.Build(stage => Frog(stage, 3, 20));
 		GameObject prefab = Skill("Guard", CPlayerSkillBullet.SkillType.Buff);
 		CPlayerSkillBullet skill = prefab.GetComponent<CPlayerSkillBullet>();
 		skill.range = 30;
@@ -325,13 +356,13 @@ public class PlayerTests
 		Image bar = hud.Find("HUD/Joystick/Canvas/Hpbar/Shiled_Bar").GetComponent<Image>();
 		Assert.Equal(1f, bar.fillAmount);
 
-		player.SendMessage("OnTriggerStay", FrogColl);
+		// The frog stays on him: the shield takes a hit a second.
+		FrogMeetsThePlayer();
 		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
 		Assert.Equal(10f / 30f, bar.fillAmount, 3);
-		player.SendMessage("OnTriggerStay", FrogColl);
+		Host.Run(45);
 		Assert.Equal(10f / 30f, bar.fillAmount, 3);
-		Host.Run(51);
-		player.SendMessage("OnTriggerStay", FrogColl);
+		Host.Run(10);
 		Assert.Equal(140, CPlayerData.Instance.playerHitPoint);
 		Assert.Equal(0f, bar.fillAmount);
 		Assert.Empty(CPlayerData.Instance.buff);
@@ -346,7 +377,8 @@ public class PlayerTests
 		CPlayerController player = StageScene.Build();
 		Transform camera = Camera.main.transform;
 		Host.Run(2);
-		for (int i = 0; i < 10; i++) { player.moveleft(); Host.Run(1); }
+		StageScene.Press(Left);
+		Host.Run(11);
 		Assert.Equal(180f, player.transform.eulerAngles.y, 3);
 		Assert.True(player.transform.position.x < -1.5f);
 		Assert.Equal(player.transform.position.x, camera.position.x);
@@ -356,14 +388,18 @@ public class PlayerTests
 		camera.GetComponent<CPlayerCamera>().enabled = false;
 		camera.gameObject.AddComponent<CFollowCamera>().target = player.transform;
 		var zone = new GameObject("Zone") { tag = "ObjectTrigger" };
-		zone.AddComponent<BoxCollider>().isTrigger = true;
+		zone.transform.position = new Vector3(-1, 1, 0);
+		BoxCollider area = zone.AddComponent<BoxCollider>();
+		area.isTrigger = true;
+		area.size = new Vector3(4, 2, 1);
 		zone.AddComponent<CDontFollow>();
-		player.SendMessage("OnTriggerStay", zone.GetComponent<Collider>());
+		Host.Run(2);
 		float stopped = camera.position.x;
-		for (int i = 0; i < 10; i++) { player.moveright(); Host.Run(1); }
+		StageScene.Press(Right);
+		Host.Run(10);
 		Assert.Equal(stopped, camera.position.x);
-		player.SendMessage("OnTriggerExit", zone.GetComponent<Collider>());
-		Host.Run(1);
+		Host.Run(15);
+		Assert.True(player.transform.position.x > 1.5f);
 		Assert.Equal(player.transform.position.x, camera.position.x);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -377,7 +413,7 @@ public class PlayerTests
 		{
 			var go = new GameObject("Tile");
 			go.transform.parent = stage.transform;
-			go.transform.position = new Vector3(0, 2, 0);
+			go.transform.position = new Vector3(0, 2.5f, 0);
 			go.AddComponent<Rigidbody>().isKinematic = true;
 			tile = go.AddComponent<CComponentGround>();
 			tile.spriterender = go.AddComponent<SpriteRenderer>();
@@ -389,16 +425,17 @@ public class PlayerTests
 			body.AddComponent<BoxCollider>().size = new Vector3(2, 0.5f, 1);
 			TestScene.Child(go, "point").transform.localPosition = new Vector3(0, -0.1f, 0);
 		});
+		Host.Run(2);
 
-		// Touched from below (the player's feet under its point), it stays.
-		tile.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
-		Host.Run(3);
+		// Hit from below by his head as he jumps (his feet under its point), it stays.
+		Tap(Jump);
+		Host.Run(30);
 		Assert.True(tile.gameObject.activeSelf);
 		Assert.Equal(0f, player.transform.position.y, 3);
 
-		player.transform.position = new Vector3(0, 2, 0);
+		player.transform.position = new Vector3(0, 2.5f, 0);
 		Host.Run(1);
-		Assert.Equal(2f, player.transform.position.y, 3);
+		Assert.Equal(2.5f, player.transform.position.y, 3);
 		Host.Run(2);
 		Assert.False(tile.gameObject.activeSelf);
 		Host.Run(30);
