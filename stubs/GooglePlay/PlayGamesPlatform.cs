@@ -45,6 +45,14 @@ namespace GooglePlayGames
 			sInstance = null;
 		}
 
+		/// <summary>Host side: the game starts again on this device: signed out and not configured, while the service keeps what
+		/// was reported and saved.</summary>
+		public static void Restart()
+		{
+			Instance.mSignedIn = false;
+			Instance.mConfiguration = PlayGamesClientConfiguration.DefaultConfiguration;
+		}
+
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
 			Instance.mConfiguration = configuration;
@@ -56,6 +64,8 @@ namespace GooglePlayGames
 		}
 
 		internal bool SavedGamesEnabled { get { return mConfiguration.EnableSavedGames; } }
+		// invitations reach the signed-in player only
+		internal InvitationReceivedDelegate InvitationDelegate { get { return mSignedIn ? mConfiguration.InvitationDelegate : null; } }
 
 		public void Authenticate(Action<bool> callback)
 		{

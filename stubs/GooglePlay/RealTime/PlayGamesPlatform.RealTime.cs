@@ -13,7 +13,7 @@ namespace GooglePlayGames
 		{
 			get
 			{
-				if (realTimeClient == null) realTimeClient = new RealTimeMultiplayerClient();
+				if (realTimeClient == null) realTimeClient = new RealTimeMultiplayerClient(this);
 				return realTimeClient;
 			}
 		}

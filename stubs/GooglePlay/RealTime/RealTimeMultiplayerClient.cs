@@ -1,6 +1,7 @@
 // Stand-in for the Google Play Games plugin's real-time multiplayer client (PlayGamesPlatform.Instance.RealTime).
 // No service is reached: a room holds the local player and the peers a run adds, keeps what the local player
-// sends, and delivers what a run sends in for a peer through the room's listener, as the service would.
+// sends, and delivers what a run sends in for a peer through the room's listener, as the service would; an invitation
+// a run adds reaches the signed-in game through the invitation delegate of its client configuration.
 // The listener is called at once, on the caller's thread (the plugin calls it on the main thread).
 // PlayGamesPlatform.Reset() gives a fresh client.
 using System;
@@ -19,9 +20,15 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			public readonly List<Participant> peers = new List<Participant>();
 		}
 
+		readonly PlayGamesPlatform platform;
 		Room room;
 		readonly List<Participant> waiting = new List<Participant>();
-		readonly Dictionary<string, Participant> invitations = new Dictionary<string, Participant>();
+		readonly Dictionary<string, Invitation> invitations = new Dictionary<string, Invitation>();
+
+		internal RealTimeMultiplayerClient(PlayGamesPlatform platform)
+		{
+			this.platform = platform;
+		}
 
 		// ---- the run's side: the player on this device, the other players and what went out ----
 
@@ -67,11 +74,17 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			room.listener.OnRealTimeMessageReceived(isReliable, senderId, (byte[])data.Clone());
 		}
 
-		/// <summary>A player invites the local player to a game of two.</summary>
-		public void AddInvitation(string invitationId, string inviterId, string inviterName)
+		/// <summary>A player invites the local player to a game of two of the variant; the invitation delegate hears of it.</summary>
+		public void AddInvitation(string invitationId, string inviterId, string inviterName, uint variant)
 		{
-			invitations[invitationId] = new Participant(inviterId, inviterName);
+			var invitation = new Invitation(invitationId, variant, new Participant(inviterId, inviterName));
+			invitations[invitationId] = invitation;
+			InvitationReceivedDelegate received = platform.InvitationDelegate;
+			if (received != null) received(invitation, false);
 		}
+
+		/// <summary>The ids of the invitations neither accepted nor declined.</summary>
+		public IEnumerable<string> Invitations { get { return invitations.Keys; } }
 
 		// ---- the game's side ----
 
@@ -88,15 +101,15 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
 		public void AcceptInvitation(string invitationId, RealTimeMultiplayerListener listener)
 		{
-			Participant inviter;
-			if (invitationId == null || !invitations.TryGetValue(invitationId, out inviter))
+			Invitation invitation;
+			if (invitationId == null || !invitations.TryGetValue(invitationId, out invitation))
 			{
 				listener.OnRoomConnected(false);
 				return;
 			}
 			invitations.Remove(invitationId);
-			Open(listener, 1, 1, 0);
-			Join(inviter);
+			Open(listener, 1, 1, invitation.Variant);
+			Join(invitation.Inviter);
 		}
 
 		public void DeclineInvitation(string invitationId)
