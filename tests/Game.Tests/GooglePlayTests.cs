@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
@@ -139,6 +140,34 @@ public class GooglePlayTests
 		CGooglePlayController.Instance.LoadFromCloud();
 		popup.accept();
 		Assert.Equal("{\"iGold\":1000}", Read("Playerdata.dat"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AnInvitationAnsweredNoIsDeclinedAndYesJoinsItsRoomInTheMatchsScene()
+	{
+		CPublicPopup popup = Town();
+		Host.RegisterScene("Level2 Stage 1_0", () => { FirstScene.MainCamera(); new GameObject("RealTime").AddComponent<CRealTimeManager>(); });
+		CGooglePlayController.Instance.Init();
+		var room = PlayGamesPlatform.Instance.RealTime;
+		var text = popup.label.FindChild("Text").GetComponent<UnityEngine.UI.Text>();
+
+		room.AddInvitation("inv_raid", "p_cat", "Cat", (uint)CGameSystemManager.Instance.raidver1);
+		Assert.True(popup.gameObject.activeInHierarchy);
+		Assert.Equal("You are invited to a raid. Join it?", text.text);
+		popup.cancel();
+		Assert.Empty(room.Invitations);
+		Host.Run(40);
+
+		room.AddInvitation("inv_pvp", "p_bob", "Bob", (uint)CGameSystemManager.Instance.pvpver1);
+		Assert.True(popup.gameObject.activeInHierarchy);
+		Assert.Equal("You are invited to a PvP match. Join it?", text.text);
+		popup.accept();
+		Host.Frame(1f / 30);
+		Assert.Equal("Level2 Stage 1_0", Application.loadedLevelName);
+		Assert.True(room.IsRoomConnected());
+		Assert.Equal((uint)CGameSystemManager.Instance.pvpver1, room.Variant);
+		Assert.Equal(new[] { "p_bob", "p_local" }, room.GetConnectedParticipants().Select(p => p.ParticipantId));
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -42,7 +42,11 @@ public abstract class CRealTimeRoom : MonoBehaviour, RealTimeMultiplayerListener
     protected virtual void Start()
     {
         tick = System.DateTime.Now.Ticks / 10000;
-        room.CreateQuickGame(1, maxopponents, variant, this);
+        // the match of an invitation the player said yes to, else a quick game
+        if (!CGooglePlayController.Instance.joinInvitation(this))
+        {
+            room.CreateQuickGame(1, maxopponents, variant, this);
+        }
     }
 
     protected virtual void Update()

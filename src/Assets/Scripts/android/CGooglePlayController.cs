@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
+using GooglePlayGames.BasicApi.Multiplayer;
 
 // Google Play Games: sign-in, achievements, leaderboards, the cloud save of Playerdata.dat and VolatileData.dat,
 // and the answer to a real-time match invitation.
@@ -25,8 +26,10 @@ public class CGooglePlayController : MonoBehaviour {
 
 	private bool isactivate = false;
 	private ISavedGameMetadata savegame;
-	// the match invitation the pvp / raid popup was shown for (nothing in the game receives one yet)
+	// the match invitation the pvp / raid popup was shown for, its variant, and its match's scene once the player said yes
 	private string invitationid = string.Empty;
+	private uint invitationvariant;
+	private string invitationscene = string.Empty;
 
 	void Start () {
 		DontDestroyOnLoad(this.gameObject);
@@ -38,7 +41,7 @@ public class CGooglePlayController : MonoBehaviour {
 
 	public void Init(){
 		if(!isactivate){
-			PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().EnableSavedGames().Build();
+			PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().EnableSavedGames().WithInvitationDelegate(onInvitation).Build();
 			PlayGamesPlatform.InitializeInstance(config);
 			PlayGamesPlatform.Activate();
 			isactivate = true;
@@ -247,11 +250,32 @@ public class CGooglePlayController : MonoBehaviour {
 			});
 	}
 
+	// a match invitation: the pvp or raid question, by the variant CRealTimeManager / CRealTimeRaidManager make rooms with
+	void onInvitation(Invitation invitation, bool shouldAutoAccept){
+		invitationid = invitation.InvitationId;
+		invitationvariant = invitation.Variant;
+		if(invitationvariant == CGameSystemManager.Instance.raidver1)
+			CPublicPopup.Instance.setTextRaidInvite();
+		else
+			CPublicPopup.Instance.setTextPvpInvite();
+	}
+
+	// the popup's yes: the match's scene loads, and its room joins the invitation (joinInvitation)
 	public void AcceptInvitation(){
 		if(string.IsNullOrEmpty(invitationid))
 			return;
-		PlayGamesPlatform.Instance.RealTime.AcceptInvitation(invitationid, CRealTimeManager.Instance);
-		invitationid = string.Empty;
+		invitationscene = invitationvariant == CGameSystemManager.Instance.raidver1 ? "Raid1 Stage 1_0"
+			: invitationvariant == CGameSystemManager.Instance.pvpver2 ? "Level3 Stage 1_0" : "Level2 Stage 1_0";
+		Application.LoadLevel(invitationscene);
+	}
+
+	// the room of the match's scene: true when it joined the accepted invitation instead of looking for a quick game
+	public bool joinInvitation(RealTimeMultiplayerListener room){
+		if(string.IsNullOrEmpty(invitationscene))
+			return false;
+		PlayGamesPlatform.Instance.RealTime.AcceptInvitation(invitationid, room);
+		invitationid = invitationscene = string.Empty;
+		return true;
 	}
 
 	public void DeclineInvitation(){
