@@ -367,6 +367,7 @@ public class RealTimeTests
 	public void PvpTheOtherPlayersDeathWinsThePotAndTheRating()
 	{
 		StartArena();
+		CGooglePlayController.Instance.Init();
 		Match();
 		Send("p_bob", "set:pos:180:-2.50:1.00:100:DD:0");
 		CRealTimeManager match = CRealTimeManager.Instance;
@@ -387,6 +388,12 @@ public class RealTimeTests
 		Assert.Equal(800, result._total);
 		Assert.Equal(500 + 800, CPlayerData.Instance.gold);
 		Assert.Empty(Host.Exceptions);
+
+		// the next start reads the rating back from its board
+		Host.Reset();
+		PlayGamesPlatform.Restart();
+		new GameObject("GooglePlayController").AddComponent<CGooglePlayController>().Init();
+		Assert.Equal(16, CGooglePlayController.Instance.totalrating);
 	}
 
 	[Fact]

@@ -154,6 +154,7 @@ public class CRealTimeManager : CRealTimeRoom
         if (CGooglePlayController.Instance != null)
         {
             CGooglePlayController.Instance.totalrating += uprating;
+            CGooglePlayController.Instance.posLeaderBoardT(CGooglePlayController.Instance.totalrating, CGooglePlayController.RATINGBOARD);
         }
         CPlayerData.Instance.wincount++;
         CRealTimePlayerController player = FindObjectOfType<CRealTimePlayerController>();

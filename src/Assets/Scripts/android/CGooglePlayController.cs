@@ -19,7 +19,7 @@ public class CGooglePlayController : MonoBehaviour {
 	public long totalrating = 0;
 
 	private const string SAVENAME = "SaveData";
-	private const string RATINGBOARD = "LEADERBOARD_RATING_PLACEHOLDER";
+	public const string RATINGBOARD = "LEADERBOARD_RATING_PLACEHOLDER";
 	private static readonly string[] SAVEFILES = { "Playerdata.dat", "VolatileData.dat" };
 
 	private static CGooglePlayController _instance;
