@@ -239,37 +239,7 @@ public class ComponentTests
 		foreach (string button in new[] { "OneButton", "TwoButton", "Frame/OneButton", "Frame/TwoButton" })
 			TestScene.Child(popup.gameObject, button);
 
-		var screen = TestScene.Child(root, "gacha");
-		screen.SetActive(false);
-		var gacha = screen.AddComponent<CUIWeaponGacha>();
-		gacha.okbutton = TestScene.Child(screen, "OKButton");
-		gacha.okbutton.SetActive(false);
-		gacha.strengthbutton = TestScene.Child(screen, "StrengthButton");
-		gacha.strengthbutton.SetActive(false);
-		gacha.strengthbutton.AddComponent<Animation>();
-		TestScene.Add<AudioSource>(gacha.strengthbutton, "Sound");
-		var strength = gacha.strengthbutton.AddComponent<CUISellAnimation>();
-		strength._target = gacha.strengthbutton;
-		strength._target2 = gacha;
-		strength.animationname = "Strength";
-		gacha.success = TestScene.Child(screen, "Success");
-		gacha.success.SetActive(false);
-
-		TestScene.Child(screen, "gachapopup_r").SetActive(false);
-		var item = TestScene.Add<CUIPopupdatasetting>(screen, "gachapopup_r/Item");
-		item.label = TestScene.Child(item.gameObject, "Labels").transform;
-		foreach (string label in new[] { "Name", "Grade", "SkillName", "SkillName2", "DisplayAtk", "AddAtk" })
-			TestScene.Add<TextMesh>(item.gameObject, "Labels/" + label);
-		foreach (string label in new[] { "Labels/SkillText", "Labels/SkillText2", "Skill_Icon", "Skill_Icon2" })
-			TestScene.Child(item.gameObject, label);
-		item._icon = TestScene.Add<SpriteRenderer>(item.gameObject, "Icon").transform;
-		item._strength = TestScene.Child(item.gameObject, "Strength").transform;
-		for (int i = 1; i <= 10; i++)
-			TestScene.Add<SpriteRenderer>(item.gameObject, "Strength/" + i);
-		item._add = TestScene.Child(item.gameObject, "add").transform;
-		for (int i = 1; i <= 3; i++)
-			TestScene.Child(item.gameObject, "add/Level/" + i);
-
+		CUIWeaponGacha gacha = TestScene.WeaponGacha(root);
 		root.SetActive(true);
 		return gacha;
 	}

@@ -156,8 +156,7 @@ public class ForgeTests
 		Host.Reset();
 		GameObject ui = Forge();
 		// The full-inventory popup closes the shop and the gacha screen (inactive: opening it draws a weapon) when it goes.
-		TestScene.Child(ui, "gacha").SetActive(false);
-		TestScene.Add<CUIWeaponGacha>(ui, "gacha");
+		TestScene.WeaponGacha(ui);
 		TestScene.Child(ui, "PopUpUI/Shop");
 		TestScene.Child(ui, "PopUpUI/Forge").SetActive(false);
 		CUIMakeSword make = ForgeFrame(ui, "sw_0058");

@@ -233,8 +233,7 @@ public class ShopTests
 		Host.Reset();
 		GameObject ui = Town();
 		// The gacha screen the full-inventory popup closes (inactive in the scene: opening it draws a weapon).
-		TestScene.Child(ui, "gacha").SetActive(false);
-		TestScene.Add<CUIWeaponGacha>(ui, "gacha");
+		TestScene.WeaponGacha(ui);
 		Shop(ui);
 		Open(ui, "PopUpUI/Shop");
 

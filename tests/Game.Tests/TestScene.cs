@@ -78,4 +78,41 @@ public static class TestScene
 		foreach (string button in new[] { "OneButton", "TwoButton", "Frame/OneButton", "Frame/TwoButton" }) Child(popup, button);
 		return publicPopup;
 	}
+
+	/// <summary>The town's weapon gacha screen ("gacha" under the UI camera, inactive: opening it draws a weapon) with
+	/// its buttons, success effect and result popup.</summary>
+	public static CUIWeaponGacha WeaponGacha(GameObject ui)
+	{
+		var screen = Child(ui, "gacha");
+		screen.SetActive(false);
+		var gacha = screen.AddComponent<CUIWeaponGacha>();
+		gacha.okbutton = Child(screen, "OKButton");
+		gacha.okbutton.SetActive(false);
+		gacha.strengthbutton = Child(screen, "StrengthButton");
+		gacha.strengthbutton.SetActive(false);
+		gacha.strengthbutton.AddComponent<Animation>();
+		Add<AudioSource>(gacha.strengthbutton, "Sound");
+		var strength = gacha.strengthbutton.AddComponent<CUISellAnimation>();
+		strength._target = gacha.strengthbutton;
+		strength._target2 = gacha;
+		strength.animationname = "Strength";
+		gacha.success = Child(screen, "Success");
+		gacha.success.SetActive(false);
+
+		Child(screen, "gachapopup_r").SetActive(false);
+		var item = Add<CUIPopupdatasetting>(screen, "gachapopup_r/Item");
+		item.label = Child(item.gameObject, "Labels").transform;
+		foreach (string label in new[] { "Name", "Grade", "SkillName", "SkillName2", "DisplayAtk", "AddAtk" })
+			Add<TextMesh>(item.gameObject, "Labels/" + label);
+		foreach (string label in new[] { "Labels/SkillText", "Labels/SkillText2", "Skill_Icon", "Skill_Icon2" })
+			Child(item.gameObject, label);
+		item._icon = Add<SpriteRenderer>(item.gameObject, "Icon").transform;
+		item._strength = Child(item.gameObject, "Strength").transform;
+		for (int i = 1; i <= 10; i++)
+			Add<SpriteRenderer>(item.gameObject, "Strength/" + i);
+		item._add = Child(item.gameObject, "add").transform;
+		for (int i = 1; i <= 3; i++)
+			Child(item.gameObject, "add/Level/" + i);
+		return gacha;
+	}
 }

@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// One digit of a counted number. The object holds the digit images as children named "0".."9"
-// (a Text or TextMesh on the object works too) and sits under a parent whose children are named
-// by the place they show ("1", "10", "100", ...). A count rolls the digit over for a while,
-// then stops on the digit it was given.
+// One digit of a counted number: the object holds the digit images "0".."9".
 public class CCountingAnimation : MonoBehaviour {
 	public float rolltime = 0.5f;
 	public float rollstep = 0.05f;

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-// A coin of a stage's gold drop (CGoldController, CRandomDrop, CGoldChest); the stage twin of
-// CTrainingGoldGetDirection. When the player touches it, it plays "gold_get", then flies to the gold toggle of the stage camera
-// (CPlayerCamera.toggle) and adds its gold to what the player got in the stage
-// (CPlayerData.addgold, paid into gold on the result screen by CUICheckQuestResult).
+// A coin of a stage's gold drop: the stage twin of CTrainingGoldGetDirection.
 public class CGoldGetDirection : MonoBehaviour {
 	private CPlayerCamera _camera;
 	private RectTransform target;
@@ -48,9 +45,7 @@ public class CGoldGetDirection : MonoBehaviour {
 				CPlayerData.Instance.addgold += gold;
 				_camera.callToggleAnimation();
 				_camera.callSetGold();
-				if(go.transform.FindChild("spark 19") != null){
-					go.transform.FindChild("spark 19").gameObject.SetActive(true);
-				}
+				go.transform.FindChild("spark 19").gameObject.SetActive(true);
 				go.SetActive(true);
 				Destroy(this.gameObject);
 				System.GC.Collect();
@@ -64,13 +59,9 @@ public class CGoldGetDirection : MonoBehaviour {
 				state = 1;
 				_animation.Play("gold_get");
 				_animationstate = _animation["gold_get"];
-				if(transform.parent != null && transform.parent.FindChild("effect") != null){
-					transform.parent.FindChild("effect").gameObject.SetActive(false);
-				}
+				transform.parent.FindChild("effect").gameObject.SetActive(false);
 				GameObject go = Instantiate(effect);
-				if(go.transform.FindChild("gold") != null){
-					go.transform.FindChild("gold").gameObject.SetActive(true);
-				}
+				go.transform.FindChild("gold").gameObject.SetActive(true);
 				go.transform.position = this.transform.position;
 				go.SetActive(true);
 			}

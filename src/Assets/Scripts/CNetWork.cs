@@ -4,9 +4,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 
-// The game server's line client: one TCP connection, one line a message
-// ("msg : <text>", "req : act : <act> : <x> : <y>", "req : MO : Act : <object>", "hit : <monster>").
-// A plain class, not a component: CMainSceneInit connects it once and the stages send on it afterwards.
+// The game server's line client: one TCP connection, one line a message.
 public class CNetWork
 {
 	public string host = "127.0.0.1";

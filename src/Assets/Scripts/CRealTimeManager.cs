@@ -1,10 +1,6 @@
 using UnityEngine;
 
-// The real-time match of two players (the arena scenes "Level2 Stage 1_0" and "Level3 Stage 1_0").
-// Both put in the arena's stake when the room connects; the winner takes 80% of the pot (CRealTimeSetResult),
-// the loser loses the stake. A player loses when their hit points run out or when they leave the room.
-// Besides the lines of CRealTimeRoom, the players send each other their hits:
-//   hit:<id of the one hit>:<direction>:<damage>   (the damage is added here, from setaAtk/setaAtkSkill)
+// The real-time match of two players; besides CRealTimeRoom's lines they send hit:<id of the one hit>:<direction>:<damage>.
 public class CRealTimeManager : CRealTimeRoom
 {
     public enum State

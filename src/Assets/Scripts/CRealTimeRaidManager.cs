@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GooglePlayGames.BasicApi.Multiplayer;
 
-// The real-time raid ("Raid1 Stage 1_0"): up to four players fight the raid boss (CRealTimeRaidMonsterController)
-// together. A raid coin pays for it when the room connects. Every hit lowers every player's copy of the boss and
-// counts for the player who made it; when the boss falls the players are ranked by what they did, and the
-// local player gets the claws of their rank. A player who dies or leaves is out.
-// Besides the lines of CRealTimeRoom, the players send each other their hits on the boss:
-//   set:score:<damage>:<score so far>
+// The real-time raid; besides CRealTimeRoom's lines the players send set:score:<damage>:<score so far>.
 public class CRealTimeRaidManager : CRealTimeRoom
 {
     public enum State

@@ -4,15 +4,7 @@ using System.Text;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.Multiplayer;
 
-// The room listener part that the real-time match (CRealTimeManager) and the raid (CRealTimeRaidManager) share:
-// it joins a Google Play Games real-time room when the scene starts, sends the lines the players build,
-// and applies the lines the other players send to their CPlayer_Other and to their skill bullets.
-// A line is a ':'-separated string:
-//   set:setting:<body index>:<weapon index>:<pet name>:<rating>   (sent here once the room is connected)
-//   set:pos:<rotation y>:<x>:<y>:<playerstate>:<act>:<hit points>
-//   set:damage:[<attacker id>:]<id of the one hit>:<damage>
-//   set:sb:<skill name>:<bullet id>:<rotation y>:<x>:<y>:<start x>
-//   use:<buff>:<time>
+// The room listener of the real-time match and raid; a line is ':'-separated, e.g. set:pos:<rotation y>:<x>:<y>:<playerstate>:<act>:<hit points>.
 public abstract class CRealTimeRoom : MonoBehaviour, RealTimeMultiplayerListener
 {
     // the count-down (ms) from the room's connection to the start of the fight

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 // The stage a stage button of the map stands for: the scene name, "ChapterN Stage M_0".
-// CStageLock reads the part before '_' to show the stage's state.
 public class CSelectedStage : MonoBehaviour {
 	public string Selected = string.Empty;
 }

@@ -26,10 +26,6 @@ public class CWeaponFrame : MonoBehaviour {
 			}
 
 		}
-		if(equipmentidx < 0 || transform.childCount <= equipmentidx)
-		{
-			return;
-		}
 		for(int i =0;i <transform.childCount;i++)
 		{
 			transform.GetChild(i).FindChild("02_Button_OFF/Label/Equipment").GetComponent<Text>().text=

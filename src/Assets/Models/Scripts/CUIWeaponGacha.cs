@@ -1,11 +1,6 @@
 using UnityEngine;
 
-// The weapon gacha screen ("gacha" under the UI camera, opened by CUIController.gacha1 once the
-// dia is paid); the weapon twin of CUIPetGacha. Opening it draws a weapon from the gacha table:
-// a new one goes into the player's weapons; one the player has already is strengthened
-// (strength button, then CUISellAnimation "Strength" calls strengthWeapone); one strengthened
-// to the full already goes back and pays its price. The popup saying so opens on the next frame:
-// CPublicPopup.accept, which showed this screen, plays its own "Out" after the call.
+// The weapon gacha screen: the weapon twin of CUIPetGacha.
 public class CUIWeaponGacha : MonoBehaviour {
 
     public GameObject okbutton;
@@ -36,12 +31,6 @@ public class CUIWeaponGacha : MonoBehaviour {
             }
         }
 
-        if (index < 0)
-        {
-            Debug.Log("CUIWeaponGacha: no weapon for the gacha item '" + name + "'");
-            return;
-        }
-
         UserWeapon have = null;
         for (int i = 0; i < CPrefabManager.Instance.userweapons.Count; i++)
         {
@@ -60,15 +49,13 @@ public class CUIWeaponGacha : MonoBehaviour {
 
             CPrefabManager.Instance.userweapons.Add(uweapon);
 
-            if (okbutton != null)
-                okbutton.SetActive(true);
+            okbutton.SetActive(true);
         }
         else if (have.strength < have.maxstrength + 3)
         {
             uweapon = have;
 
-            if (strengthbutton != null)
-                strengthbutton.SetActive(true);
+            strengthbutton.SetActive(true);
         }
         else
         {
@@ -88,7 +75,7 @@ public class CUIWeaponGacha : MonoBehaviour {
 
     void Update()
     {
-        if (sameitemprice < 0 || uweapon == null)
+        if (sameitemprice < 0)
             return;
 
         CPublicPopup.Instance.transform.parent.gameObject.SetActive(true);
@@ -98,40 +85,31 @@ public class CUIWeaponGacha : MonoBehaviour {
 
     public void strengthWeapone()
     {
-        if (uweapon == null || isstrength)
+        if (isstrength)
             return;
 
         isstrength = true;
 
-        if (success != null)
-        {
-            GameObject o = (GameObject)Instantiate(success);
-            o.transform.position = success.transform.position;
-            o.SetActive(true);
-        }
+        GameObject o = (GameObject)Instantiate(success);
+        o.transform.position = success.transform.position;
+        o.SetActive(true);
 
         CPlayerData.Instance.addatk = CGameSystemManager.Instance.getGreatGachaStrength(CGameSystemManager.Instance.getWeaponAttack(uweapon.itemindex), uweapon.strength);
 
         uweapon.atk += CPlayerData.Instance.addatk;
         uweapon.strength++;
 
-        if (CPrefabManager.Instance.default_weapone != null && CPrefabManager.Instance.default_w_idx == uweapon.tableindex)
+        if (CPrefabManager.Instance.default_w_idx == uweapon.tableindex)
         {
-            Transform area = CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea");
-            if (area != null && area.GetComponent<CCheckWeapontoMob>() != null)
-                area.GetComponent<CCheckWeapontoMob>().atk = uweapon.atk;
+            CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk = uweapon.atk;
         }
 
-        if (strengthbutton != null)
-            strengthbutton.SetActive(false);
-        if (okbutton != null)
-            okbutton.SetActive(true);
+        strengthbutton.SetActive(false);
+        okbutton.SetActive(true);
 
         setData();
 
-        Transform three = transform.FindChild("gachapopup_r");
-        if (three != null && three.FindChild("Item/Labels/AddAtk") != null)
-            three.FindChild("Item/Labels/AddAtk").GetComponent<TextMesh>().text = "<color=lime>( +" + CPlayerData.Instance.addatk + " ) </color>";
+        transform.FindChild("gachapopup_r/Item/Labels/AddAtk").GetComponent<TextMesh>().text = "<color=lime>( +" + CPlayerData.Instance.addatk + " ) </color>";
 
         CGameSystemManager.Instance.writePlayerData();
 
@@ -141,17 +119,11 @@ public class CUIWeaponGacha : MonoBehaviour {
     public void close()
     {
         Transform three = transform.FindChild("gachapopup_r");
-        if (three != null)
-        {
-            if (three.FindChild("Item/Labels/AddAtk") != null)
-                three.FindChild("Item/Labels/AddAtk").GetComponent<TextMesh>().text = string.Empty;
-            three.gameObject.SetActive(false);
-        }
+        three.FindChild("Item/Labels/AddAtk").GetComponent<TextMesh>().text = string.Empty;
+        three.gameObject.SetActive(false);
 
-        if (okbutton != null)
-            okbutton.SetActive(false);
-        if (strengthbutton != null)
-            strengthbutton.SetActive(false);
+        okbutton.SetActive(false);
+        strengthbutton.SetActive(false);
 
         uweapon = null;
         isstrength = false;
@@ -164,11 +136,7 @@ public class CUIWeaponGacha : MonoBehaviour {
 
     void setData()
     {
-        Transform three = transform.FindChild("gachapopup_r");
-        if (three == null || uweapon == null)
-            return;
-        three.gameObject.SetActive(true);
-        if (three.FindChild("Item") != null && three.FindChild("Item").GetComponent<CUIPopupdatasetting>() != null)
-            three.FindChild("Item").GetComponent<CUIPopupdatasetting>().setDataGacha(uweapon);
+        transform.FindChild("gachapopup_r").gameObject.SetActive(true);
+        transform.FindChild("gachapopup_r/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(uweapon);
     }
 }

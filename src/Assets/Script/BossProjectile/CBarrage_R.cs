@@ -1,9 +1,6 @@
 using UnityEngine;
 
-// A barrage that turns with its shooter: like CBerrage it fires ShotSlice bullets from the pool
-// every reloadTime while it is active, and dir (1 or -1, set by CHumonoidMob to the side the
-// player is on) mirrors the pattern left and right, since the shooter's 180-degree turn does
-// not turn the directions the bullets are given.
+// A barrage like CBerrage whose dir (1 or -1) mirrors the pattern to the side the player is on.
 public class CBarrage_R : MonoBehaviour {
     public GameObject bullet;
     private long currenttimer = 0;

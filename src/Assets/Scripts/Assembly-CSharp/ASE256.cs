@@ -2,9 +2,7 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 
-// AES-256 (CBC, PKCS7) over strings, for SInt: the game keeps values in memory encrypted so they
-// can't be found and changed there. The key is the game's own; each encryption takes a fresh IV,
-// written in front of the cipher text, and the whole is Base64.
+// AES-256 (CBC, PKCS7) over strings for SInt: a fresh IV in front of the cipher text, all in Base64.
 public class ASE256
 {
 	static readonly byte[] key = SHA256.HashData(Encoding.UTF8.GetBytes("ASE256.SInt.key"));

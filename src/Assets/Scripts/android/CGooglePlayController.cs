@@ -9,8 +9,6 @@ using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using GooglePlayGames.BasicApi.Multiplayer;
 
-// Google Play Games: sign-in, achievements, leaderboards, the cloud save of Playerdata.dat and VolatileData.dat,
-// and the answer to a real-time match invitation.
 public class CGooglePlayController : MonoBehaviour {
 
 	public bool isloading = false;

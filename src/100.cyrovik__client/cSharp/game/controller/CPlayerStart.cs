@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// Where the players start in a real-time match; CPlayer_Other places the other player's moves
-// on its z.
+// Where the players start in a real-time match; CPlayer_Other places the other player's moves on its z.
 public class CPlayerStart : MonoBehaviour
 {
     static CPlayerStart _instance;

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-// A trigger zone that holds the stage camera (CPlayerCamera) while the player is inside it:
-// at point when one is set, otherwise where the camera is when the player comes in.
-// The camera follows the player again when the player leaves. CSimplePressSwitch doesn't count
-// the zone as weight on the switch.
+// A trigger zone that holds the stage camera while the player is inside it.
 public class CCameraFixZone : MonoBehaviour {
 
 	public Transform point;
