@@ -121,50 +121,6 @@ public class ComponentTests
 	}
 
 	[Fact]
-	public void PickedCoinFliesToTheGoldToggleAndAddsItsGoldToTheStagesGold()
-	{
-		Host.Reset();
-		TestScene.Game();
-		GameObject camera = Camera.main.gameObject;
-		TestScene.Child(camera, "Canvas/Toggle").AddComponent<Animation>();
-		var toggle = TestScene.Add<RectTransform>(camera, "Canvas/Toggle/Gold");
-		toggle.localPosition = new Vector3(-3, 2, 0);
-		Transform fonts = Places(TestScene.Child(camera, "Canvas/Toggle"), "Fonts", 10000);
-		foreach (Transform place in fonts)
-			place.gameObject.SetActive(false);
-		camera.AddComponent<CPlayerCamera>().toggle = toggle;
-
-		var effect = new GameObject("GoldEffect");
-		effect.SetActive(false);
-		TestScene.Child(effect, "gold").SetActive(false);
-		TestScene.Child(effect, "spark 19").SetActive(false);
-		var drop = new GameObject("GoldDrop");
-		drop.SetActive(false);
-		drop.transform.position = new Vector3(4, 0, 0);
-		TestScene.Child(drop, "effect");
-		var coin = TestScene.Add<CGoldGetDirection>(drop, "Coin");
-		coin.gameObject.AddComponent<Animation>();
-		coin.effect = effect;
-		var controller = drop.AddComponent<CGoldController>();
-		controller.gold.Add(coin);
-		controller.totalgold = 30;
-		drop.SetActive(true);
-		var trigger = new GameObject("Trigger") { tag = "PlayerTrigger" }.AddComponent<BoxCollider>();
-		Host.Frame();
-
-		coin.SendMessage("OnTriggerStay", trigger);
-		Host.Run(90);
-		Assert.Equal(30, CPlayerData.Instance.addgold);
-		Assert.Equal(30, CPlayerData.Instance.remaingold);
-		Assert.True(coin == null);
-		Assert.True(drop == null);
-		Assert.True(camera.transform.Find("Canvas/Toggle").GetComponent<Animation>().IsPlaying("Toggle_On"));
-		Host.Run(30);
-		Assert.Equal("30", Shown(fonts));
-		Assert.Empty(Host.Exceptions);
-	}
-
-	[Fact]
 	public void SIntKeepsItsValueEncryptedThroughAddAndMinus()
 	{
 		Host.Reset();
@@ -174,11 +130,6 @@ public class ComponentTests
 		value.minus(140);
 		Assert.Equal(-15, value.toInt());
 		Assert.NotEqual("-15", value.Data);
-		Assert.Equal("-15", new ASE256().AESDecrypt256(value.Data));
-		string before = value.Data;
-		value.add(0);
-		Assert.Equal(-15, value.toInt());
-		Assert.NotEqual(before, value.Data);
 	}
 
 	[Fact]

@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
-using System.Text;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -92,16 +89,6 @@ public class ForgeTests
 		return make;
 	}
 
-	/// <summary>The game's save in the Google Play cloud, as the next load would read it.</summary>
-	static string Cloud()
-	{
-		string text = null;
-		PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution("SaveData", DataSource.ReadCacheOrNetwork,
-			ConflictResolutionStrategy.UseLongestPlaytime, (SavedGameRequestStatus status, ISavedGameMetadata game) =>
-				PlayGamesPlatform.Instance.SavedGame.ReadBinaryData(game, (SavedGameRequestStatus s, byte[] data) => text = Encoding.UTF8.GetString(data)));
-		return text;
-	}
-
 	static int Effects(string name)
 	{
 		return UnityEngine.Object.FindObjectsOfType<CUISuccessAni>().Count(e => e.name == name + "(Clone)" && e.gameObject.activeInHierarchy);
@@ -141,7 +128,7 @@ public class ForgeTests
 		Assert.True(make.transform.parent.parent.FindChild("2").gameObject.activeSelf);
 		Assert.Equal("Claw Blade", ui.transform.FindChild("PopUpUI/Popup_Item_R/Popup_Item_R/Item/Labels/Name").GetComponent<Text>().text);
 		Assert.Equal("200", ShopTests.Saved("iClaws"));
-		Assert.Contains("sw_0057", Cloud());
+		Assert.Contains("sw_0057", TestScene.Cloud());
 
 		// The success effect goes when its animation has played.
 		Host.Run(40);

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using System.Text;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using Xunit;
 
@@ -50,16 +47,6 @@ public class GachaTests
 		return gacha.body.GetChild(0).name.Replace("(Clone)", "");
 	}
 
-	/// <summary>The game's save in the Google Play cloud, as the next load would read it.</summary>
-	static string Cloud()
-	{
-		string text = null;
-		PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution("SaveData", DataSource.ReadCacheOrNetwork,
-			ConflictResolutionStrategy.UseLongestPlaytime, (SavedGameRequestStatus status, ISavedGameMetadata game) =>
-				PlayGamesPlatform.Instance.SavedGame.ReadBinaryData(game, (SavedGameRequestStatus s, byte[] data) => text = Encoding.UTF8.GetString(data)));
-		return text;
-	}
-
 	static string TextMesh(CUIPetGacha gacha, string path)
 	{
 		return gacha.transform.Find("gachapopup_r/Item/Labels/" + path).GetComponent<TextMesh>().text;
@@ -88,7 +75,7 @@ public class GachaTests
 		Dictionary<string, object> saved = PetScene.Saved();
 		Assert.Equal(pet, ((Dictionary<string, object>[])saved["userpet"])[0]["itemindex"]);
 		Assert.Equal(pet, saved["strEquipPet"]);
-		Dictionary<string, object> cloud = JsonParser.jsonReader(JsonParser.jsonReader(Cloud())["Playerdata.dat"].ToString());
+		Dictionary<string, object> cloud = JsonParser.jsonReader(JsonParser.jsonReader(TestScene.Cloud())["Playerdata.dat"].ToString());
 		Assert.Equal(pet, ((Dictionary<string, object>[])cloud["userpet"])[0]["itemindex"]);
 
 		gacha.close();

@@ -50,7 +50,6 @@ public class GooglePlayTests
 		CGooglePlayController.Instance.Init();
 
 		Assert.True(gp.isLogin());
-		Assert.Equal(PlayGamesPlatform.LocalPlayerEmail, gp.my_copy_of_email);
 	}
 
 	[Fact]

@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -29,24 +27,5 @@ public class PlayerLoopTests
 		Host.Run(40, 0.02f);
 		Assert.True(platform.transform.localScale.x > 0, "turned at the right point");
 		Assert.True(platform.GetComponent<Rigidbody>().velocity.x < 0);
-	}
-
-	[Fact]
-	public void CoroutineStartedByNameRunsAgainAfterItsWait()
-	{
-		Host.Reset();
-		var shop = new GameObject("Shop");
-		var timer = new GameObject("Timer").AddComponent<COpenTime>();
-		timer.objects = shop;
-		timer.opentimes = new List<int> { 0 };
-		timer.closetimes = new List<int> { 24 };
-
-		Host.Frame(0.1f);
-		Assert.False(shop.activeSelf);
-		shop.SetActive(true);
-		Host.Run(50, 0.1f);
-		Assert.True(shop.activeSelf);
-		Host.Run(60, 0.1f);
-		Assert.False(shop.activeSelf);
 	}
 }

@@ -33,13 +33,7 @@ public class PopupTests
 	{
 		Host.Reset();
 		TestScene.Game();
-		var weapon = new GameObject("sw_9999");
-		weapon.SetActive(false);
-		UnityEngine.Object.DontDestroyOnLoad(weapon);
-		weapon.AddComponent<CPrebfSettingData>().price = "0";
-		TestScene.Add<CCheckWeapontoMob>(weapon, "WeaponArea");
-		CPrefabManager.Instance.default_weapone = weapon;
-		CPrefabManager.Instance.bodybaseidx.AddRange(new[] { "body00", "body01", "body02", "body03" });
+		TestScene.Starter();
 		// The town is the first scene: its public popup takes itself as the instance and hides with its layer.
 		Host.RegisterScene(FirstScene.Town, () => { FirstScene.MainCamera(); UI(); });
 		Host.RegisterScene("TrainingRoom", () =>

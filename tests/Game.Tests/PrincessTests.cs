@@ -13,13 +13,7 @@ public class PrincessTests
 	static void Game(bool cdnTables = false)
 	{
 		TestScene.Game();
-		var weapon = new GameObject("sw_9999");
-		weapon.SetActive(false);
-		UnityEngine.Object.DontDestroyOnLoad(weapon);
-		weapon.AddComponent<CPrebfSettingData>().price = "0";
-		TestScene.Add<CCheckWeapontoMob>(weapon, "WeaponArea");
-		CPrefabManager.Instance.default_weapone = weapon;
-		CPrefabManager.Instance.bodybaseidx.AddRange(new[] { "body00", "body01", "body02", "body03" });
+		TestScene.Starter();
 		if (cdnTables)
 		{
 			string cdn = new Uri(FirstScene.LocalCdn(AppContext.BaseDirectory)).LocalPath;

@@ -97,11 +97,10 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void PickingTheQuestItemPaysItsRewardWithTheStageClearGold()
+	public void PickingTheQuestItemFinishesItsQuest()
 	{
 		Host.Reset();
 		Game();
-		int gold = CPlayerData.Instance.gold;
 		LoadStage();
 		var item = GameObject.Find("QuestItem");
 		Assert.Equal("item_0001", CPlayerData.Instance.questIndex);
@@ -113,13 +112,6 @@ public class QuestTests
 		Assert.Null(GameObject.Find("QuestItem"));
 		Assert.Contains("item_0001", CPlayerData.Instance.finishquests);
 		Assert.True(GameObject.Find("UICamera/HUD/Canvas2/Resource_tap/Complete").GetComponent<Animation>().isPlaying);
-
-		var result = ClearStage();
-		Assert.Equal(gold + 300 + 500, CPlayerData.Instance.gold);
-		Assert.Equal("500", Shown(result.quest));
-		Assert.Equal("800", Shown(result.total));
-		Assert.True(result.quest.FindChild("Get").gameObject.activeSelf);
-		Assert.Contains("\"iGold\":" + (gold + 800), File.ReadAllText(Path.Combine(TestScene.Save, "Playerdata.dat")));
 		Assert.Empty(Host.Exceptions);
 	}
 

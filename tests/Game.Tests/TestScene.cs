@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 
 /// <summary>The objects every scene of the game holds (what the first scene leaves behind), built for a test.</summary>
@@ -114,5 +118,27 @@ public static class TestScene
 		for (int i = 1; i <= 3; i++)
 			Child(item.gameObject, "add/Level/" + i);
 		return gacha;
+	}
+
+	/// <summary>The starter weapon (sw_9999) and the bodies the prefab manager holds in the scene.</summary>
+	public static void Starter()
+	{
+		var weapon = new GameObject("sw_9999");
+		weapon.SetActive(false);
+		UnityEngine.Object.DontDestroyOnLoad(weapon);
+		weapon.AddComponent<CPrebfSettingData>().price = "0";
+		Add<CCheckWeapontoMob>(weapon, "WeaponArea");
+		CPrefabManager.Instance.default_weapone = weapon;
+		CPrefabManager.Instance.bodybaseidx.AddRange(new[] { "body00", "body01", "body02", "body03" });
+	}
+
+	/// <summary>The game's save in the Google Play cloud, as the next load would read it.</summary>
+	public static string Cloud()
+	{
+		string text = null;
+		PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution("SaveData", DataSource.ReadCacheOrNetwork,
+			ConflictResolutionStrategy.UseLongestPlaytime, (SavedGameRequestStatus status, ISavedGameMetadata game) =>
+				PlayGamesPlatform.Instance.SavedGame.ReadBinaryData(game, (SavedGameRequestStatus s, byte[] data) => text = Encoding.UTF8.GetString(data)));
+		return text;
 	}
 }

@@ -147,11 +147,8 @@ public class CRealTimeManager : CRealTimeRoom
         int myrating = rating();
         float expected = 1f / (1f + Mathf.Pow(10f, (otherrating - myrating) / 400f));
         uprating = Mathf.Max(1, Mathf.RoundToInt(32f * (1f - expected)));
-        if (CGooglePlayController.Instance != null)
-        {
-            CGooglePlayController.Instance.totalrating += uprating;
-            CGooglePlayController.Instance.posLeaderBoardT(CGooglePlayController.Instance.totalrating, CGooglePlayController.RATINGBOARD);
-        }
+        CGooglePlayController.Instance.totalrating += uprating;
+        CGooglePlayController.Instance.posLeaderBoardT(CGooglePlayController.Instance.totalrating, CGooglePlayController.RATINGBOARD);
         CPlayerData.Instance.wincount++;
         CRealTimePlayerController player = FindObjectOfType<CRealTimePlayerController>();
         if (player != null)

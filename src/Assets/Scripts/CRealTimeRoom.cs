@@ -123,7 +123,7 @@ public abstract class CRealTimeRoom : MonoBehaviour, RealTimeMultiplayerListener
 
     protected int rating()
     {
-        return CGooglePlayController.Instance != null ? (int)CGooglePlayController.Instance.totalrating : 0;
+        return (int)CGooglePlayController.Instance.totalrating;
     }
 
     void sendsetting()
@@ -294,19 +294,7 @@ public abstract class CRealTimeRoom : MonoBehaviour, RealTimeMultiplayerListener
 
     public void OnRealTimeMessageReceived(bool isReliable, string senderId, byte[] data)
     {
-        string line = Encoding.UTF8.GetString(data);
-        try
-        {
-            received(senderId, line.Split(':'));
-        }
-        catch (System.FormatException)
-        {
-            Debug.Log("RealTime: bad line from " + senderId + ": " + line);
-        }
-        catch (System.IndexOutOfRangeException)
-        {
-            Debug.Log("RealTime: short line from " + senderId + ": " + line);
-        }
+        received(senderId, Encoding.UTF8.GetString(data).Split(':'));
     }
 
     #endregion

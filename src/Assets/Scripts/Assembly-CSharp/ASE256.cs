@@ -9,8 +9,6 @@ public class ASE256
 
 	public string AESEncrypt256(string input)
 	{
-		if (input == null)
-			input = string.Empty;
 		using (Aes aes = Aes.Create())
 		{
 			aes.Key = key;
@@ -26,15 +24,11 @@ public class ASE256
 
 	public string AESDecrypt256(string input)
 	{
-		if (string.IsNullOrEmpty(input))
-			return string.Empty;
 		byte[] data = Convert.FromBase64String(input);
 		using (Aes aes = Aes.Create())
 		{
 			aes.Key = key;
 			int ivlength = aes.BlockSize / 8;
-			if (data.Length < ivlength)
-				throw new CryptographicException("ASE256: the text is too short to hold an IV");
 			byte[] iv = new byte[ivlength];
 			Buffer.BlockCopy(data, 0, iv, 0, ivlength);
 			byte[] cipher = new byte[data.Length - ivlength];
