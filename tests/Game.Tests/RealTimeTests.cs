@@ -21,10 +21,11 @@ public class RealTimeTests
 
 	// ---- building the scenes ----
 
+	// an object at its parent's place, as the parts of a prefab stand with it
 	static GameObject Make(string name, Transform parent = null, bool active = true)
 	{
 		var go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent;
+		if (parent != null) go.transform.SetParent(parent, false);
 		go.SetActive(active);
 		return go;
 	}
@@ -316,11 +317,17 @@ public class RealTimeTests
 		Host.Run(100);
 		Assert.False(shield.activeSelf);
 
-		// the local weapon touches Bob: the hit goes out with the attack the weapon set
-		Collider bobs = bob.transform.FindChild("Trigger").GetComponent<Collider>();
-		player.weaponecollision.gameObject.SendMessage("OnTriggerStay", bobs);
+		// the local weapon touches Bob: the hit goes out with the attack the weapon set. Bob comes onto the local
+		// player for two fixed steps (the touch begins on the first, OnTriggerEnter, and hits on the second,
+		// OnTriggerStay, which sends a hit on every step), then goes back
+		Send("p_bob", "set:pos:180:4.50:2.00:0:ID:80");
+		Host.Frame(Time.fixedDeltaTime);
+		Assert.Empty(Sent("hit:"));
+		Host.Frame(Time.fixedDeltaTime);
+		Send("p_bob", "set:pos:180:-2.50:1.50:0:ID:80");
+		Host.Frame(1f / 30);
 		Assert.Equal("hit:p_bob:1:15", Sent("hit:").Single());
-		Assert.True(Room.Sent.Last().IsReliable);
+		Assert.True(Room.Sent.Last(m => Encoding.UTF8.GetString(m.Data).StartsWith("hit:")).IsReliable);
 
 		// Bob's hit on the local player lowers the local hit points; a hit on someone else does not
 		Send("p_bob", "hit:p_bob:1:0");
@@ -575,7 +582,8 @@ public class RealTimeTests
 		Host.Frame(1f / 30);
 	}
 
-	// the local weapon's swing on the boss
+	// the local weapon's swing on the boss, sent by hand: the raid's count of it is checked, not the contact (which
+	// Unity would also send to the local player, hurting him); the boss stands away from the player, so no overlap sends it
 	static void Swing()
 	{
 		raider.weaponecollision.removecolls();
