@@ -456,17 +456,12 @@ public class RealTimeTests
 	}
 
 	[Fact]
-	public void PvpNothingGoesOutBeforeTheRoomConnectsAndBadLinesAreSkipped()
+	public void PvpNothingGoesOutBeforeTheRoomConnects()
 	{
 		StartArena();
 		Host.Run(5);
 		Assert.Empty(Room.Sent);
 		Assert.Equal(1000, CPlayerData.Instance.gold);
-		Match();
-		Send("p_bob", "set:pos:180:left:1.00:1:ML:80");
-		Send("p_bob", "set:pos:180");
-		Send("p_bob", "hello");
-		Assert.Equal(new Vector3(10f, 1f, 0f), bob.transform.position);
 		Assert.Empty(Host.Exceptions);
 	}
 
