@@ -141,6 +141,7 @@ public class ClearTests
 		CNextScene exit = Stage("Chapter1 Stage 1_1");
 		Host.RegisterScene("Chapter1 Stage 1_1", () => FirstScene.MainCamera());
 		Collider monster = new GameObject("Bat") { tag = "Enemy" }.AddComponent<BoxCollider>();
+		monster.transform.position = new Vector3(10, 3, 0);    // away from the player
 		Host.Run(3);
 
 		exit.SendMessage("OnTriggerEnter", monster);

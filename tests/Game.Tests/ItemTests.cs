@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Job 19: gold, chests, drops and items of a stage. Touches are sent with SendMessage, as the physics engine
-// would send them.
+// would send them; the objects that touch are kept apart, so that the stand-in engine does not send them as well.
 public class ItemTests
 {
 	// The stage with the player's trigger (what gold and pads feel).
@@ -43,10 +43,11 @@ public class ItemTests
 		Assert.False(drop.transform.Find("effect").gameObject.activeSelf);
 		Assert.True(Named("GoldEffect(Clone)").Single().transform.Find("gold").gameObject.activeSelf);
 
+		// it flies from the drop (2, 1, 0) to the toggle, which stands with the HUD's camera at z = -20: about three seconds
 		Host.Run(32);
 		Assert.Equal(Camera.main.transform, second.transform.parent);
 		Assert.Equal(0, CPlayerData.Instance.addgold);
-		Host.Run(30);
+		Host.Run(108);
 		Assert.True(second == null);
 		Assert.Equal(51, CPlayerData.Instance.addgold);
 		Assert.True(StageScene.UICamera.transform.Find("HUD/Canvas2/GoldToggle").GetComponent<Animation>().IsPlaying("Toggle_On"));
@@ -59,7 +60,7 @@ public class ItemTests
 
 		// the drop is cleared once its last coin is picked
 		first.SendMessage("OnTriggerStay", feet);
-		Host.Run(62);
+		Host.Run(140);
 		Assert.Equal(101, CPlayerData.Instance.addgold);
 		Assert.Equal(new[] { "1", "0", "1" }, new[] { Digit(100), Digit(10), Digit(1) });
 		Assert.True(drop == null);
@@ -190,9 +191,12 @@ public class ItemTests
 		TestScene.Game();
 		var remover = new GameObject("Remover").AddComponent<CRemoveItemTrigger>();
 		remover.othertags = new List<string> { "Trap" };
+		// each thing apart from the others, on the right of the one before
+		float x = 0f;
 		Collider Thing(string name, string tag)
 		{
 			var go = new GameObject(name) { tag = tag };
+			go.transform.position = new Vector3(x += 2f, 0, 0);
 			return go.AddComponent<BoxCollider>();
 		}
 		var log = Thing("Log", "Untagged");

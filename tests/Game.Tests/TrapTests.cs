@@ -2,8 +2,10 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Job 18: traps, platforms and switches of a stage. The physics engine's trigger and collision
-// messages are sent with SendMessage, as it would send them when two objects touch.
+// Job 18: traps, platforms and switches of a stage. Where a test is about two objects meeting, the stand-in
+// engine sends the trigger and collision messages: the objects are put where they overlap and frames run.
+// Elsewhere a test sends the message with SendMessage, as the engine would send it when the two touch, and
+// keeps the two apart, so that the engine does not send it as well.
 public class TrapTests
 {
 	// A collider that touches a trap or switch (the weapon, the player's trigger, a box...).
@@ -58,10 +60,11 @@ public class TrapTests
 		var platform = StageScene.Platform(Vector3.right, false);
 		var lever = Switch<CSimpleLever>(door);
 		lever.mapobject = platform;
+		lever.transform.position = new Vector3(0, 3, 0);    // above the platform's track
 		Host.Run(2);
 		Assert.Equal(0f, Body(platform).position.x);
 
-		lever.SendMessage("OnTriggerEnter", Touch("WeaponArea", "PlayerWeapone", Vector3.zero));
+		lever.SendMessage("OnTriggerEnter", Touch("WeaponArea", "PlayerWeapone", lever.transform.position));
 		Host.Run(10);
 
 		Assert.Equal(1, door.state);
@@ -85,17 +88,18 @@ public class TrapTests
 		lever.onStart = true;
 		Light(lever);
 		lever.mapobject = platform;
+		lever.transform.position = new Vector3(0, 3, 0);    // above the platform's track
 		var fixedLever = Switch<CSimpleLever>(Door(false));
 		fixedLever.onStart = true;
 		Light(fixedLever);
 		fixedLever.waittime = 0f;
 		Host.Run(3);
 
-		lever.SendMessage("OnTriggerEnter", Touch("Hero", "Player", Vector3.zero));
+		lever.SendMessage("OnTriggerEnter", Touch("Hero", "Player", lever.transform.position));
 		Host.Frame();
 		Assert.False(door.transform.Find("Image").gameObject.activeSelf);
 
-		var weapon = Touch("WeaponArea", "PlayerWeapone", Vector3.zero);
+		var weapon = Touch("WeaponArea", "PlayerWeapone", lever.transform.position);
 		lever.SendMessage("OnTriggerEnter", weapon);
 		Host.Frame();
 		Assert.True(door.transform.Find("Image").gameObject.activeSelf);
@@ -345,31 +349,43 @@ public class TrapTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// A turn point of a platform (a trigger under its "Points") at a place on the way of a platform's body.
+	static Collider Point(CMovementsPlatform platform, string name, Vector3 position)
+	{
+		var point = TestScene.Child(platform.gameObject, "Points/" + name).AddComponent<BoxCollider>();
+		point.isTrigger = true;
+		point.transform.position = position;
+		return point;
+	}
+
 	[Fact]
 	public void MovingPlatformTurnsAtItsOwnEndPointOnly()
 	{
 		Host.Reset();
 		TestScene.Game();
+		// the platform runs right through the other's end point (at x = 2, which its body touches from x = 1 to 3)
+		// to its own (at x = 4, touched from x = 3); the other one, beside it, rises to its point "Down"
 		var platform = StageScene.Platform(Vector3.right, true);
-		var end = TestScene.Child(platform.gameObject, "Points/TriggerPointE").AddComponent<BoxCollider>();
+		Point(platform, "TriggerPointE", new Vector3(4, 0, 0));
 		var other = StageScene.Platform(Vector3.up, true);
-		var otherEnd = TestScene.Child(other.gameObject, "Points/TriggerPointE").AddComponent<BoxCollider>();
+		other.transform.position = new Vector3(-5, 0, 0);
+		Point(other, "TriggerPointE", new Vector3(2, 0, 0));
+		Point(other, "Down", new Vector3(-5, 2, 0));
 		Host.Run(10);
 		float x = Body(platform).position.x;
 		Assert.True(x > 0.3f);
 
-		Body(platform).SendMessage("OnTriggerEnter", otherEnd);
-		Host.Run(3);
-		Assert.True(Body(platform).position.x > x);
+		// in the other's end point: it goes on
+		Host.Run(20);
+		Assert.True(Body(platform).position.x > 1.5f && Body(platform).position.x > x);
+		Assert.Equal(Vector3.right, platform.direction);
 
-		Body(platform).SendMessage("OnTriggerEnter", end);
-		Host.Run(10);
+		// at its own end point (from x = 3): it turns back at once
+		Host.Run(20);
 		Assert.Equal(Vector3.left, platform.direction);
 		Assert.True(Body(platform).GetComponent<Rigidbody>().velocity.x < 0);
-		Assert.True(Body(platform).position.x < x + 0.3f);
+		Assert.True(Body(platform).position.x < 3f + 0.3f);
 
-		Body(other).SendMessage("OnTriggerEnter", TestScene.Child(other.gameObject, "Points/Down").AddComponent<BoxCollider>());
-		Host.Run(3);
 		Assert.Equal(Vector3.down, other.direction);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -381,7 +397,7 @@ public class TrapTests
 		TestScene.Game();
 		var platform = StageScene.Platform(Vector3.right, true);
 		TestScene.Child(platform.gameObject, "Area").AddComponent<BoxCollider>().isTrigger = true;
-		var rider = Touch("PlayerTrigger", "PlayerTrigger", Vector3.zero);
+		var rider = Touch("PlayerTrigger", "PlayerTrigger", new Vector3(0, 3, 0));    // clear of the body's way
 		Host.Run(5);
 		Assert.True(Body(platform).GetComponent<Rigidbody>().velocity.x > 0);
 
@@ -476,28 +492,37 @@ public class TrapTests
 		pad.AddComponent<Animation>();
 		var jump = pad.AddComponent<CJumpController>();
 		jump.direction = new Vector3(0, 1, 0);
+		pad.AddComponent<BoxCollider>().isTrigger = true;
 		pad.SetActive(true);
+		// a log lies on the pad; the box, whose feet the pad feels, waits beside it
+		Touch("Log", "Untagged", Vector3.zero).gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		var box = new GameObject("Box");
+		box.transform.position = new Vector3(3, 0, 0);
 		var rigidbody = box.AddComponent<Rigidbody>();
-		rigidbody.velocity = new Vector3(2, -3, 0);
 		var feet = TestScene.Child(box, "Trigger");
 		feet.tag = "PlayerTrigger";
-		var trigger = feet.AddComponent<BoxCollider>();
-		Host.Frame();
+		feet.AddComponent<BoxCollider>().isTrigger = true;
 
-		pad.SendMessage("OnTriggerStay", Touch("Log", "Untagged", Vector3.zero));
+		// steps of 0.02 s, one fixed step each: the pad feels what comes onto it, then what stays there
+		Host.Run(2, 0.02f);
 		Assert.False(pad.GetComponent<Animation>().isPlaying);
-		pad.SendMessage("OnTriggerStay", trigger);
+		box.transform.position = Vector3.zero;
+		rigidbody.velocity = new Vector3(2, -3, 0);
+		Host.Run(2, 0.02f);
 		Assert.Equal(new Vector3(0, 20, 0), rigidbody.velocity);
 		Assert.True(pad.GetComponent<Animation>().isPlaying);
 
+		box.transform.position = Vector3.zero;
 		rigidbody.velocity = Vector3.zero;
-		Host.Frame();
-		pad.SendMessage("OnTriggerStay", trigger);
+		Host.Frame(0.02f);
 		Assert.True(rigidbody.velocity.y < 1f, "no second launch while the pad bounces");
 
+		// the box steps off while the pad bounces, then comes back
+		box.transform.position = new Vector3(3, 0, 0);
 		Host.Run(35);
-		pad.SendMessage("OnTriggerStay", trigger);
+		box.transform.position = Vector3.zero;
+		rigidbody.velocity = Vector3.zero;
+		Host.Run(2, 0.02f);
 		Assert.True(rigidbody.velocity.y > 15f);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -590,11 +615,15 @@ public class TrapTests
 		CPressController press = null;
 		StageScene.Build(stage =>
 		{
+			// the thorns at x = 4, the zone where they feel the player coming wider than their spikes
 			thorn = Thorn(false, 1f);
 			thorn.damage = 3;
 			thorn.transform.parent = stage.transform;
+			thorn.transform.position = new Vector3(4, 0, 0);
+			thorn.transform.Find("Trigger").GetComponent<BoxCollider>().size = new Vector3(4, 2, 1);
+			// the press falls beside the player's way, not on him
 			var go = TestScene.Child(stage, "Press");
-			go.transform.position = new Vector3(0, 3, 0);
+			go.transform.position = new Vector3(-3, 3, 0);
 			go.AddComponent<Rigidbody>().isKinematic = true;
 			TestScene.Add<Animation>(go, "Body");
 			var colls = TestScene.Child(go, "Body/Coll");
@@ -612,18 +641,22 @@ public class TrapTests
 		Assert.True(hp > 7);
 		var player = StageScene.Player;
 
-		player.SendMessage("OnTriggerStay", thorn.transform.Find("Trigger").GetComponent<Collider>());
+		// into the thorns' zone, then onto their spikes, where he stays
+		Put(1.8f, 0);
+		Host.Run(2);
 		Assert.Equal(hp, CPlayerData.Instance.playerHitPoint);
-		player.SendMessage("OnTriggerStay", thorn.transform.Find("Body/Coll").GetComponent<Collider>());
+		Put(4, 0);
+		Host.Run(2);
 		Assert.Equal(hp - 3, CPlayerData.Instance.playerHitPoint);
 		Assert.True(StageScene.Hud.hpbar.fillAmount < 1f);
-		player.SendMessage("OnTriggerStay", thorn.transform.Find("Body/Coll").GetComponent<Collider>());
+		Host.Run(5);
 		Assert.Equal(hp - 3, CPlayerData.Instance.playerHitPoint);
 
-		// the press hurts once it falls (its collider is then an enemy bullet); a hit leaves the player unhurt for 100 frames
+		// he steps off the thorns; the press hurts once it falls (its collider is then an enemy bullet); a hit leaves
+		// the player unhurt for 100 frames
+		Put(0, 0);
 		Host.Run(101);
 		Assert.True(press.isfalling);
-		Put(0, 0);
 		player.SendMessage("OnTriggerStay", press._colls.GetComponent<Collider>());
 		Assert.Equal(hp - 7, CPlayerData.Instance.playerHitPoint);
 		Assert.True(press._colls.activeSelf);
@@ -641,6 +674,7 @@ public class TrapTests
 		var check = TestScene.Add<CCheckWater>(StageScene.Player, "WaterCheck");
 		var zone = new GameObject("Lake") { tag = "WaterZone" }.AddComponent<BoxCollider>();
 		zone.isTrigger = true;
+		zone.transform.position = new Vector3(10, 0, 0);    // away from the player, who feels it by hand only
 		Host.Run(3);
 
 		check.SendMessage("OnTriggerStay", Touch("Bush", "Untagged", Vector3.zero));
@@ -686,24 +720,46 @@ public class TrapTests
 	public void JumpPadThrowsThePlayerUp()
 	{
 		Host.Reset();
-		GameObject pad = null;
 		StageScene.Build(stage =>
 		{
-			pad = TestScene.Child(stage, "JumpPad");
+			var pad = TestScene.Child(stage, "JumpPad");
+			pad.transform.position = new Vector3(3, 0, 0);
 			pad.AddComponent<Animation>();
 			pad.AddComponent<CJumpController>().direction = new Vector3(0, 1, 0);
+			pad.AddComponent<BoxCollider>().isTrigger = true;
 		});
-		var feet = TestScene.Child(StageScene.Player, "PlayerTrigger");
-		feet.tag = "PlayerTrigger";
-		var trigger = feet.AddComponent<BoxCollider>();
 		Host.Run(3);
 
-		pad.SendMessage("OnTriggerStay", trigger);
+		// he steps onto the pad: it feels his trigger come, then stay (two fixed steps)
+		Put(3, 0);
+		Host.Frame(0.04f);
 		Assert.Equal(20f, StageScene.Player.GetComponent<Rigidbody>().velocity.y);
 		Assert.False(StageScene.Player.transform.Find("FootStep").gameObject.activeSelf);
 		Host.Run(5);
 		Assert.True(StageScene.Player.transform.position.y > 1f);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	// Notes, as the engine tells a platform's body that the player meets it (after the body's own PlatformBody):
+	// whether he falls then, how long the controller holds him and how fast the body goes.
+	public class Meeting : MonoBehaviour
+	{
+		public bool? fallsOnEnter, fallsOnStay;
+		public long holdOnEnter;
+		public float speedOnEnter;
+
+		void OnCollisionEnter(Collision coll)
+		{
+			if (!coll.transform.CompareTag("Player") || fallsOnEnter != null) return;
+			fallsOnEnter = coll.rigidbody.useGravity;
+			holdOnEnter = coll.transform.GetComponent<CPlayerController>()._current;
+			speedOnEnter = GetComponent<Rigidbody>().velocity.x;
+		}
+
+		void OnCollisionStay(Collision coll)
+		{
+			if (coll.transform.CompareTag("Player") && fallsOnStay == null) fallsOnStay = coll.rigidbody.useGravity;
+		}
 	}
 
 	[Fact]
@@ -712,18 +768,27 @@ public class TrapTests
 		Host.Reset();
 		StageScene.Build();
 		var flat = StageScene.Platform(Vector3.right, true);
+		flat.transform.position = new Vector3(5, 3, 0);
 		var lift = StageScene.Platform(Vector3.up, true);
+		lift.transform.position = new Vector3(-5, 3, 0);
+		var onFlat = Body(flat).gameObject.AddComponent<Meeting>();
+		var onLift = Body(lift).gameObject.AddComponent<Meeting>();
 		Host.Run(3);
-		var capsule = StageScene.Player.GetComponent<CapsuleCollider>();
 		var rigidbody = StageScene.Player.GetComponent<Rigidbody>();
 
-		Body(lift).SendMessage("OnCollisionEnter", new Collision(capsule));
-		Assert.True(rigidbody.useGravity);
-		Body(flat).SendMessage("OnCollisionEnter", new Collision(capsule));
-		Assert.False(rigidbody.useGravity);
-		Assert.Equal(10, StageScene.Controller._current);
-		Assert.Equal(0f, Body(flat).GetComponent<Rigidbody>().velocity.x);
-		Body(flat).SendMessage("OnCollisionStay", new Collision(capsule));
+		// he is put at rest on each one's top and a frame of two fixed steps runs: they meet, then he stays on it;
+		// between the two he goes back to the ground, off the rising lift (which would carry him up)
+		Put(Body(lift).position.x, Body(lift).position.y + 0.5f);
+		Host.Frame(0.04f);
+		Assert.True(onLift.fallsOnEnter);
+		Put(0, 0);
+		Host.Run(2);
+		Put(Body(flat).position.x, Body(flat).position.y + 0.5f);
+		Host.Frame(0.04f);
+		Assert.False(onFlat.fallsOnEnter);
+		Assert.Equal(10, onFlat.holdOnEnter);
+		Assert.Equal(0f, onFlat.speedOnEnter);
+		Assert.True(onFlat.fallsOnStay);
 		Assert.True(rigidbody.useGravity);
 		Assert.Empty(Host.Exceptions);
 	}
