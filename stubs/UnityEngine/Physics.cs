@@ -173,7 +173,7 @@ namespace UnityEngine
 
 		// The pairs of colliders touching after the last step (true: a trigger pair), and what each body stands on.
 		static Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>();
-		static readonly Dictionary<Rigidbody, (Collider on, Vector3 at)> standing = new Dictionary<Rigidbody, (Collider, Vector3)>();
+		static readonly Dictionary<Rigidbody, (Collider on, Vector3 at, Vector3 rider)> standing = new Dictionary<Rigidbody, (Collider, Vector3, Vector3)>();
 
 		internal static void Reset() { ignored.Clear(); contacts.Clear(); standing.Clear(); }
 
@@ -183,11 +183,11 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) r.Step(dt);
-			// A body standing on a collider moves with it.
-			foreach (var s in standing)
-				if (Live(s.Value.on) && Moves(s.Key)) s.Key.transform.position += s.Value.on.bounds.center - s.Value.at;
+			// A body standing on a collider moves with it, unless a script has put it elsewhere since.
+			var riders = standing.Where(s => Live(s.Value.on) && Moves(s.Key) && s.Key.transform.position == s.Value.rider).ToArray();
 			standing.Clear();
+			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) r.Step(dt);
+			foreach (var s in riders) s.Key.transform.position += s.Value.on.bounds.center - s.Value.at;
 
 			Collider[] all = Object.FindObjectsOfType<Collider>().Where(Live).ToArray();
 			var now = new Dictionary<(Collider, Collider), bool>();
@@ -211,6 +211,7 @@ namespace UnityEngine
 					now[(a, b)] = trigger;
 				}
 
+			foreach (Rigidbody r in standing.Keys.ToArray()) standing[r] = (standing[r].on, standing[r].at, r.transform.position);
 			Dictionary<(Collider, Collider), bool> before = contacts;
 			contacts = now;
 			foreach (var pair in now)
@@ -245,7 +246,7 @@ namespace UnityEngine
 			float least = Math.Min(Math.Min(up, down), Math.Min(right, left));
 			Vector3 v = body.velocity;
 			float depth = Math.Max(least, 0);
-			if (least == up) { body.transform.position += Vector3.up * depth; v.y = Math.Max(v.y, 0); standing[body] = (other, b.center); }
+			if (least == up) { body.transform.position += Vector3.up * depth; v.y = Math.Max(v.y, 0); standing[body] = (other, b.center, Vector3.zero); }
 			else if (least == down) { body.transform.position += Vector3.down * depth; v.y = Math.Min(v.y, 0); }
 			else if (least == right) { body.transform.position += Vector3.right * depth; v.x = Math.Max(v.x, 0); }
 			else { body.transform.position += Vector3.left * depth; v.x = Math.Min(v.x, 0); }
