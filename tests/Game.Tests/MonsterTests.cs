@@ -8,7 +8,8 @@ using Xunit;
 
 // Job 17: the stage's monsters and bosses patrol, attack, take the sword's hits and die as their code says;
 // bosses change phase and, beaten, hand over the princess. Each test loads a stage (StageScene) and adds the
-// monster as its prefab holds it; the physics engine's trigger and collision reports are sent as messages.
+// monster as its prefab holds it. The engine reports the contacts of its colliders; those the monsters' scripts
+// would get from colliders these prefabs leave out are sent as messages, away from any overlap that sends them too.
 // The monsters time themselves by the clock (DateTime.Now), so their waits are set short where a test needs
 // the next state soon, and a test sleeps past the 200 ms a monster is unhurt after a hit.
 public class MonsterTests
@@ -154,7 +155,7 @@ public class MonsterTests
 		{
 			GameObject arrow = TestScene.Child(pool.gameObject, "Arrow" + i);
 			arrow.SetActive(false);
-			arrow.AddComponent<Rigidbody>();
+			arrow.AddComponent<Rigidbody>().useGravity = i == 1; // the arc arrow falls, the straight one flies level
 			GameObject image = TestScene.Child(arrow, "Image");
 			image.tag = "EnemyBullet";
 			image.AddComponent<BoxCollider>().isTrigger = true;
@@ -178,11 +179,11 @@ public class MonsterTests
 		Assert.InRange(shot.position.x, -2.1f, -1.6f);
 
 		// it flies through other monsters and stops on the ground
-		var enemy = new GameObject("Mob") { tag = "Enemy" }.AddComponent<BoxCollider>();
-		var ground = new GameObject("GroundTile") { tag = "Ground" }.AddComponent<BoxCollider>();
-		shot.Find("Image").gameObject.SendMessage("OnTriggerStay", enemy);
+		new GameObject("Mob") { tag = "Enemy" }.AddComponent<BoxCollider>().transform.position = shot.position;
+		Host.Run(2);
 		Assert.True(shot.gameObject.activeSelf);
-		shot.Find("Image").gameObject.SendMessage("OnTriggerStay", ground);
+		new GameObject("GroundTile") { tag = "Ground" }.AddComponent<BoxCollider>().transform.position = shot.position;
+		Host.Run(2);
 		Assert.False(shot.gameObject.activeSelf);
 
 		// the arc archer lobs the next free arrow up and towards the player
@@ -637,7 +638,7 @@ public class MonsterTests
 	public void WyvernFliesByBreathingTurnsAtItsRangeAndLeaves()
 	{
 		Stage();
-		GameObject player = Player(-2);
+		GameObject player = Player(-3); // clear of its body where it turns
 		var wyvern = (CWyvernController)Kind("CWyvernController");
 		wyvern.moverange = 1;
 		wyvern.repeatcount = 1;
@@ -696,7 +697,7 @@ public class MonsterTests
 	public void ElegatorTrapStunsThePlayerForASecondAndBreaksOnlyASecondApart()
 	{
 		Stage();
-		GameObject player = Player(1);
+		GameObject player = Player(2); // beside it, clear of its body
 		var trap = (CElegatorMonsterTrap)Kind("CElegatorMonsterTrap");
 		Host.Run(1);
 		CPlayerController controller = player.GetComponent<CPlayerController>();
@@ -801,7 +802,9 @@ public class MonsterTests
 		Assert.True(body.Find("Ani/0").gameObject.activeSelf);
 		Assert.True(body.Find("BarrageA_1").gameObject.activeSelf);
 
-		// the player beside it: it strikes, then is gone to one of its points, facing him
+		// the player beside it (its collider lets him by, as the game's "TedColl" does): it strikes, then is gone
+		// to one of its points, facing him
+		foreach (Collider c in player.GetComponentsInChildren<Collider>()) Physics.IgnoreCollision(c, body.GetComponent<Collider>());
 		player.transform.position = new Vector3(0.5f, 0, 0);
 		Host.Run(1);
 		Assert.True(body.Find("Ani/2").gameObject.activeSelf);
@@ -940,11 +943,12 @@ public class MonsterTests
 		Host.Run(1);
 		Assert.True(ball == null);
 
-		// then it jumps, its shadow follows the player, and it falls on him
+		// then it jumps, its shadow follows the player, and it falls (he runs off past its arena's edge, clear of it)
 		Until(() => golem.shadow.gameObject.activeSelf);
 		player.transform.position = new Vector3(4, 0, 0);
 		Host.Run(1);
 		Assert.Equal(4f, golem.transform.position.x, 3);
+		player.transform.position = new Vector3(12, 0, 0);
 		Until(() => golem.GetComponent<Animation>().IsPlaying("Golem_fall"));
 		Assert.False(golem.shadow.gameObject.activeSelf);
 		Until(() => golem.GetComponent<Animation>().IsPlaying("Golem_idle"));
@@ -1138,18 +1142,16 @@ public class MonsterTests
 		TestScene.Child(StageScene.UICamera, "PopUpUI/Result_T").SetActive(false);
 	}
 
-	// The player standing at x, with the "PlayerTrigger" collider the monsters' triggers meet.
+	// The player standing at x.
 	static GameObject Player(float x)
 	{
 		GameObject player = StageScene.Player;
 		player.transform.position = new Vector3(x, 0, 0);
-		GameObject trigger = TestScene.Child(player, "Trigger");
-		trigger.tag = "PlayerTrigger";
-		trigger.AddComponent<BoxCollider>().isTrigger = true;
 		return player;
 	}
 
-	static Collider Trigger(GameObject player) { return player.transform.Find("Trigger").GetComponent<Collider>(); }
+	// The stage's "PlayerTrigger" collider the monsters' triggers meet.
+	static Collider Trigger(GameObject player) { return player.transform.Find("PlayerTrigger").GetComponent<Collider>(); }
 
 	// One swing of the player's sword (of the given attack) meeting a monster's collider, as the physics
 	// engine reports it: each physics step of the swing while they overlap (stays) sends OnTriggerStay.
@@ -1164,7 +1166,8 @@ public class MonsterTests
 	}
 
 	// A monster prefab as the stage holds it: the root named as its MonsterTable row, a Body with the animation,
-	// rigidbody, path and the "Enemy" collider the sword meets, the hit point bar, a CObjects attack area and
+	// rigidbody, path and the "Enemy" collider the sword meets (standing on the body's origin, so at y = 0 it rests
+	// on the ground rather than being pushed out of it), the hit point bar, a CObjects attack area and
 	// the prefabs of its gold drop, damage numbers and hit effect; plus what each kind finds of its own.
 	static T Mob<T>(string name, float x, params string[] clips) where T : InterfaceNonePlayer
 	{
@@ -1179,7 +1182,7 @@ public class MonsterTests
 		GameObject body = TestScene.Child(root, "Body");
 		Clips(body.AddComponent<Animation>(), clips);
 		body.AddComponent<Rigidbody>().useGravity = false;
-		body.AddComponent<BoxCollider>();
+		body.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
 		body.tag = "Enemy";
 		CPath path = Path(root, "Path", new Vector3(x - 3, 0, 0), new Vector3(x + 3, 0, 0));
 		body.AddComponent<CPathFallow>().Path = path;
@@ -1267,7 +1270,7 @@ public class MonsterTests
 			TestScene.Child(root, "DetectedArea");
 			TestScene.Child(root, "Explosion").SetActive(false);
 		}
-		if (mob is CLittleBat) root.AddComponent<SphereCollider>();
+		if (mob is CLittleBat) root.AddComponent<SphereCollider>().isTrigger = true; // what it feels the player by
 		if (mob is CHumonoidMob ted)
 		{
 			foreach (string a in new[] { "0", "1", "2" }) TestScene.Add<Animator>(root, "Body/Ani/" + a).gameObject.SetActive(a == "0");
@@ -1320,7 +1323,8 @@ public class MonsterTests
 			|| mob.GetComponentsInChildren<Animator>().Any(a => a.GetCurrentAnimatorStateInfo(0).IsName(state));
 	}
 
-	// A boss of the kind, with the clear direction it plays when beaten (the dummy holding the princess index).
+	// A boss of the kind, with the clear direction it plays when beaten (the dummy holding the princess index); its
+	// "Enemy" collider stands on its origin, as a monster's does.
 	static InterfaceNonePlayer Boss(string kind, GameObject dummy)
 	{
 		var root = new GameObject(kind);
@@ -1328,6 +1332,7 @@ public class MonsterTests
 		GameObject body = TestScene.Child(root, "Body");
 		body.AddComponent<Rigidbody>().useGravity = false;
 		var collider = (kind == "CGolem" ? TestScene.Child(root, "GColl") : body).AddComponent<BoxCollider>();
+		collider.center = new Vector3(0, 0.5f, 0);
 		collider.tag = "Enemy";
 		var animation = (kind == "CGolem" ? root : body).AddComponent<Animation>();
 		Clips(animation, "Idle", "Run", "dead", "Dead", "Golem_idle", "Golem_Destroy");
@@ -1400,7 +1405,8 @@ public class MonsterTests
 		}
 		if (boss is CBossDoctor doctor)
 		{
-			// its clone (created off, shown when the doctor lands) and the three points it and its clones land at
+			// its clone (created off, shown when the doctor lands) and the three points it and its clones land at (a
+			// clone walks in from 5 off its point, so none starts inside the doctor at another)
 			GameObject clone = Prefab("DoctorClone");
 			clone.AddComponent<Animation>();
 			GameObject cloneBody = TestScene.Child(clone, "Body");
@@ -1412,7 +1418,7 @@ public class MonsterTests
 			copy.effect = Prefab("Effect");
 			copy.questIndex = string.Empty;
 			doctor.clone = clone;
-			foreach (float x in new[] { 100f, 120f, 105f })
+			foreach (float x in new[] { 100f, 120f, 108f })
 			{
 				Transform point = TestScene.Child(root, "Points/" + x).transform;
 				point.position = new Vector3(x, 0, 0);
@@ -1545,9 +1551,11 @@ public class MonsterTests
 		return bar;
 	}
 
+	// A ground tile whose contact a test sends by hand: it lies under the stage's ground, where no body meets it.
 	static Collider Ground()
 	{
 		var ground = new GameObject("GroundTile") { tag = "Ground" };
+		ground.transform.position = new Vector3(0, -10, 0);
 		return ground.AddComponent<BoxCollider>();
 	}
 
