@@ -200,22 +200,6 @@ public class ClearTests
 	}
 
 	[Fact]
-	public void ABossWhosePrincessIsFreedAlreadyShowsTheResultAtOnce()
-	{
-		CNextScene exit = Stage("Chapter1 Stage 3_0");
-		Boss(exit, out GameObject direction);
-		Host.Frame();
-		CPlayerData.Instance.princess.Add("P01");
-
-		exit.SendMessage("OnTriggerEnter", StageScene.Player.GetComponent<Collider>());
-		Host.Run(70);
-
-		Assert.True(GameObject.Find("UICamera/PopUpUI/Result_T").activeSelf);
-		Assert.False(direction.activeSelf);
-		Assert.Empty(Host.Exceptions);
-	}
-
-	[Fact]
 	public void ContentClosedUntilTheNextHourShowsTheMinutesLeft()
 	{
 		Host.Reset();

@@ -20,9 +20,12 @@ public class ItemTests
 		return Object.FindObjectsOfType<GameObject>().Where(o => o.name == name).ToArray();
 	}
 
+	// The digit image a place of the gold toggle shows.
 	static string Digit(int place)
 	{
-		return StageScene.UICamera.transform.Find("HUD/Canvas2/GoldToggle/Fonts/" + place).GetComponent<Text>().text;
+		foreach (Transform digit in StageScene.UICamera.transform.Find("HUD/Canvas2/GoldToggle/Fonts/" + place))
+			if (digit.gameObject.activeSelf) return digit.name;
+		return null;
 	}
 
 	[Fact]

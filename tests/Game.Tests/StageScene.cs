@@ -162,8 +162,9 @@ public static class StageScene
 		RectTransform goldToggle = TestScene.Add<RectTransform>(ui, "HUD/Canvas2/GoldToggle/Toggle");
 		for (int i = 1; i < 100000; i *= 10)
 		{
-			TestScene.Add<Text>(ui, "HUD/Canvas2/GoldToggle/Fonts/" + i);
-			TestScene.Add<CCountingAnimation>(ui, "HUD/Canvas2/GoldToggle/Fonts/" + i).gameObject.SetActive(false);
+			GameObject place = TestScene.Add<CCountingAnimation>(ui, "HUD/Canvas2/GoldToggle/Fonts/" + i).gameObject;
+			for (int d = 0; d < 10; d++) TestScene.Child(place, d.ToString()).SetActive(false);
+			place.SetActive(false);
 		}
 		hud.block = TestScene.Child(ui, "Block");
 		hud.block.SetActive(false);

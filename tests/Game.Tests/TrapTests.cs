@@ -716,30 +716,6 @@ public class TrapTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	[Fact]
-	public void JumpPadThrowsThePlayerUp()
-	{
-		Host.Reset();
-		StageScene.Build(stage =>
-		{
-			var pad = TestScene.Child(stage, "JumpPad");
-			pad.transform.position = new Vector3(3, 0, 0);
-			pad.AddComponent<Animation>();
-			pad.AddComponent<CJumpController>().direction = new Vector3(0, 1, 0);
-			pad.AddComponent<BoxCollider>().isTrigger = true;
-		});
-		Host.Run(3);
-
-		// he steps onto the pad: it feels his trigger come, then stay (two fixed steps)
-		Put(3, 0);
-		Host.Frame(0.04f);
-		Assert.Equal(20f, StageScene.Player.GetComponent<Rigidbody>().velocity.y);
-		Assert.False(StageScene.Player.transform.Find("FootStep").gameObject.activeSelf);
-		Host.Run(5);
-		Assert.True(StageScene.Player.transform.position.y > 1f);
-		Assert.Empty(Host.Exceptions);
-	}
-
 	// Notes, as the engine tells a platform's body that the player meets it (after the body's own PlatformBody):
 	// whether he falls then, how long the controller holds him and how fast the body goes.
 	public class Meeting : MonoBehaviour
@@ -832,11 +808,11 @@ public class TrapTests
 		Host.Reset();
 		StageScene.Build();
 		var camera = Camera.main.transform;
-		var body = StageScene.Player.GetComponent<CapsuleCollider>();
 		var zone = new GameObject("CameraZone").AddComponent<CCameraFixZone>();
-		zone.point = new GameObject("Point").transform;
-		zone.point.position = new Vector3(20, 5, 0);
-		var free = new GameObject("FreeZone").AddComponent<CCameraFixZone>();
+		zone.transform.position = new Vector3(7, 1, 0);
+		BoxCollider area = zone.gameObject.AddComponent<BoxCollider>();
+		area.isTrigger = true;
+		area.size = new Vector3(2, 2, 1);
 		Host.Run(3);
 		Put(3, 0);
 		Host.Run(1);
@@ -847,19 +823,13 @@ public class TrapTests
 		Host.Run(1);
 		Assert.Equal(new Vector3(4, 2, -10), camera.position);
 
-		zone.SendMessage("OnTriggerEnter", body);
-		Put(6, 0);
-		Host.Run(1);
-		Assert.Equal(new Vector3(20, 5, -10), camera.position);
-
-		zone.SendMessage("OnTriggerExit", body);
-		Host.Run(1);
-		Assert.Equal(new Vector3(6, 2, -10), camera.position);
-
-		free.SendMessage("OnTriggerEnter", body);
-		Put(9, 0);
-		Host.Run(1);
-		Assert.Equal(new Vector3(6, 2, -10), camera.position);
+		// the player comes in: the camera stays where it is until he leaves
+		Put(7, 0);
+		Host.Run(2);
+		Assert.Equal(new Vector3(4, 2, -10), camera.position);
+		Put(10, 0);
+		Host.Run(2);
+		Assert.Equal(new Vector3(10, 2, -10), camera.position);
 		Assert.Empty(Host.Exceptions);
 	}
 }

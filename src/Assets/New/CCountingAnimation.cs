@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 // One digit of a counted number: the object holds the digit images "0".."9".
 public class CCountingAnimation : MonoBehaviour {
@@ -68,12 +67,6 @@ public class CCountingAnimation : MonoBehaviour {
 			if(digit != null){
 				digit.gameObject.SetActive(i == n);
 			}
-		}
-		if(GetComponent<Text>() != null){
-			GetComponent<Text>().text = n.ToString();
-		}
-		if(GetComponent<TextMesh>() != null){
-			GetComponent<TextMesh>().text = n.ToString();
 		}
 	}
 }
