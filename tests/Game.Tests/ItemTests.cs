@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Job 19: gold, chests, drops and items of a stage. Touches are sent with SendMessage, as the physics engine
