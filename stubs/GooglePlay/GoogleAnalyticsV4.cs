@@ -4,11 +4,7 @@ using UnityEngine;
 
 public class GoogleAnalyticsV4 : MonoBehaviour
 {
-	public static GoogleAnalyticsV4 instance;
 	public readonly List<string> hits = new List<string>();
-	public bool sessionStarted;
-
-	void Awake() { instance = this; }
 
 	void Record(string hit)
 	{
@@ -16,7 +12,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 		Debug.Log("Analytics: " + hit);
 	}
 
-	public void StartSession() { sessionStarted = true; Record("session start"); }
+	public void StartSession() { Record("session start"); }
 	public void LogScreen(string title) { Record("screen " + title); }
 	public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value) { Record("event " + eventCategory + "/" + eventAction + "/" + eventLabel + "/" + value); }
 	public void DispatchHits() { }

@@ -1,7 +1,7 @@
 // Stand-in for the Google Play Games plugin's platform (GooglePlayGames.PlayGamesPlatform): sign-in, achievements,
 // leaderboards and the saved-game client, kept in this process's memory. Sign-in succeeds as one local player;
 // achievement progress and reported scores are kept; saved games are kept by name (SavedGameClient.cs); the UIs the
-// game asks for are recorded in ShownUI, since nobody is at the screen. The real-time part is in RealTime/ (same partial class).
+// game asks for show nothing, since nobody is at the screen. The real-time part is in RealTime/ (same partial class).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,10 +13,6 @@ namespace GooglePlayGames
 {
 	public sealed partial class PlayGamesPlatform
 	{
-		/// <summary>The one local player that signs in.</summary>
-		public const string LocalPlayerEmail = "player@localhost";
-		public const string LocalPlayerUserId = "local-player";
-
 		static PlayGamesPlatform sInstance;
 
 		PlayGamesClientConfiguration mConfiguration = PlayGamesClientConfiguration.DefaultConfiguration;
@@ -27,8 +23,6 @@ namespace GooglePlayGames
 		public readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
 		/// <summary>Every score the game reported, in order.</summary>
 		public readonly List<IScore> Scores = new List<IScore>();
-		/// <summary>The plugin UIs the game opened, in order: "Achievements", "Leaderboards", "Leaderboard:&lt;id&gt;", "SelectSavedGame".</summary>
-		public readonly List<string> ShownUI = new List<string>();
 
 		public static PlayGamesPlatform Instance
 		{
@@ -80,7 +74,7 @@ namespace GooglePlayGames
 
 		public string GetUserEmail()
 		{
-			return mSignedIn ? LocalPlayerEmail : null;
+			return mSignedIn ? "player@localhost" : null;
 		}
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
@@ -98,7 +92,7 @@ namespace GooglePlayGames
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			bool ok = mSignedIn && !string.IsNullOrEmpty(board);
-			if (ok) Scores.Add(new Score(board, LocalPlayerUserId, score));
+			if (ok) Scores.Add(new Score(board, score));
 			if (callback != null) callback(ok);
 		}
 
@@ -109,20 +103,11 @@ namespace GooglePlayGames
 			if (callback != null) callback(found);
 		}
 
-		public void ShowAchievementsUI()
-		{
-			if (mSignedIn) ShownUI.Add("Achievements");
-		}
+		public void ShowAchievementsUI() { }
 
-		public void ShowLeaderboardUI()
-		{
-			if (mSignedIn) ShownUI.Add("Leaderboards");
-		}
+		public void ShowLeaderboardUI() { }
 
-		public void ShowLeaderboardUI(string leaderboardId)
-		{
-			if (mSignedIn) ShownUI.Add("Leaderboard:" + leaderboardId);
-		}
+		public void ShowLeaderboardUI(string leaderboardId) { }
 
 		public ISavedGameClient SavedGame
 		{
@@ -135,10 +120,9 @@ namespace GooglePlayGames
 
 		sealed class Score : IScore
 		{
-			public Score(string board, string user, long value) { leaderboardID = board; userID = user; this.value = value; }
+			public Score(string board, long value) { leaderboardID = board; this.value = value; }
 			public string leaderboardID { get; set; }
 			public long value { get; set; }
-			public string userID { get; private set; }
 		}
 	}
 }

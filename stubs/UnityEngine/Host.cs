@@ -11,9 +11,7 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal IEnumerator Root;
 		internal object waitingOn;
 		internal bool done;
 	}
@@ -36,7 +34,6 @@ namespace UnityEngine
 		public static bool QuitRequested;
 		/// <summary>Exceptions thrown by scripts' messages, logged and passed over as Unity does.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		public static int FrameCount;
 
 		/// <summary>Registers the code that builds a scene's objects when the scene is loaded (scenes are not written).</summary>
 		public static void RegisterScene(string name, Action build)
@@ -53,7 +50,7 @@ namespace UnityEngine
 			GameObject.all.Clear();
 			behaviours.Clear(); coroutines.Clear(); toDestroy.Clear(); invokes.Clear(); sceneBuilders.Clear();
 			pendingScene = null;
-			Scenes.Clear(); OpenedUrls.Clear(); Exceptions.Clear(); QuitRequested = false; FrameCount = 0; fixedAccumulator = 0;
+			Scenes.Clear(); OpenedUrls.Clear(); Exceptions.Clear(); QuitRequested = false; fixedAccumulator = 0;
 			AsyncOperation.pending.Clear(); Physics.gravity = new Vector3(0, -9.81f, 0); Physics.Reset(); Time.Reset(); Input.Reset(); Application.Reset(); Camera.main = null;
 		}
 
@@ -90,10 +87,7 @@ namespace UnityEngine
 		static void FrameSteps(float seconds)
 		{
 			Time.deltaTime = seconds * Time.timeScale;
-			Time.unscaledDeltaTime = seconds;
 			Time.smoothDeltaTime = Time.deltaTime;
-			Time.realtimeSinceStartup += seconds;
-			Time.frameCount = ++FrameCount;
 			Input.BeginFrame();
 			AsyncOperation.Progress();
 
@@ -197,9 +191,9 @@ namespace UnityEngine
 		}
 
 		// Coroutines
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, methodName = methodName, Root = routine };
+			var co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			if (!owner.gameObject.activeInHierarchy)
 			{
@@ -210,11 +204,6 @@ namespace UnityEngine
 			coroutines.Add(co);
 			Step(co);
 			return co;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
-		{
-			foreach (Coroutine c in coroutines.Where(c => c.owner == owner && which(c)).ToArray()) { c.done = true; coroutines.Remove(c); }
 		}
 
 		static bool Ready(Coroutine co, Type phase)
@@ -276,8 +265,6 @@ namespace UnityEngine
 		{
 			invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == owner && (method == null || i.method == method)); }
 
 		static void RunInvokes()
 		{

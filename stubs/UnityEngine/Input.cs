@@ -1,20 +1,18 @@
-// Stand-in for Unity's Input: what the device would report, set by the host (Host/Input.Set*) and read by the scripts.
+// Stand-in for Unity's Input: what the device would report, set by the host (Input.Press*/Release*) and read by the scripts.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, S = 115, W = 119, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
-	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum KeyCode { Escape = 27 }
+	public enum TouchScreenKeyboardType { Default }
 
 	public struct Touch
 	{
 		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
-		public int tapCount;
-		public float deltaTime;
 	}
 
 	public static class Input
@@ -27,38 +25,28 @@ namespace UnityEngine
 		static readonly List<System.Action> pending = new List<System.Action>();
 
 		public static Vector3 mousePosition;
-		public static bool multiTouchEnabled = true;
 		public static Touch[] touches { get { return current.ToArray(); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int index) { return current[index]; }
-		public static bool anyKeyDown { get { return keysDown.Count > 0 || buttonsDown.Count > 0; } }
-		public static bool anyKey { get { return keysHeld.Count > 0 || buttonsHeld.Count > 0; } }
 
 		public static bool GetMouseButton(int button) { return buttonsHeld.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return buttonsDown.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return buttonsUp.Contains(button); }
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 		public static bool GetButtonDown(string name) { return namedDown.Contains(name); }
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 
 		// The host's side: what happens on the device during the next frame.
 		public static void PressMouse(int button, Vector3 position) { pending.Add(() => { mousePosition = position; buttonsHeld.Add(button); buttonsDown.Add(button); }); }
 		public static void ReleaseMouse(int button) { pending.Add(() => { buttonsHeld.Remove(button); buttonsUp.Add(button); }); }
 		public static void PressKey(KeyCode key) { pending.Add(() => { keysHeld.Add(key); keysDown.Add(key); }); }
 		public static void ReleaseKey(KeyCode key) { pending.Add(() => { keysHeld.Remove(key); keysUp.Add(key); }); }
-		public static void PressButton(string name) { pending.Add(() => namedDown.Add(name)); }
-		public static void SetAxis(string name, float value) { axes[name] = value; }
-		public static void SetTouches(params Touch[] t) { next = t; pending.Add(() => { }); }
 
 		internal static void BeginFrame()
 		{
 			buttonsDown.Clear(); buttonsUp.Clear(); keysDown.Clear(); keysUp.Clear(); namedDown.Clear();
 			current = next;
 			next = current.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
-				.Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToArray();
+				.Select(t => { t.phase = TouchPhase.Stationary; return t; }).ToArray();
 			foreach (System.Action a in pending) a();
 			pending.Clear();
 		}
@@ -73,8 +61,7 @@ namespace UnityEngine
 	public class TouchScreenKeyboard
 	{
 		public string text;
-		public bool active, done, wasCanceled;
-		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text, active = true }; }
+		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text }; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection, bool multiline, bool secure) { return Open(text); }
 	}
 }

@@ -7,14 +7,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	public enum ForceMode { Force, Acceleration, Impulse }
+	[Flags] public enum RigidbodyConstraints { FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8 }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
+		public float mass = 1f, drag;
+		public bool useGravity = true, isKinematic, freezeRotation;
 		public RigidbodyConstraints constraints;
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -31,11 +31,6 @@ namespace UnityEngine
 		}
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
 		public void AddTorque(Vector3 torque) { angularVelocity += torque * (Time.fixedDeltaTime / mass); }
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force); }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void Sleep() { velocity = Vector3.zero; }
-		public void WakeUp() { }
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
 		internal void Step(float dt)
 		{
@@ -55,7 +50,6 @@ namespace UnityEngine
 		bool isEnabled = true;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 		public bool isTrigger;
-		public PhysicMaterial material, sharedMaterial;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		internal virtual bool Hit(Ray ray, out float distance) { return Physics.RayBox(ray, bounds, out distance); }
@@ -112,9 +106,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider { }
-	public class BoxCollider2D : Collider { public Vector2 size = Vector2.one, offset; }
-	public class PhysicMaterial : Object { public float bounciness, dynamicFriction, staticFriction; }
+	public class BoxCollider2D : Collider { }
 
 	public struct Ray
 	{
@@ -127,11 +119,10 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public struct ContactPoint
@@ -155,12 +146,7 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public int value;
 		public static int NameToLayer(string layerName) { int i = Physics.Layers.IndexOf(layerName); return i; }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < Physics.Layers.Count ? Physics.Layers[layer] : ""; }
-		public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
 
 	public static class Physics
@@ -311,8 +297,6 @@ namespace UnityEngine
 		}
 
 		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity) { return RaycastAll(new Ray(origin, direction), maxDistance, DefaultRaycastLayers); }
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{
 			var hits = new List<RaycastHit>();
@@ -320,13 +304,11 @@ namespace UnityEngine
 			{
 				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				if (c.Hit(ray, out float d) && d <= maxDistance)
-					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction });
+					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
-		public static bool Raycast(Ray ray) { return RaycastAll(ray).Length > 0; }
-		public static bool Raycast(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance).Length > 0; }
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
@@ -335,10 +317,6 @@ namespace UnityEngine
 			hit = hits.FirstOrDefault();
 			return hits.Length > 0;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction)); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(new Ray(origin, direction), maxDistance); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(new Ray(origin, direction), out hit); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(new Ray(origin, direction), out hit, maxDistance); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask); }
 	}
 }

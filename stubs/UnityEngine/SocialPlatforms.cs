@@ -5,6 +5,5 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string leaderboardID { get; set; }
 		long value { get; set; }
-		string userID { get; }
 	}
 }

@@ -11,7 +11,5 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
 		public string ParticipantId { get; private set; }
 		public string DisplayName { get; private set; }
-
-		public override string ToString() { return DisplayName + " (" + ParticipantId + ")"; }
 	}
 }

@@ -4,15 +4,13 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 {
 	public class RealTimeMessage
 	{
-		public RealTimeMessage(bool isReliable, string senderId, byte[] data)
+		public RealTimeMessage(bool isReliable, byte[] data)
 		{
 			IsReliable = isReliable;
-			SenderId = senderId;
 			Data = data;
 		}
 
 		public bool IsReliable { get; private set; }
-		public string SenderId { get; private set; }
 		public byte[] Data { get; private set; }
 	}
 }

@@ -120,7 +120,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		public void SendMessageToAll(bool reliable, byte[] data)
 		{
 			if (room == null || !room.connected || data == null) return;
-			Sent.Add(new RealTimeMessage(reliable, Self.ParticipantId, (byte[])data.Clone()));
+			Sent.Add(new RealTimeMessage(reliable, (byte[])data.Clone()));
 		}
 
 		public Participant GetSelf()

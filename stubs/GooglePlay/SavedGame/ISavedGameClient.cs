@@ -6,8 +6,7 @@ namespace GooglePlayGames.BasicApi
 {
 	public enum DataSource
 	{
-		ReadCacheOrNetwork,
-		ReadNetworkOnly
+		ReadCacheOrNetwork
 	}
 }
 
@@ -15,16 +14,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
 {
 	public enum ConflictResolutionStrategy
 	{
-		UseLongestPlaytime,
-		UseOriginal,
-		UseUnmerged
+		UseLongestPlaytime
 	}
 
 	public enum SavedGameRequestStatus
 	{
 		Success,
-		TimeoutError,
-		InternalError,
+		InternalError = 2,
 		AuthenticationError,
 		BadInputError
 	}
@@ -34,9 +30,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		SavedGameSelected,
 		UserClosedUI,
 		InternalError,
-		TimeoutError,
-		AuthenticationError,
-		BadInputError
+		AuthenticationError = 4
 	}
 
 	public interface ISavedGameClient

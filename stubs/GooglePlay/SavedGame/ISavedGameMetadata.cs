@@ -1,6 +1,4 @@
 // Stand-in for the Google Play Games plugin's saved-game metadata (GooglePlayGames.BasicApi.SavedGame).
-using System;
-
 namespace GooglePlayGames.BasicApi.SavedGame
 {
 	public interface ISavedGameMetadata
@@ -8,7 +6,5 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		bool IsOpen { get; }
 		string Filename { get; }
 		string Description { get; }
-		TimeSpan TotalTimePlayed { get; }
-		DateTime LastModifiedTimestamp { get; }
 	}
 }

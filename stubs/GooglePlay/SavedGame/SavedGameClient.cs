@@ -15,7 +15,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		{
 			public byte[] data = new byte[0];
 			public string description = string.Empty;
-			public DateTime modified;
 		}
 
 		sealed class Metadata : ISavedGameMetadata
@@ -24,15 +23,11 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			{
 				Filename = name;
 				Description = stored.description;
-				TotalTimePlayed = TimeSpan.Zero;
-				LastModifiedTimestamp = stored.modified;
 				IsOpen = open;
 			}
 			public bool IsOpen { get; internal set; }
 			public string Filename { get; private set; }
 			public string Description { get; private set; }
-			public TimeSpan TotalTimePlayed { get; private set; }
-			public DateTime LastModifiedTimestamp { get; private set; }
 		}
 
 		internal SavedGameClient(PlayGamesPlatform platform)
@@ -94,13 +89,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			}
 			stored.data = (byte[])updatedBinaryData.Clone();
 			if (updateForMetadata.IsDescriptionUpdated) stored.description = updateForMetadata.UpdatedDescription;
-			stored.modified = DateTime.Now;
 			Metadata given = metadata as Metadata;
 			if (given != null) given.IsOpen = false;
 			callback(SavedGameRequestStatus.Success, new Metadata(metadata.Filename, stored, false));
 		}
 
-		/// <summary>Recorded as "SelectSavedGame"; nobody is at the screen, so the UI is closed without a choice.</summary>
+		/// <summary>Nobody is at the screen, so the UI is closed without a choice.</summary>
 		public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI,
 			Action<SelectUIStatus, ISavedGameMetadata> callback)
 		{
@@ -115,7 +109,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 				callback(SelectUIStatus.InternalError, null);
 				return;
 			}
-			mPlatform.ShownUI.Add("SelectSavedGame");
 			callback(SelectUIStatus.UserClosedUI, null);
 		}
 	}
