@@ -152,11 +152,10 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Vector2 mainTextureOffset;
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public Material(Shader shader) { }
-		public void SetTextureOffset(string n, Vector2 o) { values[n + "_ST"] = o; if (n == "_MainTex") mainTextureOffset = o; }
-		public Vector2 GetTextureOffset(string n) { return n == "_MainTex" ? mainTextureOffset : values.TryGetValue(n + "_ST", out object v) ? (Vector2)v : Vector2.zero; }
+		public void SetTextureOffset(string n, Vector2 o) { values[n + "_ST"] = o; }
+		public Vector2 GetTextureOffset(string n) { return values.TryGetValue(n + "_ST", out object v) ? (Vector2)v : Vector2.zero; }
 	}
 
 	public class Renderer : Component

@@ -8,14 +8,12 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum ForceMode { Force, Acceleration, Impulse }
-	[Flags] public enum RigidbodyConstraints { FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8 }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1f, drag;
 		public bool useGravity = true, isKinematic, freezeRotation;
-		public RigidbodyConstraints constraints;
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
@@ -37,11 +35,7 @@ namespace UnityEngine
 			if (isKinematic || !gameObject.activeInHierarchy) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			if (drag > 0) velocity *= Math.Max(0f, 1f - drag * dt);
-			Vector3 v = velocity;
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
-			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
-			transform.position += v * dt;
+			transform.position += velocity * dt;
 		}
 	}
 

@@ -6,19 +6,12 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	public class UnityEvent
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-	}
-
-	public class UnityEvent<T0>
-	{
-		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
 	}
 }
 
@@ -67,15 +60,12 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
-		public class OnChangeEvent : UnityEvent<string> { }
-		public OnChangeEvent onValueChange = new OnChangeEvent();
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public Text textComponent;
 		string current = "";
 		public string text
 		{
 			get { return current; }
-			set { current = value ?? ""; if (textComponent != null) textComponent.text = current; onValueChanged.Invoke(current); onValueChange.Invoke(current); }
+			set { current = value ?? ""; if (textComponent != null) textComponent.text = current; }
 		}
 	}
 }
