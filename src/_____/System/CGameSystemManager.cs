@@ -2045,7 +2045,7 @@ public class CGameSystemManager : MonoBehaviour
         }
     }
     
-    private string readStringFromFile(string fileName)
+    public string readStringFromFile(string fileName)
     {
         string path = pathForDocumentsFile(fileName);
 

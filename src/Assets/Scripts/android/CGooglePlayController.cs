@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using System;
-using System.IO;
 using System.Text;
 using System.Collections.Generic;
 using GooglePlayGames;
@@ -286,54 +285,11 @@ public class CGooglePlayController : MonoBehaviour {
 	byte[] getSaveData(){
 		Dictionary<string, object> dic = new Dictionary<string, object>();
 		for(int i = 0; i < SAVEFILES.Length; i++){
-			string s = readStringFromFile(SAVEFILES[i]);
+			string s = CGameSystemManager.Instance.readStringFromFile(SAVEFILES[i]);
 			if(s != null)
 				dic.Add(SAVEFILES[i], s);
 		}
 		return Encoding.UTF8.GetBytes(JsonParser.jsonWriter(dic));
-	}
-
-	private string pathForDocumentsFile(string fileName)
-	{
-		if (Application.platform == RuntimePlatform.IPhonePlayer)
-		{
-			string path = Application.dataPath.Substring(0, Application.dataPath.Length - 5);
-			path = path.Substring(0, path.LastIndexOf('/'));
-			return Path.Combine(Path.Combine(path, "Documents"), fileName);
-		}
-		else if (Application.platform == RuntimePlatform.Android)
-		{
-			string path = Application.persistentDataPath;
-			path = path.Substring(0, path.LastIndexOf('/'));
-			return Path.Combine(path, fileName);
-		}
-		else
-		{
-			string path = Application.dataPath;
-			path = path.Substring(0, path.LastIndexOf('/'));
-			return Path.Combine(path, fileName);
-		}
-	}
-
-	private string readStringFromFile(string fileName)
-	{
-		string path = pathForDocumentsFile(fileName);
-
-		if (File.Exists(path))
-		{
-			FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-			StreamReader reader = new StreamReader(fs);
-			string s = reader.ReadLine();
-
-			reader.Close();
-			fs.Close();
-
-			return s;
-		}
-		else
-		{
-			return null;
-		}
 	}
 
 	public static CGooglePlayController Instance{
