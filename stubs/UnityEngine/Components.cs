@@ -71,9 +71,9 @@ namespace UnityEngine
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		public bool Play(string animation, PlayMode mode)
 		{
-			foreach (AnimationState other in states) other.enabled = false;
-			// The state plays on from its time: 0 unless a script set it (e.g. the end, to play backwards).
+			// The others stop and rewind; the state plays on from its time: 0 unless a script set it (e.g. the end, to play backwards).
 			AnimationState s = State(animation);
+			foreach (AnimationState other in states) if (other != s) { other.enabled = false; other.time = 0f; }
 			s.enabled = true;
 			return true;
 		}

@@ -157,6 +157,7 @@ namespace UnityEngine
 
 		internal static void ActivityChanged(GameObject go, bool nowActive)
 		{
+			if (!nowActive) Physics.Forget();
 			foreach (Transform t in go.transform.Walk(true).ToArray())
 			{
 				if (nowActive && t.gameObject.activeInHierarchy) AutoPlay(t.gameObject);

@@ -13,7 +13,10 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1f, drag;
-		public bool useGravity = true, isKinematic, freezeRotation;
+		public bool useGravity = true, freezeRotation;
+		bool kinematic;
+		// A body made kinematic keeps no velocity: let go, it starts from rest.
+		public bool isKinematic { get { return kinematic; } set { if (value) velocity = angularVelocity = Vector3.zero; kinematic = value; } }
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
@@ -42,7 +45,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		bool isEnabled = true;
-		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+		public bool enabled { get { return isEnabled; } set { isEnabled = value; if (!value) Physics.Forget(); } }
 		public bool isTrigger;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -268,6 +271,8 @@ namespace UnityEngine
 			else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
 		}
 		public static bool GetIgnoreCollision(Collider a, Collider b) { return ignored.Contains((a, b)); }
+		// A collider switched off (disabled, or its object made inactive) loses the pairs it ignored.
+		internal static void Forget() { ignored.RemoveWhere(p => !Live(p.Item1) || !Live(p.Item2)); }
 
 		internal static bool RayBox(Ray ray, Bounds b, out float distance)
 		{

@@ -51,6 +51,19 @@ public class MonsterTests
 		Strike(player, body.GetComponent<Collider>(), 30);
 		Assert.Equal(70, mob.getHitPoint());
 
+		// struck part-way through an attack, its next attack starts from the beginning
+		Host.Run(35);
+		mob.SendMessage("OnTriggerStay", Trigger(player));
+		Thread.Sleep(250);
+		Host.Run(3);
+		Strike(player, body.GetComponent<Collider>(), 10);
+		Assert.True(body.GetComponent<Animation>().IsPlaying("Damage"));
+		mob.SendMessage("OnTriggerExit", Trigger(player));
+		Host.Run(35);
+		mob.SendMessage("OnTriggerStay", Trigger(player));
+		Assert.Equal(0f, body.GetComponent<Animation>()["Attack"].time);
+		mob.SendMessage("OnTriggerExit", Trigger(player));
+
 		// the last blow: it dies, drops its 10 gold and, being the quest's monster, completes the quest
 		Thread.Sleep(250);
 		Host.Run(1);

@@ -84,7 +84,7 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void TheAttackButtonSwingsTheWeaponWhichHitsAMonsterInItsReachOnce()
+	public void TheAttackButtonSwingsTheWeaponWhichHitsAMonsterInItsReachOnceASwing()
 	{
 		Host.Reset();
 		CPlayerController player = StageScene.Build(stage => Frog(stage, 1.6f));
@@ -105,6 +105,12 @@ public class PlayerTests
 
 		Host.Run(30);
 		Assert.False(player.weapon.gameObject.activeInHierarchy);
+		// The area, switched off after the swing, forgets the pair it ignored: the next swing hits again.
+		StageScene.Release("HUD/Joystick/Canvas/Attack");
+		Host.Frame();
+		StageScene.Press("HUD/Joystick/Canvas/Attack");
+		Host.Run(5);
+		Assert.Equal(50, FrogMob.getHitPoint());
 		Assert.Empty(Host.Exceptions);
 	}
 

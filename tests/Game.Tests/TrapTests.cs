@@ -316,6 +316,7 @@ public class TrapTests
 		Host.Run(20);
 		Assert.True(go.transform.position.y >= 3f);
 		Assert.True(press.state <= 1);
+		Assert.Equal(Vector3.zero, go.GetComponent<Rigidbody>().velocity);   // held at the top, it falls again from rest
 		Assert.Empty(Host.Exceptions);
 	}
 
