@@ -68,8 +68,18 @@ public class PopupTests
 		Escape();
 		Assert.True(PublicPopup().activeInHierarchy);
 		Assert.Equal(CTransLateSystemManager.Instance.getTransLation("etc_0003"), PublicPopup().transform.FindChild("Label/Text").GetComponent<Text>().text);
+		// No leaves the question unarmed: a buy asked next is made on Yes, and the game goes on
+		CPublicPopup popup = PublicPopup().GetComponent<CPublicPopup>();
+		popup.cancel();
+		Host.Run(40);
+		File.Delete(Path.Combine(TestScene.Save, "Playerdata.dat"));
+		popup.setText(CGameSystemManager.Instance, "writePlayerData", "sw_0001", "300", "buy");
+		popup.accept();
 		Assert.False(Host.QuitRequested);
-		PublicPopup().GetComponent<CPublicPopup>().accept();
+		Assert.True(File.Exists(Path.Combine(TestScene.Save, "Playerdata.dat")));
+		Host.Run(40);
+		Escape();
+		popup.accept();
 		Assert.True(Host.QuitRequested);
 		Assert.Empty(Host.Exceptions);
 	}

@@ -603,6 +603,12 @@ public class RealTimeTests
 		Assert.Equal(new[] { "p_bob", "p_local" }, raid.players.Select(p => p.id));
 		Assert.Equal(new[] { "p_bob", "p_cat" }, UnityEngine.Object.FindObjectsOfType<CPlayer_Other>().Select(o => o.pid).OrderBy(x => x));
 		Assert.Equal(raid.tick + CRealTimeRoom.countdown, boss.starttick);
+		// a swing during the count-down neither hurts the boss nor counts
+		Host.Run(2);
+		Swing();
+		Assert.Equal(0, raid.myScore);
+		Assert.Equal(1000, boss.getHitPoint());
+		Assert.Empty(Sent("set:score:"));
 
 		// the count-down is over
 		boss.starttick = 0;

@@ -107,16 +107,20 @@ public class CRealTimeRaidManager : CRealTimeRoom
         return p;
     }
 
-    void hitboss(int d)
+    // true when the boss takes the hit (it takes none before the count-down ends)
+    bool hitboss(int d)
     {
         CRealTimeRaidMonsterController boss = FindObjectOfType<CRealTimeRaidMonsterController>();
-        if (boss != null)
+        if (boss == null)
         {
-            boss.acthit(d);
+            return false;
         }
+        int before = boss.getHitPoint();
+        boss.acthit(d);
+        return boss.getHitPoint() != before;
     }
 
-    // the local player hit the boss for d
+    // the local player hit the boss for d; counted before the boss takes it, so that its fall ranks the blow that fells it
     public void sendHit(int d)
     {
         if (state != State.Playing)
@@ -124,9 +128,13 @@ public class CRealTimeRaidManager : CRealTimeRoom
             return;
         }
         myScore += d;
+        if (!hitboss(d))
+        {
+            myScore -= d;
+            return;
+        }
         player(getSelfID()).score = myScore;
         sendAll(true, "set:score:" + d + ":" + myScore);
-        hitboss(d);
     }
 
     protected override void received(string senderid, string[] f)

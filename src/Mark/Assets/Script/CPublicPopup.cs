@@ -853,6 +853,9 @@ public class CPublicPopup : MonoBehaviour {
 	{
 		isgold = false;
 		makeswrod = false;
+		isexit = false;
+		isexit2 = false;
+		isquit = false;
 		_price = 0;
 		if(isoverride)
 		{
