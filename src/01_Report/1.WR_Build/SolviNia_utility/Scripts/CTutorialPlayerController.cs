@@ -361,7 +361,7 @@ public class CTutorialPlayerController : CPlayerController
 		}
 		if (this.unbeatabletime2 > 0f)
 		{
-			this.unbeatabletime2 -= Time.fixedDeltaTime;
+			this.unbeatabletime2 -= Time.deltaTime;
 		}
 		if (this.unbeatabletime <= 0f)
 		{
@@ -379,7 +379,7 @@ public class CTutorialPlayerController : CPlayerController
 		}
 		else
 		{
-			this.unbeatabletime -= Time.fixedDeltaTime;
+			this.unbeatabletime -= Time.deltaTime;
 			if (this.changetime <= (long)0)
 			{
 				this.changetime = (long)100;
@@ -429,11 +429,11 @@ public class CTutorialPlayerController : CPlayerController
 				}
 				if (!islon)
 				{
-					this.breathtime -= Time.fixedDeltaTime;
+					this.breathtime -= Time.deltaTime;
 				}
 				else
 				{
-					this.breathtime -= Time.fixedDeltaTime * amount;
+					this.breathtime -= Time.deltaTime * amount;
 				}
 				this.breath.GetComponent<UnityEngine.UI.Image>().fillAmount = this.breathtime / this.breathtimer;
 			}
@@ -638,7 +638,7 @@ public class CTutorialPlayerController : CPlayerController
 			{
 				if ((long)CPlayerData.Instance.buff[j].currenttime > (long)0)
 				{
-					CPlayerData.Instance.buff[j].currenttime -= (long)(DateTime.Now.Ticks / (long)10000) - this.starttime;
+					CPlayerData.Instance.buff[j].currenttime -= (long)(Time.fixedDeltaTime * 1000);
 				}
 				else
 				{
@@ -1376,8 +1376,8 @@ public class CTutorialPlayerController : CPlayerController
 							}
 							else
 							{
-								CPlayerData.Instance.playerHitPoint += this.shiled - this.armor;
-								dam = Mathf.Abs(this.shiled + this.armor);
+								dam = Mathf.Max(0, -this.shiled - this.armor);
+								CPlayerData.Instance.playerHitPoint -= dam;
 								this.shiled = 0;
 							}
 							GameObject dfont1 = (GameObject)UnityEngine.Object.Instantiate(this.damagefonts);
@@ -1514,8 +1514,8 @@ public class CTutorialPlayerController : CPlayerController
 									}
 									else
 									{
-										CPlayerData.Instance.playerHitPoint += this.shiled - this.armor;
-										dmgf = Mathf.Abs(this.shiled + this.armor);
+										dmgf = Mathf.Max(0, -this.shiled - this.armor);
+										CPlayerData.Instance.playerHitPoint -= dmgf;
 										this.shiled = 0;
 									}
 									GameObject dfont1 = (GameObject)UnityEngine.Object.Instantiate(this.damagefonts);
@@ -1651,8 +1651,8 @@ public class CTutorialPlayerController : CPlayerController
 						}
 						else
 						{
-							CPlayerData.Instance.playerHitPoint += this.shiled - this.armor;
-							dmg1 = Mathf.Abs(this.shiled + this.armor);
+							dmg1 = Mathf.Max(0, -this.shiled - this.armor);
+							CPlayerData.Instance.playerHitPoint -= dmg1;
 							this.shiled = 0;
 						}
 						GameObject dfont1 = (GameObject)UnityEngine.Object.Instantiate(this.damagefonts);
