@@ -262,11 +262,11 @@ public class CRealTimeRaidPlayerController : CPlayerController {
 			this.lostcontrolltime -= System.DateTime.Now.Ticks/10000-starttime;
 		}		
 		if(unbeatabletime2 > 0.0f) {
-			unbeatabletime2 -= Time.fixedDeltaTime;
+			unbeatabletime2 -= Time.deltaTime;
 		}
 
 		if(unbeatabletime > 0.0f) {
-			unbeatabletime -= Time.fixedDeltaTime;
+			unbeatabletime -= Time.deltaTime;
 			if(changetime > 0) {
 				changetime -= (System.DateTime.Now.Ticks/10000) - starttime;
 			} else {
@@ -300,9 +300,9 @@ public class CRealTimeRaidPlayerController : CPlayerController {
 					}
 				}
 				if(!islongtimer) {
-					breathtime -= Time.fixedDeltaTime;
+					breathtime -= Time.deltaTime;
 				} else {
-					breathtime -= Time.fixedDeltaTime *timervalue;
+					breathtime -= Time.deltaTime *timervalue;
 				}
 				breath.GetComponent<Image>().fillAmount = breathtime /breathtimer;
 			} else {
@@ -680,11 +680,11 @@ public class CRealTimeRaidPlayerController : CPlayerController {
 			Vector3 vec = GetComponent<Rigidbody>().velocity;
 			vec.x *= 0.95f;
 			GetComponent<Rigidbody> ().velocity = vec;
-			pushvelocity = vec.x;
+			pushvelocity = Mathf.Abs(vec.x);
 		}
 		for(int i = 0; i < CPlayerData.Instance.buff.Count; i++) {
 			if(CPlayerData.Instance.buff[i].currenttime > 0) {
-				CPlayerData.Instance.buff[i].currenttime -= System.DateTime.Now.Ticks/10000-starttime;
+				CPlayerData.Instance.buff[i].currenttime -= (long)(Time.fixedDeltaTime * 1000);
 			} else {
 				if(CPlayerData.Instance.buff[i].buff.Equals("Shiled")) {
 					shiled = 0;
@@ -740,7 +740,7 @@ public class CRealTimeRaidPlayerController : CPlayerController {
 		}
 		GetComponent<Rigidbody>().velocity = Vector3.zero;
 		GetComponent<Rigidbody>().AddForce(300f * f, 200f, 0f);
-		pushvelocity = GetComponent<Rigidbody>().velocity.x;
+		pushvelocity = Mathf.Abs(300f * f * Time.fixedDeltaTime / GetComponent<Rigidbody>().mass);
 	}
 
 	public override void setJump(bool b) {
@@ -838,8 +838,8 @@ public class CRealTimeRaidPlayerController : CPlayerController {
 			weapon.gameObject.SetActive (false);
 			int hp = 0;
 			if(shiled < 0) {
-				CPlayerData.Instance.playerHitPoint += shiled - armor ;
-				hp = Mathf.Abs (shiled + armor);
+				hp = Mathf.Max(0, -shiled - armor);
+				CPlayerData.Instance.playerHitPoint -= hp;
 				shiled = 0;
 			} else {
 				hp = d - armor + shiled;
@@ -1206,8 +1206,8 @@ public class CRealTimeRaidPlayerController : CPlayerController {
 
 				int hp = 0;
 				if(shiled < 0) {
-					CPlayerData.Instance.playerHitPoint += shiled - armor ;
-					hp = Mathf.Abs (shiled + armor);
+					hp = Mathf.Max(0, -shiled - armor);
+					CPlayerData.Instance.playerHitPoint -= hp;
 					shiled = 0;
 				} else {
 					if(collider.transform.parent.GetComponent<InterfaceTrap>() != null) {
@@ -1316,8 +1316,8 @@ public class CRealTimeRaidPlayerController : CPlayerController {
 				weapon.gameObject.SetActive (false);
 				int hp = 0;
 				if(shiled < 0) {
-					CPlayerData.Instance.playerHitPoint += shiled - armor ;
-					hp = Mathf.Abs (shiled + armor);
+					hp = Mathf.Max(0, -shiled - armor);
+					CPlayerData.Instance.playerHitPoint -= hp;
 					shiled = 0;
 				} else {
 					if(collider.transform.parent.GetComponent<InterfaceNonePlayer>() != null) {
@@ -1433,8 +1433,8 @@ public class CRealTimeRaidPlayerController : CPlayerController {
 
 				int hp = 0;
 				if(shiled < 0) {
-					CPlayerData.Instance.playerHitPoint += shiled - armor ;
-					hp = Mathf.Abs (shiled + armor);
+					hp = Mathf.Max(0, -shiled - armor);
+					CPlayerData.Instance.playerHitPoint -= hp;
 					shiled = 0;
 				} else {
 					hp = collider.transform.GetComponent<InterfaceNonePlayer>().atk - armor + shiled;
