@@ -203,7 +203,7 @@ public class CBossDoctor : InterfaceNonePlayer
 		GameObject effecto = Instantiate (effect) as GameObject;
 		effecto.transform.position = body.position;
 		effecto.SetActive (true);
-		if (damaged >= maxhitpoint * 0.25f) {
+		if (damaged >= maxhitpoint * 0.25f || hitpoint <= 0) {
 			state = 10;
 			currenttime = 2000;
 			prevpos = body.position;
