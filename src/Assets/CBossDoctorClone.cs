@@ -45,7 +45,7 @@ public class CBossDoctorClone : InterfaceNonePlayer
 			return;
 		}
 		if (state == 0) {
-			if (Mathf.Abs (_nextmove.x- transform.position.x) < 0.5f) {
+			if (Mathf.Abs (_nextmove.x- transform.position.x) > 0.5f) {
 				transform.position += Vector3.left * dir.x * Time.deltaTime * movespeed;
 			} else {
 				state = 1;
@@ -122,7 +122,7 @@ public class CBossDoctorClone : InterfaceNonePlayer
 
 	void OnTriggerExit (Collider collider)
 	{
-		if (collider.tag.Equals ("PlayerTrigger")) {
+		if (collider.tag.Equals ("PlayerTrigger") && state < 10) {
 				isonplayer = false;
 				_animation.Play ("Idle");
 				_animationstate = _animation ["Idle"];
