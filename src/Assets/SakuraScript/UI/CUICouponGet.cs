@@ -568,7 +568,7 @@ public class CUICouponGet : MonoBehaviour {
 
         else
         {
-            if(CPlayerData.Instance.usedcoupon.Contains(stringArray[0]))
+            if(CPlayerData.Instance.usedcoupon.Contains(stringArray[0].Length > 0 ? stringArray[0] : forcheckcuppotten))
             {
 
                 transform.parent.parent.parent.parent.FindChild("Frame/Frame_moggle/Label/Text").gameObject.SetActive(true);
@@ -633,7 +633,7 @@ public class CUICouponGet : MonoBehaviour {
 
                     transform.parent.parent.parent.parent.FindChild("Frame/Frame_moggle/Label/Text").gameObject.SetActive(false);
 
-                    CPlayerData.Instance.usedcoupon.Add(stringArray[0]);
+                    CPlayerData.Instance.usedcoupon.Add(stringArray[0].Length > 0 ? stringArray[0] : forcheckcuppotten);
                     CGameSystemManager.Instance.writePlayerData();
 
 
