@@ -162,7 +162,7 @@ public class CPlayer_Training : MonoBehaviour {
 			GameObject.Find("UICamera").transform.FindChild("PopUpUI/OptionPopup/Option/Vibe/Off").gameObject.SetActive(true);
 		}
 		if(unbeatabletime>0){
-			unbeatabletime -= Time.fixedDeltaTime*CGameSystemManager.Instance.gamespeed;
+			unbeatabletime -= Time.deltaTime*CGameSystemManager.Instance.gamespeed;
 			
 			if(changetime>0){
 				changetime -= (System.DateTime.Now.Ticks/10000)-starttime;
@@ -422,8 +422,10 @@ public class CPlayer_Training : MonoBehaviour {
 					state = 3;
 					_animation.Play("Skill");
 					_animationstate = _animation["Skill"];
-					wapone.transform.parent.FindChild("Effect").gameObject.SetActive(true);
-					wapone.transform.parent.FindChild("Effect").GetComponent<Animation>().Play();
+					if(wapone.transform.parent.FindChild("Effect")!=null){
+						wapone.transform.parent.FindChild("Effect").gameObject.SetActive(true);
+						wapone.transform.parent.FindChild("Effect").GetComponent<Animation>().Play();
+					}
 				}
 			}
 		}
