@@ -17,7 +17,7 @@ public class CTutorialController : MonoBehaviour {
 	}
 
 	void Update(){
-		if(CGameSystemManager.Instance.GetComponent<CUILoadingFromCDN>().vd.tutorialstep>=11){
+		if(CGameSystemManager.Instance.GetComponent<CUILoadingFromCDN>().vd!=null && CGameSystemManager.Instance.GetComponent<CUILoadingFromCDN>().vd.tutorialstep>=11){
 			transform.parent.gameObject.SetActive(false);
 		}else{
 			if(tutorialstep>=6){
