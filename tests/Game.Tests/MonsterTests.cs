@@ -1528,7 +1528,7 @@ public class MonsterTests
 
 		var second = TestScene.Add<CSpiderPhase2>(body, "Phase2");
 		second.gameObject.SetActive(false);
-		second.phaseCutHitPointPercent = -1000;
+		second.phaseCutHitPointPercent = 0;
 		second.body = body.transform;
 		second.coll = coll;
 		second.startOnActive = TestScene.Child(root, "Phase2Wall");

@@ -86,7 +86,7 @@ public class CBossController : InterfaceNonePlayer
 		hpbar.changeHitPoint(this.maxhitpoint, this.hitpoint);
 		
 		float current = ((float)hitpoint / (float)maxhitpoint) * 100f;
-		if((int)current <= this.phase[phasestate].phaseCutHitPointPercent)
+		if(this.phasestate + 1 < this.phase.Length && (int)current <= this.phase[phasestate].phaseCutHitPointPercent)
 		{
 			this.phase[phasestate].gameObject.SetActive(false);			
 			this.phasestate++;
