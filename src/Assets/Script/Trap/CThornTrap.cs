@@ -37,6 +37,7 @@ public class CThornTrap : InterfaceTrap
 		{
 			this.ani = body.GetComponent<Animation>();
 			this.ani.enabled = false;
+			this.starttime = DateTime.Now.Ticks / 10000;
 			return;
 		}
 		else if ( ani.enabled == false )
@@ -58,7 +59,9 @@ public class CThornTrap : InterfaceTrap
 				{
 					if(this.currenttimer > 0)
 					{
-						this.currenttimer -= DateTime.Now.Ticks / 10000 - this.starttime;
+						long now = DateTime.Now.Ticks / 10000;
+						this.currenttimer -= now - this.starttime;
+						this.starttime = now;
 					}
 					else
 					{
