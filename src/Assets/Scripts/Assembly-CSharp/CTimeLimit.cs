@@ -14,6 +14,6 @@ public class CTimeLimit : MonoBehaviour {
 	}
 
 	public void settick(int h){
-		eticks = new System.DateTime(0).ToUniversalTime().AddYears (System.DateTime.UtcNow.ToUniversalTime ().Year - 1).ToUniversalTime().AddMonths (System.DateTime.UtcNow.ToUniversalTime ().Month - 1).ToUniversalTime().AddDays(System.DateTime.UtcNow.ToUniversalTime ().Day - 1).ToUniversalTime().AddHours(h).ToUniversalTime().Ticks / 10000L;
+		eticks = new System.DateTime(0, System.DateTimeKind.Utc).ToUniversalTime().AddYears (System.DateTime.UtcNow.ToUniversalTime ().Year - 1).ToUniversalTime().AddMonths (System.DateTime.UtcNow.ToUniversalTime ().Month - 1).ToUniversalTime().AddDays(System.DateTime.UtcNow.ToUniversalTime ().Day - 1).ToUniversalTime().AddHours(h).ToUniversalTime().Ticks / 10000L;
 	}
 }
