@@ -85,6 +85,7 @@ namespace UnityEngine
 				return new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z);
 			}
 		}
+		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 

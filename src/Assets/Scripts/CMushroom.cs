@@ -197,6 +197,10 @@ public class CRedMushroom : InterfaceNonePlayer {
             }
             else if (state == 21)
             {
+                if (dir == 0)
+                {
+                    dir = transform.right.x > 0 ? -1 : 1;
+                }
                 rolltarget.Rotate(0, 0, 10f * movespeed);
                 Vector3 vel = _rigidbody.velocity;
                 vel.x = dir * movespeed;
