@@ -34,6 +34,7 @@ public class CPressController : InterfaceTrap
 		_animation.enabled = true;
 		if (CPlayerData.Instance.ispause) {
 			_animation.enabled = false;
+			starttime = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 			return;
 		}
 			
