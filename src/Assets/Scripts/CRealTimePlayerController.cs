@@ -352,11 +352,11 @@ public class CRealTimePlayerController : CPlayerController
 
         if (unbeatabletime2 > 0)
         {
-            unbeatabletime2 -= Time.fixedDeltaTime;
+            unbeatabletime2 -= Time.deltaTime;
         }
         if (unbeatabletime > 0)
         {
-            unbeatabletime -= Time.fixedDeltaTime;
+            unbeatabletime -= Time.deltaTime;
 
             if (changetime > 0)
             {
@@ -416,11 +416,11 @@ public class CRealTimePlayerController : CPlayerController
                 }
                 if (!islongbreath)
                 {
-                    breathtime -= Time.fixedDeltaTime;
+                    breathtime -= Time.deltaTime;
                 }
                 else
                 {
-                    breathtime -= Time.fixedDeltaTime * breathrate;
+                    breathtime -= Time.deltaTime * breathrate;
                 }
                 breath.GetComponent<Image>().fillAmount = breathtime / breathtimer;
             }
@@ -944,14 +944,14 @@ public class CRealTimePlayerController : CPlayerController
             vv.x *= 0.9f;
             GetComponent<Rigidbody>().velocity = vv;
 
-            pushvelocity = vv.x;
+            pushvelocity = Mathf.Abs(vv.x);
 
         }
         for (int i = 0; i < CPlayerData.Instance.buff.Count; i++)
         {
             if (CPlayerData.Instance.buff[i].currenttime > 0)
             {
-                CPlayerData.Instance.buff[i].currenttime -= ((System.DateTime.Now.Ticks / 10000) - starttime);
+                CPlayerData.Instance.buff[i].currenttime -= Mathf.RoundToInt(Time.fixedDeltaTime * 1000f);
 
             }
             else
@@ -1028,7 +1028,7 @@ public class CRealTimePlayerController : CPlayerController
         }
         GetComponent<Rigidbody>().velocity = Vector3.zero;
         GetComponent<Rigidbody>().AddForce((new Vector3(300 * f, 200f, 0)));
-        pushvelocity = GetComponent<Rigidbody>().velocity.x;
+        pushvelocity = Mathf.Abs(300 * f * Time.fixedDeltaTime / GetComponent<Rigidbody>().mass);
 
 
     }
@@ -1163,8 +1163,8 @@ public class CRealTimePlayerController : CPlayerController
             int dfa = 0;
             if (shiled < 0)
             {
-                CPlayerData.Instance.playerHitPoint += shiled - armor;
-                dfa = Mathf.Abs(shiled + armor);
+                dfa = Mathf.Max(-(shiled + armor), 0);
+                CPlayerData.Instance.playerHitPoint -= dfa;
                 shiled = 0;
 
             }
@@ -1693,8 +1693,8 @@ public class CRealTimePlayerController : CPlayerController
                 int dfa = 0;
                 if (shiled < 0)
                 {
-                    CPlayerData.Instance.playerHitPoint += shiled - armor;
-                    dfa = Mathf.Abs(shiled + armor);
+                    dfa = Mathf.Max(0, -shiled - armor);
+                    CPlayerData.Instance.playerHitPoint -= dfa;
                     shiled = 0;
 
                 }
@@ -1814,7 +1814,12 @@ public class CRealTimePlayerController : CPlayerController
             {
                 int dmg = 0;
 
-                if (collider.transform.parent.GetComponent<InterfaceNonePlayer>() != null)
+                if (shiled < 0)
+                {
+                    dmg = Mathf.Abs(shiled);
+                    shiled = 0;
+                }
+                else if (collider.transform.parent.GetComponent<InterfaceNonePlayer>() != null)
                 {
                     dmg = collider.transform.parent.GetComponent<InterfaceNonePlayer>().atk + shiled;
                     if (dmg < 0)
@@ -1863,8 +1868,8 @@ public class CRealTimePlayerController : CPlayerController
                     int dmg = 0;
                     if (shiled < 0)
                     {
-                        CPlayerData.Instance.playerHitPoint += shiled - armor;
-                        dmg = Mathf.Abs(shiled + armor);
+                        dmg = Mathf.Max(0, -shiled - armor);
+                        CPlayerData.Instance.playerHitPoint -= dmg;
                         shiled = 0;
                     }
                     else
@@ -2019,8 +2024,8 @@ public class CRealTimePlayerController : CPlayerController
                 int dmg = 0;
                 if (shiled < 0)
                 {
-                    CPlayerData.Instance.playerHitPoint += shiled - armor;
-                    dmg = Mathf.Abs(shiled + armor);
+                    dmg = Mathf.Max(0, -shiled - armor);
+                    CPlayerData.Instance.playerHitPoint -= dmg;
                     shiled = 0;
                 }
                 else
