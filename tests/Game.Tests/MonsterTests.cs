@@ -177,7 +177,7 @@ public class MonsterTests
 		archer.bullet1 = archer.bullet2 = pool;
 		archer.startingPoints.Add(TestScene.Child(archer.gameObject, "Body/Point").transform);
 		archer.startingPoints[0].localPosition = Vector3.up;
-		archer.startingPoints[0].localEulerAngles = new Vector3(0, 0, 30);
+		archer.startingPoints[0].localEulerAngles = new Vector3(0, 0, -30); // tilted towards the player it faces
 		Host.Run(1);
 
 		// the player in range: it turns to him and draws; its animation looses the arrow

@@ -286,8 +286,8 @@ public class CSkelletonArcher :InterfaceNonePlayer {
                         bullet2.GetChild(i).position = startingPoints[j].position;
                         bullet2.GetChild(i).gameObject.SetActive(true);
                         Vector2 temp;
-                        temp.x = Mathf.Sin(startingPoints[0].localEulerAngles.z) * power;
-                        temp.y = Mathf.Abs(Mathf.Cos(startingPoints[0].localEulerAngles.z)) * power;
+                        temp.x = Mathf.Sin(startingPoints[0].localEulerAngles.z * Mathf.Deg2Rad) * power;
+                        temp.y = Mathf.Abs(Mathf.Cos(startingPoints[0].localEulerAngles.z * Mathf.Deg2Rad)) * power;
                         if (dir > 0)
                         {
                             bullet2.GetChild(i).GetComponent<Rigidbody>().AddForce(temp.x * -2400f, temp.y * 400f, 0f);
