@@ -33,8 +33,10 @@ public class Player : MonoBehaviour
 
             transform.Translate(Vector3.right * moveForce * moveX);
 
+            animator.SetBool("isAttack", false);
             animator.SetBool("isRunning", true);
             animator.SetBool("isIdle", false);
+            animator.SetBool("isGaurd", false);
         }
         else if (moveX < 0)
         {
@@ -112,6 +114,10 @@ public class Player : MonoBehaviour
             {
                 grounded = false;
             }
+        }
+        else
+        {
+            grounded = false;
         }
     }
 }
