@@ -27,7 +27,7 @@ public class CUIScrollText : MonoBehaviour {
         {
             string[] newdate = CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].date.Split('/');
             string datetext = newdate[0] + "-" + int.Parse(newdate[1]).ToString("D2") + "-" + int.Parse(newdate[2]).ToString("D2") + " 23:59";
-            DateTime date = DateTime.ParseExact(datetext, "yyyy-MM-dd HH:mm", CultureInfo.CurrentCulture);
+            DateTime date = DateTime.ParseExact(datetext, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
             if(date.Ticks > System.DateTime.Now.Ticks)
             {
                 this.containerticks.Add(date.Ticks);
@@ -122,7 +122,7 @@ public class CUIScrollText : MonoBehaviour {
         {
             string[] newdate = CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].date.Split('/');
             string datetext = newdate[0] + "-" + int.Parse(newdate[1]).ToString("D2") + "-" + int.Parse(newdate[2]).ToString("D2") + " 23:59";
-            DateTime date = DateTime.ParseExact(datetext, "yyyy-MM-dd HH:mm", CultureInfo.CurrentCulture);
+            DateTime date = DateTime.ParseExact(datetext, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
             if (date.Ticks > System.DateTime.Now.Ticks)
             {
                 this.containerticks.Add(date.Ticks);
@@ -229,7 +229,7 @@ public class CUIScrollText : MonoBehaviour {
         {
             string[] newdate = CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].date.Split('/');
             string datetext = newdate[0] + "-" + int.Parse(newdate[1]).ToString("D2") + "-" + int.Parse(newdate[2]).ToString("D2") + " 23:59";
-            DateTime date = DateTime.ParseExact(datetext, "yyyy-MM-dd HH:mm", CultureInfo.CurrentCulture);
+            DateTime date = DateTime.ParseExact(datetext, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
             if (CTransLateSystemManager.Instance.laniso.Equals("ko"))
             {
                 if (date.Ticks > System.DateTime.Now.Ticks)
@@ -247,7 +247,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].en))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].en);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("ja"))
@@ -257,7 +257,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ja))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ja);
                         }
             }
             else if(CTransLateSystemManager.Instance.laniso.Equals("cs"))
@@ -267,7 +267,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].cs))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].cs);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("ct"))
@@ -277,7 +277,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ct))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ct);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("de"))
@@ -287,7 +287,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].de))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].de);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("es"))
@@ -297,7 +297,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].es))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].es);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("fr"))
@@ -307,7 +307,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].fr))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].fr);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("hi"))
@@ -317,7 +317,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].hi))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].hi);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("id"))
@@ -327,7 +327,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].id))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].id);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("it"))
@@ -337,7 +337,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].it))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].it);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("pt"))
@@ -347,7 +347,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].pt))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].pt);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("ru"))
@@ -357,7 +357,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ru))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ru);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("th"))
@@ -367,7 +367,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].th))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].th);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("tr"))
@@ -377,7 +377,7 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].tr))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].tr);
                         }
             }
             else if (CTransLateSystemManager.Instance.laniso.Equals("vi"))
@@ -387,10 +387,18 @@ public class CUIScrollText : MonoBehaviour {
                         if (!this.containertext.Contains(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].vi))
                         {
                             this.containerticks.Add(date.Ticks);
-                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].ko);
+                            this.containertext.Add(CGameSystemManager.Instance.NoticeTableFile.Table.Rows[i].vi);
                         }
             }
         }
+
+        if (this.containertext.Count <= 0)
+        {
+            this.gameObject.SetActive(false);
+            return;
+        }
+        if (this.rand >= this.containertext.Count)
+            this.rand = 0;
 
         if (this.containertext[this.rand] != null)
         {
