@@ -320,6 +320,7 @@ public class CCheckWeapontoMob : MonoBehaviour {
 				                                                              power, regiest);
 					if(addatk > 0)
 						StartCoroutine("addattack", coll.transform.parent.GetComponent<InterfaceNonePlayer>());
+					colls.Add(coll);
 
 					Physics.IgnoreCollision(GetComponent<BoxCollider>(), coll, true);
 
@@ -371,6 +372,7 @@ public class CCheckWeapontoMob : MonoBehaviour {
 					Physics.IgnoreCollision(GetComponent<BoxCollider>(), coll, true);
 					
 					colls_object.Add(coll.transform.parent.parent.gameObject);
+					colls.Add(coll);
 
 					if(CRealTimeRaidManager.Instance != null) {
 						
