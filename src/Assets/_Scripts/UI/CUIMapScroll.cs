@@ -93,7 +93,7 @@ public class CUIMapScroll : MonoBehaviour {
 					}
 				}
 			}else if(scrolllevel > 0){
-				if(scroll.localPosition.x > -1280 * scrolllevel || scroll.localPosition.x < -1280 * scrolllevel){
+				if((dir < 0 && scroll.localPosition.x > -1280 * scrolllevel) || (dir > 0 && scroll.localPosition.x < -1280 * scrolllevel)){
 					scroll.localPosition += Vector3.right * dir * speed * Time.fixedDeltaTime * 100f;	
 				}else{
 					scroll.localPosition = new Vector3(-1280 * scrolllevel,0f,0f);
