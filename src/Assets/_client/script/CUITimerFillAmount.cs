@@ -21,6 +21,7 @@ public class CUITimerFillAmount : MonoBehaviour {
 	void Update () {
         if (CPlayerData.Instance.ispause)
         {
+            starttime = System.DateTime.Now.Ticks / (10 * 1000);
             return;
         }
 
