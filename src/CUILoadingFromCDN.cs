@@ -204,6 +204,20 @@ public class CUILoadingFromCDN : MonoBehaviour {
 				CGameSystemManager.Instance.getDataFromIndemnificationTableFile (s[0]+".xml");
 			}
         }
+        else
+        {
+			string[] s = path.Split ('_');
+			if (s[0].Equals("PrincessTable")) {
+				vd.prinver = "0";
+			} else if (s[0].Equals("NoticeTable")) {
+				vd.noticever = "0";
+			} else if (s[0].Equals("DailyRewardTable")) {
+				vd.dailyver = "0";
+			} else if (s[0].Equals("IndemnificationTableFile")) {
+				vd.Indemnification = "0";
+			}
+			write();
+        }
     }
 
     private string pathForDocumentsFile(string fileName)
