@@ -20,6 +20,7 @@ public class CUICouponInput : MonoBehaviour
     }
     public void clear(){
         _text.text = string.Empty;
-        keyboard.text = string.Empty;
+        if (keyboard != null)
+            keyboard.text = string.Empty;
     }
 }
