@@ -37,7 +37,7 @@ public class Database {
 				}
 				else
 				{
-					dbcopy = File.ReadAllBytes(Path + "/register_db.sqlite3");
+					dbcopy = File.ReadAllBytes((File.Exists(dir) ? Path : Application.streamingAssetsPath) + "/register_db.sqlite3");
 				}
 				File.WriteAllBytes(dir, dbcopy);
 			}
