@@ -138,6 +138,11 @@ public class CInGameButtons : CButtons {
 
 									Application.LoadLevel (Application.loadedLevel);
 									CPrefabManager.Instance.isSetting = false;
+								} else if (properties.Equals ("Start") && CPlayerData.Instance.nextlevelprogress == null) {
+									CPlayerData.Instance.nextlevelprogress = Application.LoadLevelAsync (1);
+									CPlayerData.Instance.nextlevelprogress.allowSceneActivation = false;
+									CPrefabManager.Instance.isSetting = false;
+									transform.root.FindChild ("NextSeneLoading").gameObject.SetActive (true);
 								}
 								transform.localScale = localscale;
 								touched = false;
