@@ -79,8 +79,12 @@ public class CPublicPopup : MonoBehaviour {
 				}
 				if(isshare)
 				{
+					isgold = false;
+					isdia = false;
+					g = null;
 					setTextShareDia( AndroidManager.Instance, "getShareDia");
 					isshare = false;
+					return;
 				}
 			}
 			_price = 0;
