@@ -177,6 +177,7 @@ public class CButtonGetEvent : CButtons {
 					
 					break;
 					
+				case TouchPhase.Canceled :
 				case TouchPhase.Ended :
 					if(touched) //버튼이 눌려져 있을때
 					{
@@ -199,6 +200,17 @@ public class CButtonGetEvent : CButtons {
 								}
 							}
 						}
+					}
+					if(touched && myTouches[i].fingerId == touchid)
+					{
+						_color.r = _color.g = _color.b = 0.5f;
+						touched = false;
+						if(tplayer != null)
+							tplayer.setIdle();
+						else
+							player.setIdle();
+						_button.color = _color;
+						touchid = -1;
 					}
 					break;
 				}
