@@ -86,7 +86,7 @@ public class CDailyProb : MonoBehaviour {
 			string[] datess = item.starttime.Split('/');
 			string testdate = datess[0]+"-"+int.Parse(datess[1]).ToString("D2")+"-"+int.Parse(datess[2]).ToString("D2")+" "+int.Parse(datess[3]).ToString("D2")+":00";
 
-			DateTime tmpDate=DateTime.ParseExact(testdate,@"yyyy-MM-dd HH:mm", CultureInfo.CurrentCulture);
+			DateTime tmpDate=DateTime.ParseExact(testdate,@"yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
 			stime.Add(tmpDate.Ticks);
 			etime.Add(tmpDate.AddHours(CGameSystemManager.Instance.DailyRewardtableFile.Table.Rows[i].durationhour).Ticks);
 			value.Add(CGameSystemManager.Instance.DailyRewardtableFile.Table.Rows[i].value);
@@ -151,7 +151,7 @@ public class CDailyProb : MonoBehaviour {
 			{
 				if(System.DateTime.Now.Ticks >= stime[i])
 				{
-					if(System.DateTime.Now.Ticks <= etime[i])
+					if(System.DateTime.Now.Ticks <= etime[i] && !CPlayerData.Instance.tribute.Contains(tagnum[i]))
 					{
 						CPlayerData.Instance.tribute.Add(tagnum[i]);
 						if(type[i]==0)
@@ -170,12 +170,12 @@ public class CDailyProb : MonoBehaviour {
 							_text.text = CTransLateSystemManager.Instance.getTransLation("ui_0032").Replace("[value]",value[i].ToString()).Replace("[type]",CTransLateSystemManager.Instance.getTransLation("raid_001"));
 						}
 						toggle.Play();
-						stime.Remove(stime[i]);
-						etime.Remove(etime[i]);
-						type.Remove(type[i]);
-						value.Remove(value[i]);
-						tagnum.Remove(tagnum[i]);
-						pmessage.Remove(pmessage[i]);
+						stime.RemoveAt(i);
+						etime.RemoveAt(i);
+						type.RemoveAt(i);
+						value.RemoveAt(i);
+						tagnum.RemoveAt(i);
+						pmessage.RemoveAt(i);
 						CGameSystemManager.Instance.writePlayerData();
 					}
 				}

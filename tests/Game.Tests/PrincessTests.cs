@@ -272,6 +272,7 @@ public class PrincessTests
 		CGameSystemManager.Instance.redatadaily = true;
 		Host.Run(2);
 		Assert.False(box.gameObject.activeSelf);
+		daily.SendMessage("OnTriggerStay", player);
 		Assert.Equal(gold + 300, CPlayerData.Instance.gold);
 		Assert.Empty(Host.Exceptions);
 	}
