@@ -340,7 +340,7 @@ public class CGetDataFromTable : MonoBehaviour {
 			idx = CPlayerData.Instance.lv+1;
 		}else if(prompt.Equals("pNamenext")){
 			int temp_idx = CPrefabManager.Instance.default_b_idx + 1;
-			if(temp_idx>CGameSystemManager.Instance.JobList.Count)
+			if(temp_idx>=CGameSystemManager.Instance.JobList.Count)
 				temp_idx = CPrefabManager.Instance.default_b_idx;
 			GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation( CGameSystemManager.Instance.JobList[temp_idx]);
 			if(CPlayerData.Instance.lv==2)
@@ -585,20 +585,16 @@ public class CGetDataFromTable : MonoBehaviour {
 		}else if(prompt.Equals("wskillicon")){
 			if(idx == CPrefabManager.Instance.default_w_idx)
 				return;
+			GetComponent<Image>().enabled = CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length>0;
 			if(CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length>0)
 			GetComponent<Image>().sprite = CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet[0].GetComponent<CPlayerSkillBullet>()._skillIcon;
-			else{
-			CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet[0].SetActive(false);
-			}
 			
 		}else if(prompt.Equals("wskillicon2")){
 		    if(idx == CPrefabManager.Instance.default_w_idx)
 				return;
+			GetComponent<Image>().enabled = CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length>1;
 			if(CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length>1)
 			GetComponent<Image>().sprite = CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet[1].GetComponent<CPlayerSkillBullet>()._skillIcon;
-			else{
-			CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet[1].SetActive(false);
-			}
 		}else if(prompt.Equals("questreward")){			
 			string[] temps = Application.loadedLevelName.Split(new char[]{'_'});			
 			GetComponent<Text>().text = CGameSystemManager.Instance.getReward(temps[0]);	
