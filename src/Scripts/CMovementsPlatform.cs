@@ -49,7 +49,7 @@ public class CMovementsPlatform : CBaseObject
 			{
 				if(activetimer > 0.0f)
 				{
-					activetimer -= Time.fixedTime;
+					activetimer -= Time.deltaTime;
 				}
 				else
 					isablechecker = true;
