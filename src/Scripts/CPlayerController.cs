@@ -490,12 +490,12 @@ public class CPlayerController : MonoBehaviour {
 		}
 		if(unbeatabletime2 > 0f)
 		{
-			unbeatabletime2-=Time.fixedDeltaTime;
+			unbeatabletime2-=Time.deltaTime;
 		}
 		
 		if(unbeatabletime > 0)
 		{
-			unbeatabletime -= Time.fixedDeltaTime;
+			unbeatabletime -= Time.deltaTime;
 			if(changetime >0)
 			{
 				changetime= changetime - (System.DateTime.Now.Ticks/10000 - starttime);
@@ -553,10 +553,10 @@ public class CPlayerController : MonoBehaviour {
 
 				if(!canbreath)
 				{
-				breathtime-=Time.fixedDeltaTime;
+				breathtime-=Time.deltaTime;
 				}else{
 					
-					breathtime-=Time.fixedDeltaTime*breathpower;
+					breathtime-=Time.deltaTime*breathpower;
 				}
 				breath.GetComponent<Image>().fillAmount = breathtime/breathtimer;
 			}else{
@@ -1040,7 +1040,7 @@ public class CPlayerController : MonoBehaviour {
 
 			if(CPlayerData.Instance.buff[i].currenttime>0)
 			{
-			CPlayerData.Instance.buff[i].currenttime = CPlayerData.Instance.buff[i].currenttime - (System.DateTime.Now.Ticks/10000 - starttime);
+			CPlayerData.Instance.buff[i].currenttime = CPlayerData.Instance.buff[i].currenttime - (long)(Time.fixedDeltaTime * 1000);
 			}else{
 				if(CPlayerData.Instance.buff[i].buff.Equals("Shiled"))
 				{
@@ -1540,8 +1540,8 @@ public class CPlayerController : MonoBehaviour {
 				int readydmg = 0;
 					if(shiled <0)
 					{
-						CPlayerData.Instance.playerHitPoint+= shiled-armor;
-						readydmg = Mathf.Abs(shiled + armor);
+						readydmg = Mathf.Max(0, -shiled - armor);
+						CPlayerData.Instance.playerHitPoint-= readydmg;
 						shiled = 0;
 					}else{
 				if(collider.transform.parent.GetComponent<InterfaceTrap>() !=null)
@@ -1653,6 +1653,11 @@ public class CPlayerController : MonoBehaviour {
 			if(transform.FindChild("Pet") !=null)
 			{
 				int dmg =0;
+				if(shiled <0)
+				{
+					dmg = Mathf.Abs(shiled);
+					shiled = 0;
+				}else
 				if(collider.transform.parent.GetComponent<InterfaceNonePlayer>() !=null)
 				{
 					dmg = collider.transform.parent.GetComponent<InterfaceNonePlayer>().atk + shiled;
@@ -1696,8 +1701,8 @@ public class CPlayerController : MonoBehaviour {
 					int readydmg = 0;
 					if(shiled<0)
 					{
-						CPlayerData.Instance.playerHitPoint+= shiled-armor;
-						readydmg = Mathf.Abs(shiled + armor);
+						readydmg = Mathf.Max(0, -shiled - armor);
+						CPlayerData.Instance.playerHitPoint-= readydmg;
 						shiled = 0;
 					}
 					else if(collider.transform.parent.GetComponent<InterfaceNonePlayer>() !=null)
@@ -1862,8 +1867,8 @@ public class CPlayerController : MonoBehaviour {
 				int readydmg =0;
 				if(shiled<0)
 				{
-					CPlayerData.Instance.playerHitPoint+= shiled-armor;
-					readydmg = Mathf.Abs(shiled + armor);
+					readydmg = Mathf.Max(0, -shiled - armor);
+					CPlayerData.Instance.playerHitPoint-= readydmg;
 					shiled = 0;
 				}
 				else{

@@ -156,7 +156,7 @@ public class PlayerTests
 		Assert.Equal(120, CPlayerData.Instance.playerHitPoint);
 		Assert.True(CPlayerData.Instance.playerPrevHitPoint < 150);
 		Assert.True(StageScene.Hud.hpbar_back.fillAmount < 1f);
-		Host.Run(90);
+		Host.Run(50);
 		Assert.Equal(120, CPlayerData.Instance.playerHitPoint);
 		Host.Run(10);
 		Assert.Equal(90, CPlayerData.Instance.playerHitPoint);
@@ -246,10 +246,10 @@ public class PlayerTests
 		Tap(Jump);
 		Assert.Equal(30f, Body(player).velocity.y, 3);
 
-		Host.Run(250);
+		Host.Run(150);
 		Assert.Equal(0.5f, player.breath.GetComponent<Image>().fillAmount, 2);
 		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
-		Host.Run(260);
+		Host.Run(160);
 		Assert.Equal(0, CPlayerData.Instance.playerHitPoint);
 		Assert.True(Popup("Gameover").activeInHierarchy);
 		Assert.True(player.transform.Find("Body").GetComponent<Animation>().IsPlaying("Swim_Dead"));
@@ -366,7 +366,7 @@ public class PlayerTests
 		FrogMeetsThePlayer();
 		Assert.Equal(150, CPlayerData.Instance.playerHitPoint);
 		Assert.Equal(10f / 30f, bar.fillAmount, 3);
-		Host.Run(45);
+		Host.Run(25);
 		Assert.Equal(10f / 30f, bar.fillAmount, 3);
 		Host.Run(10);
 		Assert.Equal(140, CPlayerData.Instance.playerHitPoint);
