@@ -45,6 +45,7 @@ public class CProjectileTrap : InterfaceTrap {
 			if(body.position.y < bottom.position.y && body.GetComponent<Rigidbody>().useGravity)
 			{
 				waittimer = (long)(waittime*1000);
+				starttimer = DateTime.Now.Ticks/10000;
 				body.position = new Vector3(body.position.x,bottom.position.y,body.position.z);
 				body.GetComponent<Rigidbody>().velocity = Vector3.zero;
 				body.GetComponent<Rigidbody>().useGravity = false;
@@ -89,6 +90,8 @@ public class CProjectileTrap : InterfaceTrap {
 			}
 			}
 		}
+		else
+			starttimer = DateTime.Now.Ticks/10000;
 		currenttimer = DateTime.Now.Ticks/10000;
 	}
 	
