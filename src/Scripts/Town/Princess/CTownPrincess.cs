@@ -210,12 +210,13 @@ public class CTownPrincess : MonoBehaviour {
                             _text.text = CTransLateSystemManager.Instance.getTransLation("ui_0031").Replace("[value]", value[i].ToString()).Replace("[type]", CTransLateSystemManager.Instance.getTransLation("ui_0008"));
                         }
                         toggle.Play();
-                        stime.Remove(stime[i]);
-                        etime.Remove(etime[i]);
-                        type.Remove(type[i]);
-                        value.Remove(value[i]);
-                        tagnum.Remove(tagnum[i]);
-						pmessage.Remove(pmessage[i]);
+                        stime.RemoveAt(i);
+                        etime.RemoveAt(i);
+                        type.RemoveAt(i);
+                        value.RemoveAt(i);
+                        tagnum.RemoveAt(i);
+						pmessage.RemoveAt(i);
+                        i--;
                         CGameSystemManager.Instance.writePlayerData();
 
                         state = 1;
