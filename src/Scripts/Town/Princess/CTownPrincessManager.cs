@@ -50,7 +50,7 @@ public class CTownPrincessManager : MonoBehaviour {
 						}
 				}
 		
-        if (CPlayerData.Instance.princess.Count >= points.Count)
+        if (ntmp.Count >= points.Count)
         {
 			for (int j = 0; j < points.Count; j++) {
 					int princessnum = Random.Range (0, ntmp.Count);
