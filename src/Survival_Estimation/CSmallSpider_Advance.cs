@@ -237,7 +237,12 @@ public class CSmallSpider_Advance : InterfaceNonePlayer
         }
 
         if (hitpoint <= 0)  // 체력이 0 이하일 경우 파괴됨
-            Destroy(gameObject);
+        {
+            if (!isSummon)
+                Destroy(gameObject);
+            else
+                gameObject.SetActive(false);
+        }
     }
 
     public override int getHitPoint()
