@@ -30,7 +30,10 @@ public class CWaterElemental : InterfaceNonePlayer
 	private void Update ()
     {
         if (CPlayerData.Instance.ispause)
+        {
+            starttimer = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             return;
+        }
 
         if(currrenttimer > 0)
         {
