@@ -77,7 +77,7 @@ public class CRealTimeMovePlatform : CBaseObject {
 
                 if (!isablechecker) {
                     if (activetimer > 0) {
-                        activetimer -= Time.fixedTime;
+                        activetimer -= Time.deltaTime;
                         
                     } else {
                         isablechecker = true;
@@ -96,7 +96,7 @@ public class CRealTimeMovePlatform : CBaseObject {
     }
 
     void LateUpdate() {
-        if (isActive) {
+        if (isActive && !iswait) {
             Vector3 v = body.GetComponent<Rigidbody>().velocity;
             v.x = direction.x * movespeed;
             v.y = direction.y * movespeed;
