@@ -623,7 +623,7 @@ public class CGameSystemManager : MonoBehaviour
 
 
         GameObject.Find("UICamera/HUD/Joystick/Canvas/Skill").SetActive(false);
-        GameObject.Find("UICamera/HUD/Joystick/Canvas/Skill").SetActive(false);
+        GameObject.Find("UICamera/HUD/Joystick/Canvas/Skill2").SetActive(false);
 
   
 
