@@ -11,7 +11,7 @@ public class CRealTimeSetTimer : CTimerEmit {
 	void Update () {
 
         if (_timer > 0f)
-            _timer -= Time.fixedDeltaTime;
+            _timer -= Time.unscaledDeltaTime;
         else
             this.gameObject.SetActive(false);
 	}

@@ -86,6 +86,7 @@ namespace UnityEngine
 
 		static void FrameSteps(float seconds)
 		{
+			Time.unscaledDeltaTime = seconds;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.smoothDeltaTime = Time.deltaTime;
 			Input.BeginFrame();

@@ -12,10 +12,10 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time, deltaTime, fixedTime, smoothDeltaTime;
+		public static float time, deltaTime, fixedTime, smoothDeltaTime, unscaledDeltaTime;
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
-		internal static void Reset() { time = deltaTime = fixedTime = smoothDeltaTime = 0; fixedDeltaTime = 0.02f; timeScale = 1f; }
+		internal static void Reset() { time = deltaTime = fixedTime = smoothDeltaTime = unscaledDeltaTime = 0; fixedDeltaTime = 0.02f; timeScale = 1f; }
 	}
 
 	public static class Debug
