@@ -21,7 +21,7 @@ public class CRealTimeSetResult : MonoBehaviour {
         if (state == 0)
         {
             if (timer > 0f)
-                timer -= Time.fixedDeltaTime;
+                timer -= Time.deltaTime;
             else
             {
                 state = 1;

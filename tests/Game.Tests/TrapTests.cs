@@ -708,10 +708,10 @@ public class TrapTests
 		CPlayerData.Instance.ispause = true;
 		Host.Run(30);
 		CPlayerData.Instance.ispause = false;
-		Host.Run(20);
+		Host.Run(12);
 		Assert.True(effect.gameObject.activeSelf);
 		Assert.Equal(5, player.weaponecollision.addatk);
-		Host.Run(10);
+		Host.Run(5);
 		Assert.False(effect.gameObject.activeSelf);
 		Assert.Equal(0, player.weaponecollision.addatk);
 		Assert.Empty(Host.Exceptions);

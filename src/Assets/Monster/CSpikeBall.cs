@@ -26,7 +26,7 @@ public class CSpikeBall : InterfaceNonePlayer
         }
         if (lifetime > 0)
         {
-            lifetime -= Time.fixedDeltaTime;
+            lifetime -= Time.deltaTime;
         }
         else
         {

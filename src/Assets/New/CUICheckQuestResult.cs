@@ -99,7 +99,7 @@ public class CUICheckQuestResult : MonoBehaviour
         {
             if (timer > 0)
             {
-                timer -= Time.fixedDeltaTime;
+                timer -= Time.deltaTime;
             }
             else
             {
@@ -132,7 +132,7 @@ public class CUICheckQuestResult : MonoBehaviour
         {
             if (timer > 0)
             {
-                timer -= Time.fixedDeltaTime;
+                timer -= Time.deltaTime;
             }
             else
             {
@@ -179,7 +179,7 @@ public class CUICheckQuestResult : MonoBehaviour
         {
             if (timer > 0)
             {
-                timer -= Time.fixedDeltaTime;
+                timer -= Time.deltaTime;
             }
             else
             {

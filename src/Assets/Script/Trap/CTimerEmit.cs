@@ -15,7 +15,7 @@ public class CTimerEmit : MonoBehaviour
 		if( CPlayerData.Instance.ispause == true )  return;
 
 
-		if(this._timer > 0f) this._timer -= Time.fixedDeltaTime;
+		if(this._timer > 0f) this._timer -= Time.deltaTime;
 		else
 		{
 			this.transform.root.GetComponent<CPlayerController>().weaponecollision.addatk = 0;

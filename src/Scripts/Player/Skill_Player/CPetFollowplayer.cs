@@ -33,7 +33,7 @@ public class CPetFollowplayer : MonoBehaviour {
 		}
 		if(unbeatabletime > 0f)
 		{
-			unbeatabletime -= Time.fixedDeltaTime;
+			unbeatabletime -= Time.deltaTime;
 		}
 	}
 

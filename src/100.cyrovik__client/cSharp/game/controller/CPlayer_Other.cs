@@ -132,7 +132,7 @@ public class CPlayer_Other : MonoBehaviour
 
         if (unbeatabletime > 0f)
         {
-            unbeatabletime -= Time.fixedDeltaTime;
+            unbeatabletime -= Time.deltaTime;
             if (changetime > 0)
             {
                 changetime -= (System.DateTime.Now.Ticks / 10000 - starttime);
