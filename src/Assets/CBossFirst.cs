@@ -43,6 +43,7 @@ public class CBossFirst : InterfaceNonePlayer
 	{
 		if (CPlayerData.Instance.ispause) {
 			_rigidobdy.velocity = Vector3.zero;
+			starttime = System.DateTime.Now.Ticks / 10000;
 			return;
 		}
 		if (player == null) {

@@ -29,6 +29,7 @@ public class CObjects : InterfaceNonePlayer {
 				prevvel = Vector3.zero;
 				gameObject.SetActive(false);
 			}
+			starttime = DateTime.Now.Ticks/10000;
 			return;
 		}
 		if(prevvel.x != 0.0f || prevvel.y != 0.0f || prevvel.z != 0.0f)

@@ -37,7 +37,10 @@ public class CSmallSpider : InterfaceNonePlayer
 	void Update ()
     {
         if (CPlayerData.Instance.ispause)
+        {
+            starttimer = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             return;
+        }
 
         if (_animator.GetCurrentAnimatorStateInfo(0).IsName("Attack"))  // 애니메이션 상태를 체크하여, 공격 종료시점인지 체크가능
         {

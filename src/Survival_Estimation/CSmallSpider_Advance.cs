@@ -42,7 +42,10 @@ public class CSmallSpider_Advance : InterfaceNonePlayer
     void Update()   // 죽지 않음
     {
         if (CPlayerData.Instance.ispause)
+        {
+            starttimer = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             return;
+        }
 
         if (_animator.GetCurrentAnimatorStateInfo(0).IsName("Attack"))  // 애니메이션 상태를 체크하여, 공격 종료시점인지 체크가능
         {

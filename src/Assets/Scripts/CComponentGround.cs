@@ -35,7 +35,10 @@ public class CComponentGround : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(CPlayerData.Instance.ispause)
+		{
+			starttime = System.DateTime.Now.Ticks / 10000;
 			return;
+		}
 		if(isactvitiy){
 			if(state==0)
 			{	if(currenttime>0){

@@ -26,8 +26,10 @@ public class CElegatorMonsterTrap : InterfaceNonePlayer {
 	
 	// Update is called once per frame
 	void Update () {
-		if (CPlayerData.Instance.ispause)
+		if (CPlayerData.Instance.ispause) {
+			starttime = System.DateTime.Now.Ticks / 10000;
 			return;
+		}
 		if (currenttime>0)
 			currenttime -= System.DateTime.Now.Ticks / 10000 - starttime;
 		starttime = System.DateTime.Now.Ticks / 10000;

@@ -35,8 +35,10 @@ public class CFrogController : InterfaceNonePlayer {
 	
 	// Update is called once per frame
 	void Update () {
-		if (CPlayerData.Instance.ispause)
+		if (CPlayerData.Instance.ispause) {
+			starttimer = DateTime.Now.Ticks / 10000;
 			return;
+		}
 		body.GetComponent<BoxCollider> ().center = new Vector3 (body.GetComponent<BoxCollider> ().center.x, -0.085f+
 		                                                        body.FindChild("Frames").localPosition.y, body.GetComponent<BoxCollider> ().center.z);
 		if (state == 0) {//idle

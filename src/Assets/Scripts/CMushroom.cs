@@ -39,6 +39,7 @@ public class CRedMushroom : InterfaceNonePlayer {
 	void Update () {
         if (CPlayerData.Instance.ispause)
         {
+            starttime = System.DateTime.Now.Ticks / 10000;
             return;
         }
         if (state == 31 && _animationstate.enabled == false)

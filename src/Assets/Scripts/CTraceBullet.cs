@@ -29,7 +29,10 @@ public class CTraceBullet : InterfaceNonePlayer
 			player = GameObject.Find ("Player").transform;
 		}
 		if (CPlayerData.Instance.ispause) {
+		{
+			starttime = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 			return;
+		}
 		}
 		if (currenttime > 0) {
 			currenttime -= (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - starttime;

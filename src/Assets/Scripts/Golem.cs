@@ -57,6 +57,7 @@ public class CGolem : InterfaceNonePlayer {
 		if (CPlayerData.Instance.ispause) {
 			if (_animation.enabled)
 				_animation.enabled = false;
+			starttime = DateTime.Now.Ticks / 10000;
 			return;
 		}
 		if (!_animation.enabled)

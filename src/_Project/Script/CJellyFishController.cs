@@ -100,6 +100,7 @@ public class CJellyFishController : InterfaceNonePlayer {
         if(CPlayerData.Instance.ispause)
         {
             _rigidbody.velocity = Vector3.zero;
+            starttime = System.DateTime.Now.Ticks / 10000;
             return;
         }
         hpbar.transform.parent.eulerAngles = Vector3.zero;

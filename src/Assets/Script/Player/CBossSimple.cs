@@ -61,6 +61,7 @@ public class CBossSimple : InterfaceNonePlayer {
         }
         if (CPlayerData.Instance.ispause) {
             _rigidobdy.velocity = Vector3.zero;
+            starttime = System.DateTime.Now.Ticks / 10000;
             return;
         }
         

@@ -32,7 +32,10 @@ public class BushDirection : MonoBehaviour {
     void Update()
     {
         if (CPlayerData.Instance.ispause)
+        {
+            starttime = System.DateTime.Now.Ticks / 10000;
             return;
+        }
 
         if (currenttime > 0)
         {

@@ -187,6 +187,7 @@ public class CMob_Training : InterfaceNonePlayer
                 _animation.Play("Idle");
                 _animationstate = _animation["Idle"];
             }
+            this.starttime = DateTime.Now.Ticks/10000;
             return;
         }
 		if (state == 1)

@@ -110,6 +110,7 @@ public class CSimpleMob : InterfaceNonePlayer {
 		{
 			path.setIsAbleMove(false);
 			_rigidbody.velocity=Vector3.zero;
+			starttime = System.DateTime.Now.Ticks/10000;
 			return ;
 		}
 		if( state == 1 )

@@ -44,7 +44,10 @@ public class CBaseMob : InterfaceNonePlayer {
 	// Update is called once per frame
 	void Update () {
 		if(CPlayerData.Instance.ispause)
+		{
+			starttimer = System.DateTime.Now.Ticks / 10000;
 			return;
+		}
 
 		hpbar.transform.parent.eulerAngles = Vector3.zero;
 		if (isActive) {

@@ -86,7 +86,10 @@ public class CSkelletonArcher :InterfaceNonePlayer {
         if (player == null) player = GameObject.Find("Player").transform;
 
 
-        if (CPlayerData.Instance.ispause) return;
+        if (CPlayerData.Instance.ispause) {
+            starttimer = System.DateTime.Now.Ticks / 10000;
+            return;
+        }
 
         hpbar.transform.parent.eulerAngles = Vector3.zero;
 

@@ -87,6 +87,7 @@ public class CSkelletonController : InterfaceNonePlayer {
         if (CPlayerData.Instance.ispause) {
             path.setIsAbleMove(false);
             _rigidbody.velocity = Vector3.zero;
+            starttime = System.DateTime.Now.Ticks / 10000;
             return;
         }
 

@@ -49,6 +49,7 @@ public class CPlayerCamera : MonoBehaviour {
 			if(CPlayerData.Instance.playerHitPoint<=0) {
 				camerashke.Clear();
 			}
+			starttimer = System.DateTime.Now.Ticks / 10000;
 			return;
 		}
 
