@@ -53,7 +53,7 @@ public class CTownPrincess : MonoBehaviour {
 						if (CGameSystemManager.Instance.PrincesstableFile.Table.Rows [i].index.Equals (index) && !CPlayerData.Instance.tribute.Contains (CGameSystemManager.Instance.PrincesstableFile.Table.Rows [i].item)) {
 								string[] timesp = CGameSystemManager.Instance.PrincesstableFile.Table.Rows [i].starttime.Split ('/');
 								string times = timesp [0] + "-" + int.Parse (timesp [1]).ToString ("D2") + "-" + int.Parse (timesp [2]).ToString ("D2") + " " + int.Parse (timesp [3]).ToString ("D2") + ":00";
-								System.DateTime tdt = System.DateTime.ParseExact (times, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.CurrentCulture);
+								System.DateTime tdt = System.DateTime.ParseExact (times, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 								
 								stime.Add (tdt.Ticks);
 								etime.Add (tdt.AddHours (CGameSystemManager.Instance.PrincesstableFile.Table.Rows [i].durationhour).Ticks);
