@@ -56,8 +56,10 @@ public class CBossDoctor : InterfaceNonePlayer
 		if (player == null) {
 			player = GameObject.Find ("Player").transform;
 		}
-		if (CPlayerData.Instance.ispause) {
+		if (CPlayerData.Instance.ispause) { {
+			starttime = System.DateTime.Now.Ticks / 10000;
 			return;
+		}
 		}
 		if (state == 0) {
 			if (currenttime > 0) {
@@ -203,7 +205,7 @@ public class CBossDoctor : InterfaceNonePlayer
 		GameObject effecto = Instantiate (effect) as GameObject;
 		effecto.transform.position = body.position;
 		effecto.SetActive (true);
-		if (damaged >= maxhitpoint * 0.25f) {
+		if (damaged >= maxhitpoint * 0.25f || hitpoint <= 0) {
 			state = 10;
 			currenttime = 2000;
 			prevpos = body.position;

@@ -39,6 +39,7 @@ public class CRedMushroom : InterfaceNonePlayer {
 	void Update () {
         if (CPlayerData.Instance.ispause)
         {
+            starttime = System.DateTime.Now.Ticks / 10000;
             return;
         }
         if (state == 31 && _animationstate.enabled == false)
@@ -197,6 +198,10 @@ public class CRedMushroom : InterfaceNonePlayer {
             }
             else if (state == 21)
             {
+                if (dir == 0)
+                {
+                    dir = transform.right.x > 0 ? -1 : 1;
+                }
                 rolltarget.Rotate(0, 0, 10f * movespeed);
                 Vector3 vel = _rigidbody.velocity;
                 vel.x = dir * movespeed;

@@ -86,7 +86,10 @@ public class CSkelletonArcher :InterfaceNonePlayer {
         if (player == null) player = GameObject.Find("Player").transform;
 
 
-        if (CPlayerData.Instance.ispause) return;
+        if (CPlayerData.Instance.ispause) {
+            starttimer = System.DateTime.Now.Ticks / 10000;
+            return;
+        }
 
         hpbar.transform.parent.eulerAngles = Vector3.zero;
 
@@ -286,8 +289,8 @@ public class CSkelletonArcher :InterfaceNonePlayer {
                         bullet2.GetChild(i).position = startingPoints[j].position;
                         bullet2.GetChild(i).gameObject.SetActive(true);
                         Vector2 temp;
-                        temp.x = Mathf.Sin(startingPoints[0].localEulerAngles.z) * power;
-                        temp.y = Mathf.Abs(Mathf.Cos(startingPoints[0].localEulerAngles.z)) * power;
+                        temp.x = Mathf.Sin(startingPoints[0].localEulerAngles.z * Mathf.Deg2Rad) * power;
+                        temp.y = Mathf.Abs(Mathf.Cos(startingPoints[0].localEulerAngles.z * Mathf.Deg2Rad)) * power;
                         if (dir > 0)
                         {
                             bullet2.GetChild(i).GetComponent<Rigidbody>().AddForce(temp.x * -2400f, temp.y * 400f, 0f);
