@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The small components of issue 5 at work in the scenes that use them: the weapon gacha, counted numbers,
+// Small components at work in the scenes that use them: the weapon gacha, counted numbers,
 // the encrypted SInt, the stage's gold coins and the mirrored barrage.
 public class ComponentTests
 {
