@@ -220,10 +220,9 @@ public class CRealTimePlayerSkillBullet : CPlayerSkillBullet
         string charPool = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz1234567890-=_#";
         return GetRandomString(length, charPool);
     }
-    static System.Random sharedRng = new System.Random();
+    static System.Random rng = new System.Random();
     public string GetRandomString(int length, string charPool)
     {
-        System.Random rng = sharedRng;
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         for (; length > 0; length--)
         {
