@@ -183,8 +183,8 @@ public class CTutorialPlayerController : CPlayerController
 			base.transform.position = CPlayerData.Instance.prevpos;
 		}
 		this.dir = Vector3.zero;
-		this.checkcurrent = (long)1000;
-		this.starttime = (long)(DateTime.Now.Ticks / (long)10000);
+		this.checkcurrent = 1000;
+		this.starttime = DateTime.Now.Ticks / 10000;
 		this.isoriginice = this.isonice;
 	}
 
@@ -310,16 +310,16 @@ public class CTutorialPlayerController : CPlayerController
 			}
 			else if (this.playerstate == 1010)
 			{
-				if (this.currenttime <= (long)0)
+				if (this.currenttime <= 0)
 				{
 					this.playerstate = 1011;
 					this.next.next();
 				}
 				else
 				{
-					this.currenttime -= (long)(DateTime.Now.Ticks / (long)10000) - this.starttime;
+					this.currenttime -= DateTime.Now.Ticks / 10000 - this.starttime;
 				}
-				this.starttime = (long)(DateTime.Now.Ticks / (long)10000);
+				this.starttime = DateTime.Now.Ticks / 10000;
 			}
 			return;
 		}
@@ -355,9 +355,9 @@ public class CTutorialPlayerController : CPlayerController
 		{
 			this.setInit();
 		}
-		if (this.lostcontrolltime > (long)0)
+		if (this.lostcontrolltime > 0)
 		{
-			this.lostcontrolltime -= (long)(DateTime.Now.Ticks / (long)10000) - this.starttime;
+			this.lostcontrolltime -= DateTime.Now.Ticks / 10000 - this.starttime;
 		}
 		if (this.unbeatabletime2 > 0f)
 		{
@@ -380,9 +380,9 @@ public class CTutorialPlayerController : CPlayerController
 		else
 		{
 			this.unbeatabletime -= Time.deltaTime;
-			if (this.changetime <= (long)0)
+			if (this.changetime <= 0)
 			{
-				this.changetime = (long)100;
+				this.changetime = 100;
 				for (int l = 0; l < this.srs.Count; l++)
 				{
 					this.srs[l].transform.gameObject.SetActive(!this.srs[l].transform.gameObject.activeInHierarchy);
@@ -390,16 +390,16 @@ public class CTutorialPlayerController : CPlayerController
 			}
 			else
 			{
-				this.changetime -= (long)(DateTime.Now.Ticks / (long)10000) - this.starttime;
+				this.changetime -= DateTime.Now.Ticks / 10000 - this.starttime;
 			}
 		}
-		if (this._current <= (long)0)
+		if (this._current <= 0)
 		{
 			base.GetComponent<Rigidbody>().useGravity = true;
 		}
 		else
 		{
-			this._current -= (long)(DateTime.Now.Ticks / (long)10000) - this.starttime;
+			this._current -= DateTime.Now.Ticks / 10000 - this.starttime;
 		}
 		if (this.isswim)
 		{
@@ -615,7 +615,7 @@ public class CTutorialPlayerController : CPlayerController
 			}
 			this.playerstate = 0;
 		}
-		this.starttime = (long)(DateTime.Now.Ticks / (long)10000);
+		this.starttime = DateTime.Now.Ticks / 10000;
 	}
 
 	public void checkEarthquke()
@@ -636,7 +636,7 @@ public class CTutorialPlayerController : CPlayerController
 			}
 			for (int j = 0; j < CPlayerData.Instance.buff.Count; j++)
 			{
-				if ((long)CPlayerData.Instance.buff[j].currenttime > (long)0)
+				if (CPlayerData.Instance.buff[j].currenttime > 0)
 				{
 					CPlayerData.Instance.buff[j].currenttime -= (long)(Time.fixedDeltaTime * 1000);
 				}
@@ -671,7 +671,7 @@ public class CTutorialPlayerController : CPlayerController
 					CPlayerData.Instance.buff.Remove(CPlayerData.Instance.buff[j]);
 				}
 			}
-			if (DateTime.Now.Ticks / (long)10000 >= this.currenttime + (long)100)
+			if (DateTime.Now.Ticks / 10000 >= this.currenttime + 100)
 			{
 				if (!this.onact.Equals("ID"))
 				{
@@ -705,7 +705,7 @@ public class CTutorialPlayerController : CPlayerController
 					instance1.send(string.Concat(strArrays));
 					this.prevact = this.onact;
 				}
-				this.currenttime = (long)(DateTime.Now.Ticks / (long)10000);
+				this.currenttime = DateTime.Now.Ticks / 10000;
 			}
 		}
 		else if (this.playerstate < 1000)
@@ -802,7 +802,7 @@ public class CTutorialPlayerController : CPlayerController
 	{
 		if (!CPlayerData.Instance.issturn)
 		{
-			if (this.lostcontrolltime <= (long)0)
+			if (this.lostcontrolltime <= 0)
 			{
 				if (this.playerstate == 0)
 				{
@@ -868,7 +868,7 @@ public class CTutorialPlayerController : CPlayerController
 	{
 		if (!CPlayerData.Instance.issturn)
 		{
-			if (this.lostcontrolltime <= (long)0)
+			if (this.lostcontrolltime <= 0)
 			{
 				if (this.playerstate == 0)
 				{
@@ -978,7 +978,7 @@ public class CTutorialPlayerController : CPlayerController
 
 	public void setIdle()
 	{
-		if (this.lostcontrolltime <= (long)0)
+		if (this.lostcontrolltime <= 0)
 		{
 			if (this.playerstate == 1)
 			{
@@ -1152,7 +1152,7 @@ public class CTutorialPlayerController : CPlayerController
 	{
 		if (this.lostcontrolltime > 0L && this.lostcontrolltime <= 600L)
 		{
-			this.lostcontrolltime = (long)0;
+			this.lostcontrolltime = 0;
 		}
 		if (this.isjumping)
 		{
@@ -1344,7 +1344,7 @@ public class CTutorialPlayerController : CPlayerController
 							CPlayerData.Instance.vibe();
 							Camera.main.GetComponent<Animation>().Play("damaged");
 							this.unbeatabletime = 2f;
-							this.changetime = (long)0;
+							this.changetime = 0;
 							this.playercolor.r = 1f;
 							this.playercolor.g = 1f;
 							this.playercolor.b = 1f;
@@ -1476,7 +1476,7 @@ public class CTutorialPlayerController : CPlayerController
 									Camera.main.GetComponent<Animation>().Play("damaged");
 									CPlayerData.Instance.vibe();
 									this.unbeatabletime = 2f;
-									this.changetime = (long)0;
+									this.changetime = 0;
 									this.playercolor.r = 1f;
 									this.playercolor.g = 1f;
 									this.playercolor.b = 1f;
@@ -1548,7 +1548,7 @@ public class CTutorialPlayerController : CPlayerController
 						this.hitudio.Play();
 					}
 					this.unbeatabletime = 2f;
-					this.changetime = (long)0;
+					this.changetime = 0;
 					this.playercolor.r = 1f;
 					this.playercolor.g = 1f;
 					this.playercolor.b = 1f;
@@ -1630,7 +1630,7 @@ public class CTutorialPlayerController : CPlayerController
 						CPlayerData.Instance.vibe();
 						Camera.main.GetComponent<Animation>().Play("damaged");
 						this.unbeatabletime = 2f;
-						this.changetime = (long)0;
+						this.changetime = 0;
 						GameObject effect1 = (GameObject)UnityEngine.Object.Instantiate(base.transform.FindChild("Effect").FindChild("Effect1").gameObject);
 						effect1.transform.parent = base.transform;
 						effect1.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -1667,7 +1667,7 @@ public class CTutorialPlayerController : CPlayerController
 						}
 						if (collider.transform.name.Equals("Push"))
 						{
-							this.lostcontrolltime = (long)800;
+							this.lostcontrolltime = 800;
 							base.GetComponent<Rigidbody>().AddForce(new Vector2(300f * collider.GetComponent<InterfaceNonePlayer>().direction.x, 500f));
 						}
 						if (CPlayerData.Instance.playerHitPoint < 1)

@@ -42,7 +42,7 @@ public class CBossSimple : InterfaceNonePlayer {
         _animationstate = _animation["Run"];
         _rigidobdy = body.GetComponent<Rigidbody>();
 
-        float time = UnityEngine.Random.Range((int)0, (int)3);
+        float time = UnityEngine.Random.Range(0, 3);
         currenttime = (int)(time * 1000);
         _localscale = body.localScale;
 
@@ -102,7 +102,7 @@ public class CBossSimple : InterfaceNonePlayer {
                 }
 
                 if (close) {
-                    float r = UnityEngine.Random.Range((int)0, (int)100);
+                    float r = UnityEngine.Random.Range(0, 100);
                     if (r < attack && r >= 0) {
                         state = 1;
                         if (body.position.x - player.transform.position.x >= 0f) {
@@ -177,7 +177,7 @@ public class CBossSimple : InterfaceNonePlayer {
                 state = 0;
                 _animation.Play("Run");
                 _animationstate = _animation["Run"];
-                float time = UnityEngine.Random.Range((int)1, (int)3);
+                float time = UnityEngine.Random.Range(1, 3);
                 currenttime = (int)(time * 1000);
                 path.setIsAbleMove(true);
             }
@@ -205,7 +205,7 @@ public class CBossSimple : InterfaceNonePlayer {
             state = 0;
             _animation.Play("Run");
             _animationstate = _animation["Run"];
-            float time = UnityEngine.Random.Range((int)1, (int)3) + 2;
+            float time = UnityEngine.Random.Range(1, 3) + 2;
             currenttime = (int)(time * 1000);
             path.setleft();
         }
@@ -213,7 +213,7 @@ public class CBossSimple : InterfaceNonePlayer {
             state = 0;
             _animation.Play("Run");
             _animationstate = _animation["Run"];
-            float time = UnityEngine.Random.Range((int)1, (int)3) + 2;
+            float time = UnityEngine.Random.Range(1, 3) + 2;
             currenttime = (int)(time * 1000);
             path.setright();
         }
