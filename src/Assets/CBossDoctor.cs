@@ -56,10 +56,9 @@ public class CBossDoctor : InterfaceNonePlayer
 		if (player == null) {
 			player = GameObject.Find ("Player").transform;
 		}
-		if (CPlayerData.Instance.ispause) { {
+		if (CPlayerData.Instance.ispause) {
 			starttime = System.DateTime.Now.Ticks / 10000;
 			return;
-		}
 		}
 		if (state == 0) {
 			if (currenttime > 0) {

@@ -33,10 +33,9 @@ public class CGolemField : InterfaceNonePlayer {
 		
 		// Update is called once per frame
 		void Update () {
-				if(CPlayerData.Instance.ispause){ {
+				if(CPlayerData.Instance.ispause){
 						starttime=System.DateTime.Now.Ticks/10000;
 						return;
-				}
 						
 				}
 				if (state == 0) {

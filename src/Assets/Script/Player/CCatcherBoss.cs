@@ -56,10 +56,9 @@ public class CCatcherBoss : InterfaceNonePlayer {
     }
 
     void Update () {
-        if (CPlayerData.Instance.ispause) { {
+        if (CPlayerData.Instance.ispause) {
             starttime = System.DateTime.Now.Ticks / 10000;
             return;
-        }
         }
 
         if (state == 0) {
