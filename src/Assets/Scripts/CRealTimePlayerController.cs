@@ -951,7 +951,7 @@ public class CRealTimePlayerController : CPlayerController
         {
             if (CPlayerData.Instance.buff[i].currenttime > 0)
             {
-                CPlayerData.Instance.buff[i].currenttime -= Mathf.RoundToInt(Time.fixedDeltaTime * 1000f);
+                CPlayerData.Instance.buff[i].currenttime -= (long)(Time.fixedDeltaTime * 1000);
 
             }
             else
@@ -1163,7 +1163,7 @@ public class CRealTimePlayerController : CPlayerController
             int dfa = 0;
             if (shiled < 0)
             {
-                dfa = Mathf.Max(-(shiled + armor), 0);
+                dfa = Mathf.Max(0, -shiled - armor);
                 CPlayerData.Instance.playerHitPoint -= dfa;
                 shiled = 0;
 
