@@ -871,6 +871,13 @@ public class MonsterTests
 		Assert.Equal(-1f, body.position.x, 3);
 		Thread.Sleep(250);
 		Until(() => Playing(spider.gameObject, "Attack"));
+
+		// the player running into it (in a stage's holder) leaves its hit points as they are, so the 40 left fell it
+		spider.transform.parent = new GameObject("Monsters").transform;
+		player.SendMessage("OnTriggerStay", body.GetComponent<Collider>());
+		Strike(player, body.GetComponent<Collider>(), 40);
+		Host.Frame();
+		Assert.True(spider == null);
 		Clean();
 	}
 

@@ -250,15 +250,8 @@ public class CSmallSpider_Advance : InterfaceNonePlayer
 
     public override int getHitPoint()
     {
-        hitpoint = maxhitpoint;
-        state = (int)Z_State.Idle;
         body = transform.FindChild("Body");
         _animator = body.GetComponent<Animator>();
-        colors = new Color(1f, 1f, 1f, 1f);
-        isHit = false;
-        isActive = false;
-        currenttimer = (long)(reloadtime * 1000);
-        starttimer = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 
         return hitpoint;
     }
