@@ -344,6 +344,19 @@ public class RealTimeTests
 		Assert.True(font.transform.FindChild("1/5").gameObject.activeSelf);
 		Assert.True(font.transform.FindChild("10/1").gameObject.activeSelf);
 
+		// with the Blood buff, a swing that meets Bob once his unbeatable time is over gives back a third of the hit
+		player.restorefonts = Digits("RestoreFont", 5, false);
+		CPlayerData.Instance.buff.Add(new UserBuff("Blood", 60f, 1f));
+		Host.Run(50);
+		player.MeleeAttack();
+		Host.Run(4, Time.fixedDeltaTime);
+		Send("p_bob", "set:pos:180:4.50:2.00:0:ID:80");
+		Host.Frame(Time.fixedDeltaTime);
+		Host.Frame(Time.fixedDeltaTime);
+		Send("p_bob", "set:pos:180:-2.50:1.50:0:ID:80");
+		Assert.Equal(2, Sent("hit:").Count);
+		Assert.Equal(75, CPlayerData.Instance.playerHitPoint);
+
 		Assert.Empty(Host.Exceptions);
 	}
 

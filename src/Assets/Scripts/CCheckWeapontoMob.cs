@@ -207,7 +207,7 @@ public class CCheckWeapontoMob : MonoBehaviour {
 
 				if(coll.transform.root.GetComponent<CPlayer_Other>().getUnbeatabletime()<=0.0f) {
 					for(int i=0;i<CPlayerData.Instance.buff.Count;i++) {
-						if(CPlayerData.Instance.buff[i].buff.Equals("Blood") && coll.transform.parent.GetComponent<InterfaceNonePlayer>().getHitPoint()>0) {
+						if(CPlayerData.Instance.buff[i].buff.Equals("Blood") && coll.transform.root.GetComponent<CPlayer_Other>().hitpoint>0) {
 							GameObject resfonts = (GameObject)Instantiate(transform.root.GetComponent<CPlayerController>().restorefonts);
 							resfonts.transform.position = transform.root.position + (Vector3.up*2.0f);
 							int hit = (int)((atk+petatk)*CPlayerData.Instance.buff[i].value)/3;
