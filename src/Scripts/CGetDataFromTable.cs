@@ -479,7 +479,7 @@ public class CGetDataFromTable : MonoBehaviour {
 			sheetID = sheetID + (CPlayerData.Instance.lv+1).ToString("D2");
 			if(CGameSystemManager.Instance.getAttack(sheetID)<=0)
 				return;
-			GetComponent<Text>().text = CGameSystemManager.Instance.getAttack(sheetID).ToString();
+			GetComponent<Text>().text = (CGameSystemManager.Instance.getAttack(sheetID) + CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk).ToString();
 		}else if(prompt.Equals("spd")){
 			if(idx == CPlayerData.Instance.lv)
 				return;

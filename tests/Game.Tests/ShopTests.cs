@@ -431,6 +431,8 @@ public class ShopTests
 		GameObject upgrade = TestScene.Child(ui, "PopUpUI/Info/RFrame/Upgrade");
 		TestScene.Add<Text>(upgrade, "StrengthFrame/Label/DisplayPrice");
 		TestScene.Add<CGetDataFromTable>(upgrade, "StrengthFrame/Label/DisplayPrice").prompt = "upgrade";
+		Text nextatk = TestScene.Add<Text>(upgrade, "StrengthFrame/Label/NextAtk");
+		TestScene.Add<CGetDataFromTable>(upgrade, "StrengthFrame/Label/NextAtk").prompt = "levelatk";
 		TestScene.Child(upgrade, "StrengthFrame/2").SetActive(false);
 		var levelup = TestScene.Add<CBuyAnyThing>(upgrade, "StrengthFrame/Label/Button");
 		levelup.effect = TestScene.Child(upgrade, "StrengthFrame/Effect");
@@ -441,6 +443,8 @@ public class ShopTests
 		Open(ui, "PopUpUI/Info");
 		Text price = upgrade.transform.FindChild("StrengthFrame/Label/DisplayPrice").GetComponent<Text>();
 		Assert.Equal("800", price.text);
+		// the next level's attack counts the held weapon's in every frame, as when the window opened
+		Assert.Equal("27", nextatk.text);
 
 		CPlayerData.Instance.gold = 799;
 		levelup.popuplevelupBody();
